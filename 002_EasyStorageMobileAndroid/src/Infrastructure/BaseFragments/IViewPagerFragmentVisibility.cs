@@ -1,0 +1,6 @@
+namespace EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
+
+public interface IViewPagerFragmentVisibility
+{
+    void FragmentVisible();
+}

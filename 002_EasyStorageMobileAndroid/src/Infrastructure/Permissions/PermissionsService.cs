@@ -1,0 +1,64 @@
+using Android.App;
+using Android.Content.PM;
+using AndroidX.Core.App;
+using System;
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
+
+namespace EasyStorage.Mobile.Android.Infrastructure.Permissions
+{
+    public static class PermissionsService
+    {
+        private static readonly ConcurrentDictionary<int, Func<string[], Permission[], Task>>
+        OnPermissionRequestFinishedCallbacks = new();
+
+        public static void CheckPermissions<T>(T activity, int requestCode, Func<Task> onAlreadyGranted,
+            Func<string[], Permission[], Task> onRequestFinished, params string[] permissions)
+            where T : Activity
+        {
+            foreach (var permission in permissions)
+            {
+                if (OperatingSystem.IsAndroidVersionAtLeast(23))
+                {
+                    if (activity.CheckSelfPermission(permission) != Permission.Granted)
+                    {
+                        RequestPermission(activity, requestCode, onRequestFinished, permission);
+                    }
+                    else
+                    {
+                        onAlreadyGranted();
+                    }
+                }
+                else
+                {
+                    onAlreadyGranted();
+                }
+            }
+        }
+
+        public static void RequestPermission<T>(T activity, int requestCode,
+            Func<string[], Permission[], Task> onRequestFinished, params string[] permissions)
+                where T : Activity
+            {
+                if (onRequestFinished != null)
+                {
+                    OnPermissionRequestFinishedCallbacks.TryAdd(requestCode, onRequestFinished);
+                }
+                ActivityCompat.RequestPermissions(activity, permissions, requestCode);
+            }
+
+            public static async Task OnRequestPermissionsResult<T>(T activity, int requestCode, string[] permissions,
+                Permission[] grantResults)
+                    where T : Activity
+                {
+                    if (OnPermissionRequestFinishedCallbacks.TryGetValue(requestCode, out var callback))
+                    {
+                        if (callback != null)
+                        {
+                            await callback(permissions, grantResults);
+                        }
+                        OnPermissionRequestFinishedCallbacks.TryRemove(requestCode, out var removedCallback);
+                    }
+                }
+            }
+        }

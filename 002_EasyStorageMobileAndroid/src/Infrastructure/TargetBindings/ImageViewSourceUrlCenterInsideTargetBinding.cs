@@ -1,0 +1,33 @@
+using System;
+using Android.Graphics.Drawables;
+using Android.Widget;
+using MvvmCross.Platforms.Android.Binding.Target;
+
+namespace EasyStorage.Mobile.Android.Infrastructure.TargetBindings
+{
+    public class ImageViewSourceUrlCenterInsideTargetBinding : MvxAndroidTargetBinding
+    {
+        private readonly object _target;
+        public override Type TargetValueType => typeof(string);
+        public override MvvmCross.Binding.MvxBindingMode DefaultMode => MvvmCross.Binding.MvxBindingMode.OneWay;
+
+
+        public ImageViewSourceUrlCenterInsideTargetBinding(object target) : base(target)
+        {
+            _target = target;
+        }
+
+        protected override void SetValueImpl(object target, object value)
+        {
+            var image = _target as ImageView;
+            if (image != null)
+            {
+                var imageUrl = value as string;
+                if (!string.IsNullOrWhiteSpace(imageUrl))
+                {
+                    new ImageLoading.ImageLoading(image.Context).LoadFromUrl(imageUrl).CenterInside().LoadInto(image);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Globalization;
+using MvvmCross.Converters;
+
+namespace EasyStorage.Mobile.Android.Infrastructure.ValueConverters
+{
+    public class IntToBoolConverter
+        : MvxValueConverter<int, bool>
+    {
+        protected override bool Convert(int value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value > 0
+                ? true
+                : false;
+        }
+
+        protected override int ConvertBack(bool value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value
+                ? 1
+                : 0;
+        }
+    }
+}

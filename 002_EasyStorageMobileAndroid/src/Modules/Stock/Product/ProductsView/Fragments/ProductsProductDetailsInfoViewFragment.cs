@@ -1,0 +1,29 @@
+using Android.Runtime;
+using Android.Views;
+using EasyStorage.Common.Infrastructure.Extensions;
+using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
+using EasyStorage.Mobile.Android.Infrastructure.Extensions;
+using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
+using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
+using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductsView.ViewModels;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Presenters.Attributes;
+using MvvmCross.Platforms.Android.Views.ViewPager;
+using MvvmCross.ViewModels;
+
+namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Fragments
+{
+    [MvxViewPagerFragmentPresentation(ViewPagerResourceId = Resource.Id.ProductDetailsViewPager,
+        ActivityHostViewModelType = typeof(MainViewModel))]
+    [Register("EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Fragments.ProductsProductDetailsInfoViewFragment")]
+    public class ProductsProductDetailsInfoViewFragment : FragmentBase<ProductsProductDetailsInfoViewModel>
+    {
+        protected override View InflateAndSetTitle()
+        {
+            var view = this.BindingInflate(Resource.Layout.products_product_details_info_view_fragment, null);
+
+            return view;
+        }
+    }
+}

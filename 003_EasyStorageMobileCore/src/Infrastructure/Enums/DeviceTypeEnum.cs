@@ -1,0 +1,7 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.Enums;
+
+public enum DeviceTypeEnum
+{
+    Phone = 0,
+    Tablet = 1
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.FormattedText;
+
+public interface ITextFormattedFactory
+{
+    ITextFormatted Create();
+}

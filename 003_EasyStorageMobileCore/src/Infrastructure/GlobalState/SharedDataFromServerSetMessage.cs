@@ -1,0 +1,11 @@
+using MvvmCross.Plugin.Messenger;
+
+namespace EasyStorage.Mobile.Core.Infrastructure.GlobalState
+{
+    public class SharedDataFromServerSetMessage : MvxMessage
+    {
+        public SharedDataFromServerSetMessage(object sender) : base(sender)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.Icons;
+
+public interface IIconService
+{
+    string GlobalOkIcon { get; }
+    string GlobalInfoIcon { get; }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.Keyboard;
+
+public interface IKeyboardService
+{
+    void HideKeyboard();
+}

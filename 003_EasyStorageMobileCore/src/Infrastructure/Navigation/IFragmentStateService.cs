@@ -1,0 +1,6 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.Navigation;
+
+public interface IFragmentStateService
+{
+    bool IsStateSaved();
+}

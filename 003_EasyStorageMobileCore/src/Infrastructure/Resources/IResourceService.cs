@@ -1,0 +1,6 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.Resources;
+
+public interface IResourceService
+{
+    int GetDrawableId(string key);
+}

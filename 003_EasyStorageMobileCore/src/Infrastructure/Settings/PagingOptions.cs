@@ -1,0 +1,7 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.Settings
+{
+    public class PagingOptions
+    {
+        public int DefaultDataPageSize { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.Settings
+{
+    public class ProgressOptions
+    {
+        public int TimeoutBeforeShowProgress { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Mobile.Core.Infrastructure.Views;
+
+public interface IViewService
+{
+    bool IsLastViewVisible();
+}

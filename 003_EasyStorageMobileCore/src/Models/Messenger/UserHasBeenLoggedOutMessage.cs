@@ -1,0 +1,11 @@
+using MvvmCross.Plugin.Messenger;
+
+namespace EasyStorage.Mobile.Core.Models.Messenger;
+
+public class UserHasBeenLoggedOutMessage : MvxMessage
+{
+    public UserHasBeenLoggedOutMessage(object sender) : base(sender)
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;
+
+public enum ControlSaleHeaderItemTypes
+{
+    ToControll,
+    Controlled,
+    Finished
+}

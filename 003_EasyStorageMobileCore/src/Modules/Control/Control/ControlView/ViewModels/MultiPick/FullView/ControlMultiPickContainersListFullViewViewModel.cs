@@ -1,0 +1,6 @@
+using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick.TabsView;
+
+namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick.FullView;
+
+public class ControlMultiPickContainersListFullViewViewModel(IBaseClassAggregatedService baseClassAggregatedService) : ControlMultiPickContainersListViewModel(baseClassAggregatedService);

@@ -1,0 +1,13 @@
+using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.SingleSale.TabsView;
+
+namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.SingleSale.FullView;
+
+public class
+    ControlSingleSaleContainersListFullViewViewModel : ControlSingleSaleContainersListViewModel
+{
+    public ControlSingleSaleContainersListFullViewViewModel(IBaseClassAggregatedService baseClassAggregatedService) :
+        base(baseClassAggregatedService)
+    {
+    }
+}

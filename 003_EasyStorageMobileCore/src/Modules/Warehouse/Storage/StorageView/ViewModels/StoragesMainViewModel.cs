@@ -1,0 +1,12 @@
+using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
+
+namespace EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageView.ViewModels
+{
+    public class StoragesMainViewModel : ParentBaseViewModel
+    {
+        public StoragesMainViewModel(IBaseClassAggregatedService baseClassAggregatedService)
+            : base(baseClassAggregatedService)
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using EasyStorage.Common.Infrastructure.Api;
+using System;
+
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView
+{
+    public class ConfirmContainerWithoutControlRequest : EasyStorageApiRequest<ConfirmContainerWithoutControlResponse>
+    {
+        public Guid SaleId { get; }
+        public Guid ContainerId { get; }
+        public int? ZoneId { get; }
+        public ConfirmContainerWithoutControlRequest(Guid saleId, Guid containerId, int? zoneId)
+        {
+            SaleId = saleId;
+            ContainerId = containerId;
+            ZoneId = zoneId;
+        }
+    }
+}

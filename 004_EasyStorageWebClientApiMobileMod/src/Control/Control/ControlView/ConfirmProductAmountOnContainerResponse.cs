@@ -1,0 +1,9 @@
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView
+{
+    public class ConfirmProductAmountOnContainerResponse
+    {
+        public bool Success { get; set; }
+        public bool SaleWasCancelled { get; set; }
+        public decimal? DispatchPackageTotalWeight { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using EasyStorage.Common.Modules.Sale.Control;
+
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView
+{
+    public class ConfirmProductAmountResponse
+    {
+        public bool Success { get; set; }
+        public bool SaleWasCancelled { get; set; }
+        public decimal? DispatchPackageTotalWeight { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskMoveView
+{
+    public class CompletePickMoveWholeContainerTaskResponse
+    {
+        public bool Success { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskMoveView
+{
+    public class RecreateMoveWholeContainerTaskResponse
+    {
+        public Guid? CreatedTaskId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskPutAwayView
+{
+    public class CompletePutAwayTaskResponse
+    {
+        public bool Success { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskStocktakeView
+{
+    public class LeaveOperatorTaskStocktakeResponse
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.CreateMultiGroupView
+{
+    public class CreateMultiGroupResponse
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.Other.QuickActionsView
+{
+    public class FinishPickContainerResponse
+    {
+    }
+}

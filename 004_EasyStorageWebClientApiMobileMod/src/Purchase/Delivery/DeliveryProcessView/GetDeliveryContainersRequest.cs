@@ -1,0 +1,15 @@
+using EasyStorage.Common.Infrastructure.Api;
+using EasyStorage.Common.Modules.Purchase.DeliveryProcess.View._grid._models;
+using System;
+
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView
+{
+	public partial class GetDeliveryContainersRequest : EasyStorageApiRequest<GetDeliveryContainersResponse>
+	{
+		public Guid DeliveryId { get; }
+		public GetDeliveryContainersRequest(Guid deliveryId)
+		{
+			this.DeliveryId = deliveryId;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+/*
+ * Keeps the worker's JSON settings file name in one shared place.
+ */
+namespace EasyStorage.Integration.Desktop.Worker.Subiekt.Infrastructure.Configuration
+{
+    public static class ConfigurationConsts
+    {
+        public const string SettingsFileName = "settings.integration.desktop.worker.subiekt.json";
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Contract for resolving a custom field label to a type name for one kind of document record.
+ */
+using EasyStorage.Integration.Desktop.Worker.Subiekt.Infrastructure.Enums;
+
+namespace EasyStorage.Integration.Desktop.Worker.Subiekt.Modules.Administration.Parameter.OwnField
+{
+    public interface ISubiektOwnFieldDbService
+    {
+        string GetOwnFiledTypeName(string connectionString, SubiektOwnFiledObjectType objectType, string fieldName);
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Contract that maps a product custom field label to a column name, or to null.
+ */
+namespace EasyStorage.Integration.Desktop.Worker.Subiekt.Modules.Administration.Parameter.OwnField.Product
+{
+    public interface ISubiektProductOwnFieldDbService
+    {
+        string? GetProductOwnFieldTypeName(string connectionString, string fieldName);
+    }
+}

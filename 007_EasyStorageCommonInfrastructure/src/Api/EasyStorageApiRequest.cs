@@ -1,0 +1,13 @@
+/*
+ * Empty base for API requests whose type parameters record the response type and the request
+ * exception type.
+ */
+using EasyStorage.Common.Infrastructure.RequestErrors.Exceptions;
+
+namespace EasyStorage.Common.Infrastructure.Api;
+
+public class EasyStorageApiRequest<TResponse, TBaseRequestException>
+    where TResponse : class
+    where TBaseRequestException : RequestException
+{
+}

@@ -1,0 +1,14 @@
+using EasyStorage.Common.Models;
+using EasyStorage.Common.Modules.Configuration.Integration.Resources;
+
+namespace EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions;
+
+public sealed class CreateMultiPickAtLeastOneSaleIsInNotAllocatedStateException : BusinessException
+{
+    public override string ErrorCode => "create_multi_pick_at_least_one_sale_is_in_not_allocated_state";
+
+    public override FormattableResource CreateResource()
+    {
+        return IntegrationLogDescriptionFormattableResource.GetCreateMultiPickAtLeastOneSaleIsInNotAllocatedState();
+    }
+}

@@ -1,0 +1,14 @@
+using EasyStorage.Common.Models;
+using EasyStorage.Common.Modules.Configuration.Integration.Resources;
+
+namespace EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions;
+
+public sealed class ExternalIntegrationDocumentSerieDoesNotExistException : BusinessException
+{
+    public override string ErrorCode => "external_integration_document_serie_does_not_exist";
+
+    public override FormattableResource CreateResource()
+    {
+        return IntegrationLogDescriptionFormattableResource.GetExternalIntegrationDocumentSerieDoesNotExist();
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Detail-free error: the target shelf location holds different SKUs than the container.
+ */
+namespace EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions;
+
+public sealed class MoveOnShelfLocationThereIsDifferentSkusThanOnContainerException : BusinessException
+{
+    public override string ErrorCode => "move_on_shelf_location_there_is_different_skus_than_on_container";
+}

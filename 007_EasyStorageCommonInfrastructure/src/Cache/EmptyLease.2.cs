@@ -1,0 +1,19 @@
+namespace EasyStorage.Common.Infrastructure.Cache;
+
+public class EmptyLease<T> : ILease<T>
+{
+    public EmptyLease(T value)
+    {
+        Value = value;
+    }
+
+    public void Dispose()
+    {
+    }
+
+    public T Value { get; }
+
+    public void Acquire()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace EasyStorage.Common.Infrastructure.DependencyInjection;
+
+public class EasyStorageServiceProviderWithoutBuildValidationOptions : EasyStorageServiceProviderOptions
+{
+    public EasyStorageServiceProviderWithoutBuildValidationOptions()
+    {
+        this.ValidateOnBuild = false;
+    }
+}

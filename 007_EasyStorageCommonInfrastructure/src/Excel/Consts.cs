@@ -1,0 +1,7 @@
+namespace EasyStorage.Common.Infrastructure.Excel
+{
+    public class Consts
+    {
+        public static int MaxNumberOfEntities => 10000;
+    }
+}

@@ -1,0 +1,10 @@
+namespace EasyStorage.Common.Infrastructure.Exceptions
+{
+    public class EasyStorageExternalSystemException : EasyStorageBaseException
+    {
+        public EasyStorageExternalSystemException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Common.Infrastructure.Logger;
+
+public class LoggingConfigurationModelOptions
+{
+    public Dictionary<string, string> LogLevel { get; set; }
+}

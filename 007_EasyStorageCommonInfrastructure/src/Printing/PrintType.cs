@@ -1,0 +1,7 @@
+namespace EasyStorage.Common.Infrastructure.Printing;
+
+public enum PrintType
+{
+    Pdf,
+    Zpl
+}

@@ -1,0 +1,15 @@
+namespace EasyStorage.Common.Infrastructure.Retry;
+
+public class RetryInfoModel
+{
+    public int RetryNumber { get; }
+    public int RetryMaxCount { get; }
+    public bool IsFinalRetry { get;}
+
+    public RetryInfoModel(int retryNumber, int retryMaxCount)
+    {
+        RetryNumber = retryNumber;
+        RetryMaxCount = retryMaxCount;
+        IsFinalRetry = retryNumber == retryMaxCount;
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Carries a tenant ID, an app version and a URL named ConnectToUrl as one SignalR message.
+ */
+using EasyStorage.Common.Infrastructure.AppVersion;
+
+namespace EasyStorage.Common.Infrastructure.SignalR
+{
+    public class ClientInformationMessage
+    {
+        public Guid TenantId { get; set; }
+        public AppVersionModel Version { get; set; }
+        public string ConnectToUrl { get; set; }
+    }
+}

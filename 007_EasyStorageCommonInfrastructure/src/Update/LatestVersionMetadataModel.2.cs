@@ -1,0 +1,10 @@
+using EasyStorage.Common.Infrastructure.AppVersion;
+
+namespace EasyStorage.Common.Infrastructure.Update;
+
+public class LatestVersionMetadataModel
+{
+    public string FileName { get; set; }
+
+    public AppVersionModel AppVersion { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Integration.Desktop.Worker.Navireo.Infrastructure.Configuration;
+
+public static class ConfigurationConsts
+{
+    public const string SettingsFileName = "settings.integration.desktop.worker.navireo.json ";
+}

@@ -1,0 +1,12 @@
+/*
+ * Holds one sl_Magazyn row, and Dapper fills each property from the column of the same name.
+ */
+namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Administration.Dictionary.Warehouse.Models
+{
+    public class NavireoWarehouseModel
+    {
+        public int mag_Id { get; set; }
+        public string? mag_Symbol { get; set; }
+        public string? mag_Nazwa { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Reads warehouses by symbol, singly or in a batch. A single lookup yields null for an unknown
+ * symbol, and a batch omits unknown symbols.
+ */
+using EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Administration.Dictionary.Warehouse.Models;
+
+namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Administration.Dictionary.Warehouse.Services
+{
+    public interface INavireoWarehouseDictionaryService
+    {
+        NavireoWarehouseModel GetNavireoWarehouse(string connectionString, string warehouseSymbol);
+        List<NavireoWarehouseModel> GetNavireoWarehouses(string connectionString, List<string> warehousesSymbols);
+    }
+}

@@ -1,0 +1,22 @@
+using EasyStorage.Integration.Desktop.Worker.Navireo.Infrastructure.Enums;
+
+namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Purchase.Purchase.Models;
+
+public class PurchaseWithProductDbModel
+{
+    public int dok_Id { get; set; }
+    public NavireoDocumentType dok_Typ { get; set; }
+    public string dok_NrPelny { get; set; }
+    public string dok_Uwagi { get; set; }
+
+    public int dok_PlatnikId { get; set; }
+    public string kh_Symbol { get; set; }
+    public string adr_NazwaPelna { get; set; }
+    public string mag_Symbol { get; set; }
+    public string mag_Nazwa { get; set; }
+
+    public int ob_TowId { get; set; }
+    public string tw_Symbol { get; set; }
+    public string tw_PodstKodKresk { get; set; }
+    public decimal ob_IloscMag { get; set; }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using EasyStorage.Integration.Common.Modules.Stock.Shared;
+using EasyStorage.Integration.Common.Shared.ImportEntity;
+using EasyStorage.Integration.Desktop.Worker.Common.Messages.Modules.Stock.Navireo;
+
+namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Stock.Product.Services.Export;
+
+public interface IProductExportService
+{
+    Task<IImportEntity<StockItemImportEntityReference>> ExportProduct(NavireoGetStockItemForExportSettings settings);
+    Task<List<IImportEntity<StockItemImportEntityReference>>> ExportProducts(NavireoGetStockItemsForExportSettings settings);
+}

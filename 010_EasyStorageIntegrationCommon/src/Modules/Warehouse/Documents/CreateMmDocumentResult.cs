@@ -1,0 +1,13 @@
+using EasyStorage.Integration.Common.Modules.Shared;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace EasyStorage.Integration.Common.Modules.Warehouse.Documents
+{
+    public class CreateMmDocumentResult : IntegrationOperationResultBaseModel
+    {
+        public string DocumentNumber { get; set; }
+
+        public List<CreateMmDocumentPositionResult> CreateDocumentPositionsResult { get; set; }
+    }
+}
