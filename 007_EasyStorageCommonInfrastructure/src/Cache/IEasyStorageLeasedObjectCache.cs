@@ -8,7 +8,7 @@ public interface IEasyStorageLeasedObjectCache
 {
     ILease<T> TryGetValue<T>(string key) where T : class, IDisposable;
 
-    ILease<T> Set<T>(string key, T obj, TimeSpan maxValue, bool slidingExpiration = false) where T : class, IDisposable;
+    ILease<T> Set<T>(string key, T obj, TimeSpan maxValue, bool slidingExpiration = false, bool leaseOnlyIfSuccess = false) where T : class, IDisposable;
 
     void Remove(string key);
 }

@@ -8,3 +8,7 @@ public interface ILease<out T> : ILease, IDisposable
     T Value { get; }
     void Acquire();
 }
+
+public interface ILease
+{
+}

@@ -42,7 +42,7 @@ public class CliService : IDisposable
 
         // Validation is turned off so CliWrap never throws on a non-zero exit; exit codes are
         // checked only by ThrowIfInvalidExitCode, and only after ThrowOnNonZeroExitCode.
-        var cli = Cli.Wrap(command)
+        var cli = CliWrap.Cli.Wrap(command)
             .WithArguments(arguments)
             .WithValidation(CommandResultValidation.None);
 
@@ -185,7 +185,7 @@ public class CliService : IDisposable
             case StartedCommandEvent started:
                 _outputAction?.Invoke($"{_userFriendlyCommandName} Pid: {started.ProcessId}");
                 // Overwrites the pid file, so only the newest process is remembered.
-                File.WriteAllText(_startedFileName, started.ProcessId.ToString());
+                System.IO.File.WriteAllText(_startedFileName, started.ProcessId.ToString());
 
                 // With no text to wait for, the process counts as ready once it has started.
                 if (string.IsNullOrWhiteSpace(waitForOutputText))
@@ -238,9 +238,9 @@ public class CliService : IDisposable
 
     private void HandleRunInBackgroundPidFile()
     {
-        if (File.Exists(_startedFileName))
+        if (System.IO.File.Exists(_startedFileName))
         {
-            var readAllText = File.ReadAllText(_startedFileName);
+            var readAllText = System.IO.File.ReadAllText(_startedFileName);
 
             if (int.TryParse(readAllText, out var pid))
             {
@@ -265,14 +265,14 @@ public class CliService : IDisposable
     private static void TryKillFromStartedFile(string userFriendlyCommandName, string command, Action<string>? outputAction)
     {
         var startedFileName = $"cli-{userFriendlyCommandName}-started";
-        if (!File.Exists(startedFileName))
+        if (!System.IO.File.Exists(startedFileName))
         {
             return;
         }
 
         try
         {
-            var readAllText = File.ReadAllText(startedFileName);
+            var readAllText = System.IO.File.ReadAllText(startedFileName);
             if (!int.TryParse(readAllText, out var pid))
             {
                 return;
@@ -328,7 +328,7 @@ public class CliService : IDisposable
             {
                 // Runs on every path after the file was found, including a skipped kill, so a
                 // stale pid is not retried.
-                File.Delete(startedFileName);
+                System.IO.File.Delete(startedFileName);
             }
             catch
             {
@@ -339,9 +339,9 @@ public class CliService : IDisposable
 
     private void DeletePidFile()
     {
-        if (File.Exists(_startedFileName))
+        if (System.IO.File.Exists(_startedFileName))
         {
-            File.Delete(_startedFileName);
+            System.IO.File.Delete(_startedFileName);
         }
     }
 

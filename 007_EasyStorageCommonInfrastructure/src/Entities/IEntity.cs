@@ -9,3 +9,7 @@ public interface IEntity<TPrimaryKey> : IEntity
 
     bool IsTransient();
 }
+
+public interface IEntity
+{
+}

@@ -9,5 +9,7 @@ public enum Environment
     Test = 1,
     Stage = 2,
     ProductionRc = 3,
-    Production = 4
+    Production = 4,
+    Staging = 5,
+    Priravan = 6
 }

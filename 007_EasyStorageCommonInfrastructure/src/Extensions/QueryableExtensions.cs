@@ -10,7 +10,7 @@ namespace EasyStorage.Common.Infrastructure.Extensions
             return query.Skip(page.Index).Take(page.Size);
         }
 
-        public static IQueryable<T> Range<T>(this IQueryable<T> query, Range range)
+        public static IQueryable<T> Range<T>(this IQueryable<T> query, EasyStorage.Common.Models.Range range)
         {
             var size = range.To - range.From + (range.Inclusive ? 1 : 0);
             return query.Page(new Page { Index = range.From, Size = size });

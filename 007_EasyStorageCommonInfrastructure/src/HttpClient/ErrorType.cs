@@ -8,4 +8,6 @@ public enum ErrorType
     Network = 0,
     RequestCancelled = 1,
     Unknown = 2,
+    Connection = 3,
+    Conversion = 4,
 }

@@ -14,7 +14,6 @@ using EasyStorage.Common.Infrastructure.RequestErrors;
 using EasyStorage.Common.Infrastructure.RequestErrors.Exceptions;
 using EasyStorage.Common.Infrastructure.BusinessErrors;
 using EasyStorage.Common.Infrastructure.Api;
-using EasyStorage.Common.Infrastructure.Api.Contracts.ResponseModels;
 using EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions;
 using EasyStorage.Common.Infrastructure.Extensions;
 using EasyStorage.Common.Infrastructure.HttpClient.Authenticator;
@@ -193,7 +192,7 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
                 }
                 catch (Exception exception)
                 {
-                    _loggerService.CreateEvent("Unhandled exception during httpclient request - before request callback.")
+                    _loggerService.CreateEvent($"Unhandled exception during httpclient request - before request callback.")
                         .AddException(exception)
                         .LogError();
 
@@ -236,7 +235,7 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
                         }
                         catch (Exception exception)
                         {
-                            _loggerService.CreateEvent("Unhandled exception during httpclient request - on error callback.")
+                            _loggerService.CreateEvent($"Unhandled exception during httpclient request - on error callback.")
                                 .AddException(exception)
                                 .LogError();
 
@@ -269,7 +268,7 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
                     httpResult = new HttpResult<T>();
                     SetTargetExceptionAndErrorType(httpResult, exception);
 
-                    _loggerService.CreateEvent("Unhandled exception during httpclient request.")
+                    _loggerService.CreateEvent($"Unhandled exception during httpclient request.")
                         .AddException(exception)
                         .LogWarning();
                 }
@@ -285,7 +284,7 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
                 }
                 catch (Exception exception)
                 {
-                    _loggerService.CreateEvent("Unhandled exception during httpclient request - after request callback.")
+                    _loggerService.CreateEvent($"Unhandled exception during httpclient request - after request callback.")
                         .AddException(exception)
                         .LogError();
 
@@ -529,13 +528,13 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
 
             if (result.ClientErrorType == ErrorType.Network || result.ClientErrorType == ErrorType.RequestCancelled)
             {
-                _loggerService.CreateEvent("Error during httpclient request")
+                _loggerService.CreateEvent($"Error during httpclient request")
                     .AddException(result.ClientErrorException)
                     .LogWarning();
                 return;
             }
 
-            _loggerService.CreateEvent("Error during httpclient request")
+            _loggerService.CreateEvent($"Error during httpclient request")
                 .AddException(result.ClientErrorException)
                 .LogError();
         }

@@ -35,7 +35,7 @@ namespace EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions
 
 
 
-        public override FormattableResource CreateResource()
+        public FormattableResource CreateResource()
         {
 
             // For example, {"take": "too big", "sku": null} becomes "take: too big, sku: " because

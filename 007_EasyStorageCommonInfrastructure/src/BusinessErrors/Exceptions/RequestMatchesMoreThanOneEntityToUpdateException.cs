@@ -23,7 +23,7 @@ namespace EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions
             ParameterName = parameterName;
         }
 
-        public override FormattableResource CreateResource()
+        public FormattableResource CreateResource()
         {
             return IntegrationLogDescriptionFormattableResource.GetRequestMatchesMoreThanOneEntityToUpdate(ParameterName);
         }

@@ -9,7 +9,7 @@ public class UriFileProviderFile: IUriFileProvider
     public async Task DownloadFile(Uri uri, Func<byte[], int, long?, Task> downloadBufferCallback,
         CancellationToken cancellationToken, string? contentType = null)
     {
-        using var fileStream = File.OpenRead(uri.LocalPath);
+        using var fileStream = System.IO.File.OpenRead(uri.LocalPath);
         
         var defaultBufferSize = 102400;
         

@@ -11,7 +11,6 @@
 using EasyStorage.Common.Infrastructure.Encryption;
 using EasyStorage.Common.Infrastructure.Extensions;
 using EasyStorage.Common.Infrastructure.Json;
-using EasyStorage.Common.Modules.Configuration.Tag;
 using EasyStorage.Common.Modules.OperatorTask;
 using EasyStorage.Common.Modules.Sale;
 using EasyStorage.Common.Modules.Sale.MultiPick;
@@ -799,7 +798,12 @@ public class TenantSettingsViewModel
         /// <summary>
         /// Sort tasks by sale date.
         /// </summary>
-        Sale
+        Sale,
+
+        /// <summary>
+        /// Named by the mobile client, which then sorts single-sale groups by sale date.
+        /// </summary>
+        OrderLoadDate
     }
 
     public class DispatchSettingsModel

@@ -30,6 +30,6 @@ public class MeasurementUnit
 
     public static string Localize(int id)
     {
-        return Resources.MeasurementUnits.ResourceManager.GetString(id.ToString());
+        return Resources.ProductMeasurementUnits.ResourceManager.GetString(MeasurementUnits.GetAll().First(x => x.Id == id).Name);
     }
 }

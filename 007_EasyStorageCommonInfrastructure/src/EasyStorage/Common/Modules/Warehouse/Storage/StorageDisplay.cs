@@ -17,6 +17,6 @@ public class StorageDisplay
 
     public string FormatDisplayName()
     {
-        return StorageName + " (" + StringExtensions.JoinByCommaIfNotNull(WarehouseName, OwnerName) + ")";
+        return StorageName + " (" + new[] { WarehouseName, OwnerName }.JoinByCommaIfNotNull() + ")";
     }
 }

@@ -979,5 +979,17 @@ namespace EasyStorage.Common.Modules.Configuration.Integration.Resources {
                 return ResourceManager.GetString("EasyStorageProductLinesMergeMissingProducts", resourceCulture);
             }
         }
+        
+        public static string InvalidRequestParameter {
+            get {
+                return ResourceManager.GetString("InvalidRequestParameter", resourceCulture);
+            }
+        }
+        
+        public static string RequestMatchesMoreThanOneEntityToUpdate {
+            get {
+                return ResourceManager.GetString("RequestMatchesMoreThanOneEntityToUpdate", resourceCulture);
+            }
+        }
     }
 }

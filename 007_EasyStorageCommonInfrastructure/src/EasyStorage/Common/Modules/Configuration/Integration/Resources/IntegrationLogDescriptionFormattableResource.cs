@@ -9,7 +9,6 @@
  * and shared empty arrays.
  */
 using EasyStorage.Common.Models;
-using EasyStorage.Common.Modules.Shared.Models;
 using EasyStorage.Common.Modules.Shared.Resources;
 using System;
 using System.Collections.Generic;
@@ -3921,6 +3920,20 @@ namespace EasyStorage.Common.Modules.Configuration.Integration.Resources
                     missingProductIds
                 }
             );
+        }
+        public static FormattableResource GetInvalidRequestParameter(string errors)
+        {
+            return new FormattableResource(nameof(IntegrationLogDescription.InvalidRequestParameter), nameof(IntegrationLogDescription), new Dictionary<String, String>
+            {
+                { "Errors", errors },
+            });
+        }
+        public static FormattableResource GetRequestMatchesMoreThanOneEntityToUpdate(string parameterName)
+        {
+            return new FormattableResource(nameof(IntegrationLogDescription.RequestMatchesMoreThanOneEntityToUpdate), nameof(IntegrationLogDescription), new Dictionary<String, String>
+            {
+                { "ParameterName", parameterName },
+            });
         }
     }
 }

@@ -110,7 +110,7 @@ public class ProductLinesMergeService
         {
         }
 
-        public override FormattableResource CreateResource()
+        public FormattableResource CreateResource()
         {
             return IntegrationLogDescriptionFormattableResource.GetEasyStorageProductLinesMergeMissingProducts(
                 string.Join(", ", MissingProductIds)

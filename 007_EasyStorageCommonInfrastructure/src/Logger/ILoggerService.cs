@@ -1,0 +1,8 @@
+/*
+ * A logger whose events carry the category of TContext.
+ */
+namespace EasyStorage.Common.Infrastructure.Logger;
+
+public interface ILoggerService<TContext> : ILoggerServiceBase
+{
+}
