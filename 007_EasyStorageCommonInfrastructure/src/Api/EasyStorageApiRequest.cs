@@ -11,3 +11,11 @@ public class EasyStorageApiRequest<TResponse, TBaseRequestException>
     where TBaseRequestException : RequestException
 {
 }
+
+/// <summary>
+/// A request whose errors carry no request exceptions of their own.
+/// </summary>
+public class EasyStorageApiRequest<TResponse> : EasyStorageApiRequest<TResponse, NoRequestException>
+    where TResponse : class
+{
+}

@@ -60,7 +60,7 @@ public class ProductLinesMergeService
             .Except(productsDetails.Select(pd => pd.ProductId)).ToList();
         if (missingProductsFromInput.Any())
         {
-            throw new EasyStorageProductLinesMergeMissingProducts(missingProductsFromInput);
+            throw new EasyStorageProductLinesMergeMissingProductsException(missingProductsFromInput);
         }
 
         var productIdsThatNeedToBeMerged = productsDetails
@@ -94,27 +94,5 @@ public class ProductLinesMergeService
         mergedResult.AddRange(mergedProductLines);
 
         return mergedResult;
-    }
-
-    public class EasyStorageProductLinesMergeMissingProducts : BusinessException
-    {
-        public EasyStorageProductLinesMergeMissingProducts(List<Guid> missingProductIds)
-        {
-            MissingProductIds = missingProductIds;
-        }
-
-        public override string ErrorCode => "product_lines_merge_missing_products";
-        public List<Guid> MissingProductIds { get; set; }
-
-        public EasyStorageProductLinesMergeMissingProducts() : this(new List<Guid>())
-        {
-        }
-
-        public FormattableResource CreateResource()
-        {
-            return IntegrationLogDescriptionFormattableResource.GetEasyStorageProductLinesMergeMissingProducts(
-                string.Join(", ", MissingProductIds)
-            );
-        }
     }
 }
