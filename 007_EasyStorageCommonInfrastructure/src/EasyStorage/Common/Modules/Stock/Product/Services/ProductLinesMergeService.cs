@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions;
 using EasyStorage.Common.Models;
-using EasyStorage.Common.Modules.Configuration.Integration.Resources;
-using FormattableResource = EasyStorage.Common.Models.FormattableResource;
 
 namespace EasyStorage.Common.Modules.Stock.Product.Services;
 
