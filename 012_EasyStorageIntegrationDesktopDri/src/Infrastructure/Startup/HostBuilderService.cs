@@ -29,7 +29,7 @@ public class HostBuilderService
                 // The logger is configured from a container service so it can use registered
                 // options; it initialises only once.
                 var configurationService = serviceProvider.GetService<SerilogLoggerConfigurationService>()!;
-                configurationService.InitializeIfNotInitialized(loggerConfiguration, enrichers: new[] { new SerilogGlobalContextEnricher(serviceProvider), new ExceptionDataEnricher() });
+                configurationService.InitializeIfNotInitialized(loggerConfiguration, enrichers: [new SerilogGlobalContextEnricher(serviceProvider), new ExceptionDataEnricher()]);
             }, false, true);
 
         // Windows service lifetime is added only on Windows; elsewhere the host runs as a plain

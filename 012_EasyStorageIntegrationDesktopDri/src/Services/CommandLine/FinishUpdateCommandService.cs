@@ -48,10 +48,10 @@ public class FinishUpdateCommandService
 
         try
         {
-            _loggerService.CreateEvent("Finish update - starting").LogInfo();
-            _loggerService.CreateEvent("Finish update - arguments: {0}, {1}, {2}", installedDriverPath, downloadedDriverPath, _globalState.RunningAsWindowsService).LogInfo();
+            _loggerService.CreateEvent($"Finish update - starting").LogInfo();
+            _loggerService.CreateEvent($"Finish update - arguments: {installedDriverPath}, {downloadedDriverPath}, {_globalState.RunningAsWindowsService}").LogInfo();
 
-            _loggerService.CreateEvent("Finish update - Waiting for previous driver to finish").LogInfo();
+            _loggerService.CreateEvent($"Finish update - Waiting for previous driver to finish").LogInfo();
             // Fixed five-second wait so the old process can exit and release its files before they
             // are moved.
             await Task.Delay(5000);
@@ -72,30 +72,30 @@ public class FinishUpdateCommandService
 
                 if (Directory.Exists(installedDriverDirectoryPath))
                 {
-                    _loggerService.CreateEvent("Finish update - move directory {0} to {1}", installedDriverDirectoryPath, driverUpdateBackupDirectoryPath).LogInfo();
+                    _loggerService.CreateEvent($"Finish update - move directory {installedDriverDirectoryPath} to {driverUpdateBackupDirectoryPath}").LogInfo();
                     // The installed directory is moved aside whole, so the copy below lands in a
                     // directory that no longer exists and is created fresh.
                     Directory.Move(installedDriverDirectoryPath, driverUpdateBackupDirectoryPath);
                 }
 
-                _loggerService.CreateEvent("Finish update - move directory {0} to {1}", downloadDriverDirectoryPath, installedDriverDirectoryPath).LogInfo();
+                _loggerService.CreateEvent($"Finish update - move directory {downloadDriverDirectoryPath} to {installedDriverDirectoryPath}").LogInfo();
 
                 // The new files are copied rather than moved, so the download directory stays in
                 // place.
                 CopyDirectory(downloadDriverDirectoryPath, installedDriverDirectoryPath);
 
-                _loggerService.CreateEvent("Finish update - updated driver").LogInfo();
+                _loggerService.CreateEvent($"Finish update - updated driver").LogInfo();
             }
         }
         catch (Exception e)
         {
             try
             {
-                _loggerService.CreateEvent("Finish update - driver update error").AddException(e).LogError();
+                _loggerService.CreateEvent($"Finish update - driver update error").AddException(e).LogError();
 
                 if (!string.IsNullOrWhiteSpace(installedDriverDirectoryPath))
                 {
-                    _loggerService.CreateEvent("Finish update - driver update error move back directory {0} to {1}", driverUpdateBackupDirectoryPath, installedDriverDirectoryPath).LogInfo();
+                    _loggerService.CreateEvent($"Finish update - driver update error move back directory {driverUpdateBackupDirectoryPath} to {installedDriverDirectoryPath}").LogInfo();
                     // Rollback assumes the backup exists. If the failure came before the move,
                     // this throws and the inner catch logs it.
                     Directory.Move(driverUpdateBackupDirectoryPath, installedDriverDirectoryPath);
@@ -103,7 +103,7 @@ public class FinishUpdateCommandService
             }
             catch (Exception e1)
             {
-                _loggerService.CreateEvent("Finish update - driver update rollback error").AddException(e1).LogError();
+                _loggerService.CreateEvent($"Finish update - driver update rollback error").AddException(e1).LogError();
             }
         }
         finally
@@ -116,7 +116,7 @@ public class FinishUpdateCommandService
                 if (OperatingSystem.IsWindows()
                     && _windowsServiceManagerService.IsInstalled())
                 {
-                    _loggerService.CreateEvent("Finish update - starting windows service - {0}", _instanceNameService.GetFullWindowsServiceName()).LogInfo();
+                    _loggerService.CreateEvent($"Finish update - starting windows service - {_instanceNameService.GetFullWindowsServiceName()}").LogInfo();
 
                     _windowsServiceManagerService.Start();
                 }
@@ -126,7 +126,7 @@ public class FinishUpdateCommandService
                 var argumentsBuilder = new ArgumentsBuilder();
                 argumentsBuilder.Add("start");
 
-                _loggerService.CreateEvent("Finish update - starting updated driver - {0}", installedDriverPath).LogInfo();
+                _loggerService.CreateEvent($"Finish update - starting updated driver - {installedDriverPath}").LogInfo();
 
                 // Runs the installed executable with "start", using its own directory as the
                 // working directory.
@@ -137,7 +137,7 @@ public class FinishUpdateCommandService
             }
         }
 
-        _loggerService.CreateEvent("Finish update - done").LogInfo();
+        _loggerService.CreateEvent($"Finish update - done").LogInfo();
     }
 
     void CopyDirectory(string sourceDirectory, string targetDirectory)

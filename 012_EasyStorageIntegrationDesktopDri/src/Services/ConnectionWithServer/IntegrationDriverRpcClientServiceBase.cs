@@ -41,8 +41,7 @@ public abstract class IntegrationDriverRpcClientServiceBase<T> where T : class
             if (_webSocket.State is WebSocketState.Open or WebSocketState.Connecting)
             {
                 _loggerService.CreateEvent(
-                    $"EstablishConnectionAsync invoked when ClientWebSocket state: {_webSocket.State}. " +
-                    $"Endpoint url: {_rpcEndpointUrl}").LogError();
+                    $"EstablishConnectionAsync invoked when ClientWebSocket state: {_webSocket.State}. Endpoint url: {_rpcEndpointUrl}").LogError();
             }
         }
 

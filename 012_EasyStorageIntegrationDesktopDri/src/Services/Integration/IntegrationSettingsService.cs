@@ -6,7 +6,7 @@ using EasyStorage.Integration.Desktop.Driver.Infrastructure.Configuration;
 using EasyStorage.Integration.Desktop.Driver.Infrastructure.Http;
 using EasyStorage.Web.Api.Integration.Modules.Integration;
 using Microsoft.Extensions.Options;
-using static EasyStorage.Web.Api.Integration.Modules.Integration.Integration;
+using EasyStorage.Web.Api.Integration.Modules.Integration.Integration;
 using static EasyStorage.Web.Api.Integration.Modules.Integration.Integration.GetIntegrationSettingsRequest;
 
 namespace EasyStorage.Integration.Desktop.Driver.Services.Integration;

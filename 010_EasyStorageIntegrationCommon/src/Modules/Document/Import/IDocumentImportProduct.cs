@@ -1,0 +1,6 @@
+namespace EasyStorage.Integration.Common.Modules.Document.Import
+{
+    public interface IDocumentImportProduct : IDocumentImportStockItem
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Integration.Common.Modules.Purchase.Purchase
+{
+    public interface IPurchaseStockItemImport
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Integration.Common.Modules.Sale.Sale
+{
+    public interface ISaleImport
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace EasyStorage.Integration.Common.Modules.Sale.Sale
+{
+    public interface ISaleSourceTypeImport
+    {
+        string Reference { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EasyStorage.Integration.Common.Modules.Sale.Sale
+{
+    public enum SaleTypeImport
+    {
+        Sale,
+        SalesSale,
+        Normal,
+    }
+}

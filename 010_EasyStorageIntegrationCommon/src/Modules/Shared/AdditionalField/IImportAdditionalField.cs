@@ -1,0 +1,5 @@
+namespace EasyStorage.Integration.Common.Modules.Shared.AdditionalField;
+
+public interface IImportAdditionalField
+{
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Integration.Common.Modules.Stock.ProductSet
+{
+    public interface IProductSetImport
+    {
+    }
+}

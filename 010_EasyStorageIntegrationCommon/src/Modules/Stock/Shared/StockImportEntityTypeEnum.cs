@@ -1,0 +1,8 @@
+namespace EasyStorage.Integration.Common.Modules.Stock.Shared
+{
+    public enum StockImportEntityTypeEnum
+    {
+        Product,
+        ProductSet,
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Integration.Common.Modules.Warehouse.Documents.Enums
+{
+    public enum MovementStatus
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Integration.Common.Modules.Warehouse.Location
+{
+    public interface ILocationImport
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Integration.Common.Modules.Warehouse.Warehouse
+{
+    public interface IWarehouseImport
+    {
+    }
+}
