@@ -24,8 +24,9 @@ public class EasyStorageApiRequestAttribute : Attribute
     public bool RegisterOnlyCustomName { get; }
     public bool Obsolete { get; }
     public string Summary { get; }
+    public bool CreateUpdatedEvent { get; }
 
-    public EasyStorageApiRequestAttribute(string moduleName = null, string requestName = null, bool allowAnonymous = false, string allowRoles = null, string summary = null, string description = null, bool registerOnlyCustomName = false, bool obsolete = false)
+    public EasyStorageApiRequestAttribute(string moduleName = null, string requestName = null, bool allowAnonymous = false, string allowRoles = null, string summary = null, string description = null, bool registerOnlyCustomName = false, bool obsolete = false, bool createUpdatedEvent = true)
     {
         ModuleName = moduleName;
         RequestName = requestName;
@@ -35,6 +36,7 @@ public class EasyStorageApiRequestAttribute : Attribute
         Description = description;
         RegisterOnlyCustomName = registerOnlyCustomName;
         Obsolete = obsolete;
+        CreateUpdatedEvent = createUpdatedEvent;
     }
 }
 

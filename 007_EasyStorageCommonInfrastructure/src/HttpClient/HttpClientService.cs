@@ -113,6 +113,8 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
                 Errors = requestResult.ResponseData?.Errors ?? requestResult.Errors,
                 ErrorMessage = requestResult.ResponseData?.ErrorMessage ?? requestResult.ErrorMessage,
                 ClientErrorException = requestResult.ResponseData?.ClientErrorException ?? requestResult.ClientErrorException,
+                ErrorCode = requestResult.ResponseData?.ErrorCode,
+                ErrorDataDictionary = requestResult.ResponseData?.ErrorDataDictionary,
             };
         }
 

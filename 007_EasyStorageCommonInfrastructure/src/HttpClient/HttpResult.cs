@@ -13,6 +13,11 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
         public ErrorType? ClientErrorType { get; set; }
         public Exception? ClientErrorException { get; set; }
         public string ResponseContent { get; set; } = default!;
+        /// <summary>
+        /// The mobile API's error code and its data, as the server sends them beside the errors.
+        /// </summary>
+        public BusinessLogicErrorCode? ErrorCode { get; set; }
+        public Dictionary<string, string>? ErrorDataDictionary { get; set; }
     }
 
     public class HttpResult<T> : HttpResult, IClientFormattedErrorProvider

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using EasyStorage.Common.Infrastructure.Extensions;
 using EasyStorage.Common.Infrastructure.Logger;
-using EasyStorage.Common.Infrastructure.Logger.Events;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
 using MvvmCross;
 using MvvmCross.Base;

@@ -1,5 +1,4 @@
 using System.Net;
-using EasyStorage.Common.Infrastructure.Helpers;
 using EasyStorage.Common.Infrastructure.HttpClient;
 using EasyStorage.Common.Infrastructure.Json;
 using EasyStorage.Common.Infrastructure.Logger;
@@ -90,7 +89,7 @@ public class HttpApiClientFactory
 
         return _httpClientServiceFactory.GetClient(apiBaseUrl,
 
-            onBeforeExecutionCallback: (request) =>
+            beforeRequestCallback: (request) =>
             {
                 requestExecutionStart = _timeService.GetCurrentDateTime();
 
@@ -110,7 +109,7 @@ public class HttpApiClientFactory
                 catch (Exception e)
                 {
                     _loggerService
-                        .CreateEvent("Error when adding last user action")
+                        .CreateEvent($"Error when adding last user action")
                         .AddException(e)
                         .LogInfo();
                 }
@@ -121,7 +120,7 @@ public class HttpApiClientFactory
                 return Task.CompletedTask;
             }
             ,
-            onAfterExecutionCallback: (request, result) =>
+            afterRequestCallback: (request, result) =>
             {
                 _progressMessageService.HideProgressMessage(request.GetRequestId());
 
@@ -137,7 +136,7 @@ public class HttpApiClientFactory
                 catch (Exception e)
                 {
                     _loggerService
-                        .CreateEvent("Error when adding last user action")
+                        .CreateEvent($"Error when adding last user action")
                         .AddException(e)
                         .LogInfo();
                 }
@@ -150,7 +149,7 @@ public class HttpApiClientFactory
                         loggerContextScope.SetProperty(new LoggerContextProperty("ResultErrorMessage",
                             result.ErrorMessage, true));
                         loggerContextScope.SetProperty(new LoggerContextProperty("ResultStatusCode",
-                            result.ClientStatusCode, true));
+                            result.StatusCode, true));
                         loggerContextScope.SetProperty(new LoggerContextProperty("ResultErrorDataDictionary",
                             result.ErrorDataDictionary, true));
 
@@ -181,12 +180,12 @@ public class HttpApiClientFactory
                     }
                     else if (result.ClientErrorType != ErrorType.Conversion)
                     {
-                        switch (result.ClientStatusCode)
+                        switch (result.StatusCode)
                         {
-                            case StatusCode.UnprocessableEntity:
+                            case HttpStatusCode.UnprocessableEntity:
                                 break;
-                            case StatusCode.Unauthorized:
-                            case StatusCode.Forbidden:
+                            case HttpStatusCode.Unauthorized:
+                            case HttpStatusCode.Forbidden:
                                 _notificationService.NotifyLong(_localizationService.GetString(
                                     "global_authorization_error"));
                                 break;
@@ -232,7 +231,7 @@ public class HttpApiClientFactory
                 return Task.CompletedTask;
             }
             ,
-            onBeforeExecutionPolicyCallback: (request) =>
+            beforeExecutionPolicyCallback: (request) =>
             {
                 try
                 {
@@ -247,7 +246,7 @@ public class HttpApiClientFactory
                 return Task.CompletedTask;
             }
             ,
-            onAfterExecutionPolicyCallback: (request) =>
+            afterExecutionPolicyCallback: (request) =>
             {
                 try
                 {
@@ -262,7 +261,7 @@ public class HttpApiClientFactory
                 return Task.CompletedTask;
             }
             ,
-            onBeforeInternalClientCallback: (request) =>
+            beforeInternalClientCallback: (request) =>
             {
                 try
                 {
@@ -277,7 +276,7 @@ public class HttpApiClientFactory
                 return Task.CompletedTask;
             }
             ,
-            onAfterInternalClientCallback: (request) =>
+            afterInternalClientCallback: (request) =>
             {
                 try
                 {
@@ -292,9 +291,9 @@ public class HttpApiClientFactory
                 return Task.CompletedTask;
             }
             ,
-            onError: onErrorCallback
+            onErrorCallback: onErrorCallback
             ,
-            getErrorType: (ex) =>
+            additionalResultErrorTypeHandler: (ex) =>
             {
                 if (_javaNativeToDotnetExceptionConverter.Convert(ex) is WebException)
                 {

@@ -1,4 +1,3 @@
-using EasyStorage.Mobile.Core.Infrastructure.Contracts;
 using EasyStorage.Mobile.Core.Infrastructure.Intents;
 
 namespace EasyStorage.Mobile.Core.Infrastructure.Scanner

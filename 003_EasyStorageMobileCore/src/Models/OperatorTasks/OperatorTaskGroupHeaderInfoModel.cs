@@ -4,7 +4,6 @@ using System.Drawing;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTaskGroup;
 using EasyStorage.Common.Modules.Sale.MultiPick;
 using EasyStorage.Common.Modules.Sale.Sale;
-using EasyStorage.Mobile.Core.Models.Enums;
 using EasyStorage.Mobile.Core.Models.OperatorTasks.Filters;
 using MvvmCross.ViewModels;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using EasyStorage.Common.Modules.Configuration.Tenant.TenantSettingsViewModel;
+using static EasyStorage.Common.Modules.Configuration.Tenant.TenantSettingsViewModel;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTaskGroup;
 using EasyStorage.Common.Modules.Sale.MultiPick;
 using EasyStorage.Common.Modules.Sale.Sale;
@@ -15,8 +15,8 @@ using EasyStorage.Mobile.Core.Infrastructure.Resources;
 using EasyStorage.Mobile.Core.Infrastructure.Sale;
 using EasyStorage.Mobile.Core.Infrastructure.TimeZone;
 using EasyStorage.Mobile.Core.Modules.Sale.Sale.Services;
-using EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR.MobileNotificationHubConfiguration;
-using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView.GetOperatorTasksRequest;
+using static EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR.MobileNotificationHubConfiguration;
+using static EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView.GetOperatorTasksRequest;
 using MvvmCross.ViewModels;
 
 namespace EasyStorage.Mobile.Core.Models.OperatorTasks

@@ -1,4 +1,3 @@
-using EasyStorage.Common.Modules.Sale.Control;
 
 namespace EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView
 {

@@ -1,5 +1,4 @@
 using EasyStorage.Common.Modules.Warehouse.Storage;
-using EasyStorage.Common.Modules.Warehouse.Storage.Weight;
 
 namespace EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskPickView
 {

@@ -1,4 +1,3 @@
-using EasyStorage.Common.Modules.Digitalization.Image;
 using EasyStorage.Common.Modules.Sale.MultiPick;
 using EasyStorage.Common.Modules.Warehouse.Storage;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Warehouse.Storage.StorageInputControlView;

@@ -2,7 +2,7 @@ using EasyStorage.Common.Infrastructure.Api;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTaskGroup;
 using EasyStorage.Common.Modules.Warehouse.Location;
 using EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR;
-using EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR.MobileNotificationHubConfiguration;
+using static EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR.MobileNotificationHubConfiguration;
 using System;
 using System.Collections.Generic;
 using System.Linq;

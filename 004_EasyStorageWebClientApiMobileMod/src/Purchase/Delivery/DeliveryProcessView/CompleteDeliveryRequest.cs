@@ -1,5 +1,4 @@
 using EasyStorage.Common.Infrastructure.Api;
-using EasyStorage.Common.Modules.Purchase.DeliveryProcess.View._grid._models;
 using System;
 
 namespace EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView

@@ -1,5 +1,4 @@
 using EasyStorage.Common.Infrastructure.Api;
-using EasyStorage.Common.Modules.Purchase.PutAway.PutAwayCreation.AutoPutAway;
 using System;
 
 namespace EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EasyStorage.Common.Infrastructure.Api;
-using EasyStorage.Common.Infrastructure.Api.Response;
 
 namespace EasyStorage.Web.Client.Api.Mobile.Modules.Warehouse.Storage.StorageView
 {

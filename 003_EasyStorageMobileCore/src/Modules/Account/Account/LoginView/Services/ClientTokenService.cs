@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using EasyStorage.Common.Infrastructure.Api;
 using EasyStorage.Common.Infrastructure.HttpClient;
 using EasyStorage.Mobile.Core.Infrastructure.Http;
-using EasyStorage.Mobile.Core.Modules.Account.Account.ChangingPasswordView.Models.AAD;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Account.Account.LoginView;
 
 namespace EasyStorage.Mobile.Core.Modules.Account.Account.LoginView.Services

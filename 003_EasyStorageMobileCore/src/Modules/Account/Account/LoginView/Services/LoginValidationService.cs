@@ -2,7 +2,6 @@ using System.Security.Cryptography;
 using System.Text;
 using EasyStorage.Common.Infrastructure.Api;
 using EasyStorage.Mobile.Core.Infrastructure.AdminSso;
-using EasyStorage.Mobile.Core.Infrastructure.HttpClient;
 using EasyStorage.Mobile.Core.Infrastructure.Localization;
 using EasyStorage.Mobile.Core.Infrastructure.Notification;
 using EasyStorage.Mobile.Core.Modules.Account.Account.LoginView.Services;

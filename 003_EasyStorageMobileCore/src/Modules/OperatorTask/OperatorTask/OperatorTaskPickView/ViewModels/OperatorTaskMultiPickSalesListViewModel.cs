@@ -9,7 +9,6 @@ using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Models.OperatorTasks.TaskTypes.Pick;
 using EasyStorage.Mobile.Core.Models.OperatorTasks;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupView.ViewModels;
-using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskPickView.Commands;
 using MvvmCross.ViewModels;
 using System.Collections.Generic;
 using System.Linq;

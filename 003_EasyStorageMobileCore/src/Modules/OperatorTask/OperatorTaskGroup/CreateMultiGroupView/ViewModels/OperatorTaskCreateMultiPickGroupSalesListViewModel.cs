@@ -1,6 +1,5 @@
 using EasyStorage.Common.Infrastructure.Exceptions;
 using EasyStorage.Common.Infrastructure.HttpClient;
-using EasyStorage.Common.Infrastructure.Roles;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.CreateMultiGroupView.Models;

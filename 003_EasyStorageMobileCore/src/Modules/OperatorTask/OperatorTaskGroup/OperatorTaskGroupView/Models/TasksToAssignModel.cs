@@ -18,7 +18,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
             SetNestedItemsIsCheckedProperty = setNestedItemsIsCheckedProperty;
         }
 
-        public TasksToAssignModel(Guid partGuid, Guid taskId, OperatorTask.OperatorTaskType taskType, int drawableId,
+        public TasksToAssignModel(Guid partGuid, Guid taskId, OperatorTaskType taskType, int drawableId,
             string locationBarcode, double weight, Action updateCheckedTasksInfo)
         {
             PartGuid = partGuid;
@@ -49,7 +49,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
         }
 
         public Guid TaskId { get; }
-        public OperatorTask.OperatorTaskType TaskType { get; }
+        public OperatorTaskType TaskType { get; }
         public Guid PartGuid { get; }
         public string LocationBarcode { get; }
         public double Weight { get; }

@@ -8,7 +8,6 @@ using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.Sale;
 using EasyStorage.Mobile.Core.Infrastructure.SignalR;
-using EasyStorage.Mobile.Core.Infrastructure.UiDispatcher;
 using EasyStorage.Mobile.Core.Models.Messenger.OperatorTasks;
 using EasyStorage.Mobile.Core.Models.OperatorTasks;
 using EasyStorage.Mobile.Core.Modules.Sale.Sale.Services;

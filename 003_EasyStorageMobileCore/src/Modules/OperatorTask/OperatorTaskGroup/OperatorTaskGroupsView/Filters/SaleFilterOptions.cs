@@ -45,7 +45,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
     public class TaskGroupTypeOption : Infrastructure.BaseViewModels.BaseViewModel
     {
         private bool _isChecked;
-        public Common.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupType Id { get; set; }
+        public EasyStorage.Common.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupType Id { get; set; }
         public string Name { get; set; }
         public bool IsChecked
         {

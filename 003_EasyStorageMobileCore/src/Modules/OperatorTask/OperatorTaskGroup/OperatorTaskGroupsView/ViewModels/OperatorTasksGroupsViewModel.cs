@@ -25,8 +25,6 @@ using EasyStorage.Mobile.Core.Modules.Sale.Sale.Services;
 using EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.CreateMultiGroupView.ViewModels;
-using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskMulti.EditTaskMulti.ViewModels;
-using EasyStorage.Mobile.Core.Models.MultiPick;
 
 namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView.ViewModels
 {

@@ -1,7 +1,6 @@
 using System.Drawing;
 using EasyStorage.Common.Infrastructure.Display;
 using EasyStorage.Common.Infrastructure.Extensions;
-using EasyStorage.Common.Infrastructure.Interfaces;
 using EasyStorage.Common.Modules.Purchase.Delivery;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryListView;
 using MvvmCross.ViewModels;

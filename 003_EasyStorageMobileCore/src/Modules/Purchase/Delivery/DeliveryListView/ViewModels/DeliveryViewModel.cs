@@ -1,21 +1,11 @@
 using System.Windows.Input;
 using EasyStorage.Common.Infrastructure.Api;
 using EasyStorage.Common.Infrastructure.Extensions;
-using EasyStorage.Common.Modules.General.Url;
-using EasyStorage.Common.Modules.Masters.GoodsReceipt;
-using EasyStorage.Common.Modules.Masters.Warehouse.Product;
-using EasyStorage.Common.Modules.Masters.Warehouse.Purchase.Delivery;
-using EasyStorage.Common.Modules.Masters.Warehouse.WarehouseProcess;
 using EasyStorage.Common.Modules.Purchase.Delivery;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.Localization;
-using EasyStorage.Mobile.Core.Infrastructure.Resource;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
-using EasyStorage.Mobile.Core.Infrastructure.Services.Authorization;
-using EasyStorage.Mobile.Core.Infrastructure.Services.Logging;
-using EasyStorage.Mobile.Core.Infrastructure.Services.Resource;
-using EasyStorage.Mobile.Core.Infrastructure.Signalr;
 using EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryListView.Models;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Models;
@@ -24,7 +14,6 @@ using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryListVi
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
-using Delivery = EasyStorage.Common.Modules.Purchase.Delivery.Delivery;
 
 namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryListView.ViewModels;
 

@@ -1,5 +1,4 @@
 using EasyStorage.Mobile.Core.Infrastructure.Localization;
-using EasyStorage.Web.Client.Api.Mobile.Modules.Warehouse.Product;
 
 namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Formatters;
 

@@ -4,7 +4,6 @@ using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryListView.Models;
 using EasyStorage.Mobile.Core.Models.Product;
-using EasyStorage.Web.Client.Api.Mobile.Modules.Asset;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView;
 using System.Windows.Input;
 

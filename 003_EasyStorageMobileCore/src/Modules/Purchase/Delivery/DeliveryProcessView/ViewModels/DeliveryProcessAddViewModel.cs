@@ -17,7 +17,6 @@ using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess;
 using EasyStorage.Mobile.Core.Models.Product;
-using EasyStorage.Web.Client.Api.Mobile.Modules.Identification;
 using EasyStorage.Mobile.Core.Models.Shared;
 using EasyStorage.Mobile.Core.Models.Storage;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView;

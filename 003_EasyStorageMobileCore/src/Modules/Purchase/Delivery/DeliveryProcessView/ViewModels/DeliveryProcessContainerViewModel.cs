@@ -14,7 +14,6 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
-using EasyStorage.Mobile.Core.Infrastructure.Decorator;
 
 namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.ViewModels
 {

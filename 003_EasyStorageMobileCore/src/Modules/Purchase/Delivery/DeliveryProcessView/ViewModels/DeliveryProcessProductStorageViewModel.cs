@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using EasyStorage.Common.Infrastructure.Api;
-using EasyStorage.Mobile.Core.Infrastructure.Decorator;
 using EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView;

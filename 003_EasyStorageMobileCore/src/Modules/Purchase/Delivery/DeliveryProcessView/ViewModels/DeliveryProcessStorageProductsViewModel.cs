@@ -2,7 +2,6 @@ using EasyStorage.Common.Infrastructure.HttpClient;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess;
-using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryClosing.Models;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryListView.Models;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView;

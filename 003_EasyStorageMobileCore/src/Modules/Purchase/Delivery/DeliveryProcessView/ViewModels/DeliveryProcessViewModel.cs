@@ -1,5 +1,4 @@
 using System.Drawing;
-using EasyStorage.Mobile.Core.Infrastructure.ApiClientBase;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Models.EventArgs;
@@ -12,9 +11,6 @@ using EasyStorage.Common.Infrastructure.Api;
 using MvvmCross.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.ViewModels;
 using EasyStorage.Mobile.Core.Models.Product;
-using EasyStorage.Web.Client.Api.Mobile.Modules.Location;
-using EasyStorage.Web.Client.Api.Mobile.Common;
-using EasyStorage.Mobile.Core.Infrastructure.HttpClient;
 
 namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.ViewModels
 {

@@ -9,7 +9,6 @@ using EasyStorage.Mobile.Core.Models.Storage;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Formatters;
 using EasyStorage.Common.Infrastructure;
 using EasyStorage.Common.Infrastructure.Api;
-using EasyStorage.Common.Infrastructure.Utils;
 using MvvmCross.Commands;
 using System.Windows.Input;
 

@@ -4,14 +4,11 @@ using EasyStorage.Common.Infrastructure.Api;
 using EasyStorage.Common.Infrastructure.Exceptions;
 using EasyStorage.Common.Infrastructure.HttpClient;
 using EasyStorage.Web.Client.Api.Mobile;
-using EasyStorage.Web.Client.Api.Mobile.Modules.Stock.Product.ProductSearchView;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Command;
 using EasyStorage.Mobile.Core.Models.Product;
-using EasyStorage.Common.Constants;
 using EasyStorage.Mobile.Core.Infrastructure.FormattedText;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductsView.Services;
-using EasyStorage.Mobile.Core.Modules.Stock.Products.ScanProductCodeViewModel.ViewModels;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 

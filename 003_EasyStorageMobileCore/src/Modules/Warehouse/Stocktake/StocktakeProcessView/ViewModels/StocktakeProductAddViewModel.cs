@@ -5,11 +5,8 @@ using EasyStorage.Common.Modules.OperatorTask;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Command;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
-using EasyStorage.Mobile.Core.Infrastructure.Dialogs.Presets;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
-using EasyStorage.Mobile.Core.Infrastructure.FormValidators.Attributes;
 using EasyStorage.Mobile.Core.Infrastructure.Navigation;
-using EasyStorage.Mobile.Core.Interfaces.ViewModels.Product;
 using EasyStorage.Mobile.Core.Models.Messenger.Control;
 using EasyStorage.Mobile.Core.Models.Messenger.OperatorTasks.TaskCompleted;
 using EasyStorage.Mobile.Core.Models.Messenger.StocktakeProducts;
@@ -22,7 +19,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using ModelBase = EasyStorage.Mobile.Core.Infrastructure.BaseModels.ModelBase;
 
 namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.ViewModels
 {

@@ -1,12 +1,8 @@
 using EasyStorage.Common.Infrastructure.HttpClient;
-using EasyStorage.Common.Infrastructure.HttpClient.Extensions;
 using EasyStorage.Common.Modules.Warehouse.Storage;
 using EasyStorage.Common.Modules.Warehouse.Zone;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
-using EasyStorage.Mobile.Core.Infrastructure.CustomResults;
-using EasyStorage.Mobile.Core.Infrastructure.Enums.Plugins;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
-using EasyStorage.Mobile.Core.Infrastructure.Plugins.TimerRepeater;
 using EasyStorage.Mobile.Core.Models.Storage;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Warehouse.Storage.StorageInputControlView;
 using MvvmCross.Commands;
@@ -98,8 +94,8 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlV
             get { return _allowedZoneTypesByStorageType; }
             set { SetProperty(ref _allowedZoneTypesByStorageType, value); }
         }
-        private Dictionary<StorageType, List<Common.Modules.Warehouse.Storage.StorageTypeInZone>> _allowedStorageTypesInZoneByStorageType;
-        public Dictionary<StorageType, List<Common.Modules.Warehouse.Storage.StorageTypeInZone>> AllowedStorageTypesInZoneByStorageType
+        private Dictionary<StorageType, List<EasyStorage.Common.Modules.Warehouse.Storage.StorageTypeInZone>> _allowedStorageTypesInZoneByStorageType;
+        public Dictionary<StorageType, List<EasyStorage.Common.Modules.Warehouse.Storage.StorageTypeInZone>> AllowedStorageTypesInZoneByStorageType
         {
             get { return _allowedStorageTypesInZoneByStorageType; }
             set { SetProperty(ref _allowedStorageTypesInZoneByStorageType, value); }

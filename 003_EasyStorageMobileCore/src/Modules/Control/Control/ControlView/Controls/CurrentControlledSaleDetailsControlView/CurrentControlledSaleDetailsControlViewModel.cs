@@ -9,7 +9,6 @@ using MvvmCross.ViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Sale;
 using System.Drawing;
 using System.Text.Encodings.Web;
-using Common.Infrastructure.Extensions;
 
 public class CurrentControlledSaleDetailsControlViewModel :
     BaseViewModel
@@ -79,7 +78,7 @@ public class CurrentControlledSaleDetailsControlViewModel :
             Guid id,
             string saleNumber,
             string? saleReferenceNumber,
-            Common.Modules.Sale.Sale.SaleState saleStateId,
+            EasyStorage.Common.Modules.Sale.Sale.SaleState saleStateId,
             bool allowDispatchWithMissingProducts,
             string? shippingCustomerName,
             string? shippingCustomerPhoneNumber,
@@ -117,7 +116,7 @@ public class CurrentControlledSaleDetailsControlViewModel :
             Guid id,
             string saleNumber,
             string? saleReferenceNumber,
-            Common.Modules.Sale.Sale.SaleState saleStateId,
+            EasyStorage.Common.Modules.Sale.Sale.SaleState saleStateId,
             bool allowDispatchWithMissingProducts,
             string? shippingCustomerName,
             string? shippingCustomerPhoneNumber,
@@ -158,7 +157,7 @@ public class CurrentControlledSaleDetailsControlViewModel :
         public string? SaleSourceName { get; private init; }
         public string SaleNumber { get; private init; }
         public string? SaleReferenceNumber { get; private init; }
-        public Common.Modules.Sale.Sale.SaleState SaleStateId { get; set; }
+        public EasyStorage.Common.Modules.Sale.Sale.SaleState SaleStateId { get; set; }
         public string? ShippingCustomerPhoneNumber { get; set; }
         public string? ShippingCustomerName { get; set; }
         public string? ShippingCustomerCountryName { get; set; }
@@ -262,7 +261,7 @@ public class CurrentControlledSaleDetailsControlViewModel :
 
         PrintWaybillInControlEnabled = HeaderModel?.PrintWaybillAction is not null;
 
-        PrintWaybillInControlVisible = PrintWaybillInControlEnabled && HeaderModel?.SaleStateId >= Common.Modules.Sale.Sale.SaleState.Packaged;
+        PrintWaybillInControlVisible = PrintWaybillInControlEnabled && HeaderModel?.SaleStateId >= EasyStorage.Common.Modules.Sale.Sale.SaleState.Packaged;
         
         if (HeaderModel != null)
         {
@@ -291,7 +290,7 @@ public class CurrentControlledSaleDetailsControlViewModel :
         }
     }
     
-    private async Task SetTemplate(Common.Modules.Configuration.Tenant.TenantSettingsViewModel.ControlSettingsModel.SaleControlHeaderTemplateModel headerModel)
+    private async Task SetTemplate(EasyStorage.Common.Modules.Configuration.Tenant.TenantSettingsViewModel.ControlSettingsModel.SaleControlHeaderTemplateModel headerModel)
     {
         if (string.IsNullOrWhiteSpace(BaseClassAggregatedService.GlobalStateService.ServerSideTenantSettings.ControlSettings.ControlSaleHeaderTemplate))
         {
@@ -330,7 +329,7 @@ public class CurrentControlledSaleDetailsControlViewModel :
         }
     }
     
-    private Color GetSaleStateColor(Common.Modules.Sale.Sale.SaleState saleStateId)
+    private Color GetSaleStateColor(EasyStorage.Common.Modules.Sale.Sale.SaleState saleStateId)
     {
         return _saleStateColorService.GetSaleStateColor(saleStateId);
     }

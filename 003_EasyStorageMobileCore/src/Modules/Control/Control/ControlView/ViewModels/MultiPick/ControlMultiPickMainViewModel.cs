@@ -7,7 +7,7 @@ using EasyStorage.Common.Modules.Control.Control;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Modules.Common.Services;
-using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Controls.CurrentControlledSaleDetailsControlView.CurrentControlledSaleDetailsControlViewModel;
+using static EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Controls.CurrentControlledSaleDetailsControlView.CurrentControlledSaleDetailsControlViewModel;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Services;
 using MvvmCross.Commands;

@@ -21,7 +21,7 @@ using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Controls.Dispa
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Services;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView;
-using EasyStorage.Web.Client.Api.Mobile.Modules.Shared.Shared.GetSharedDataResponse.TenantSettingsMobileViewModel.ControlSettingsModel;
+using static EasyStorage.Web.Client.Api.Mobile.Modules.Shared.Shared.GetSharedDataResponse.TenantSettingsMobileViewModel.ControlSettingsModel;
 using Serilog.Events;
 
 namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick.TabsView;

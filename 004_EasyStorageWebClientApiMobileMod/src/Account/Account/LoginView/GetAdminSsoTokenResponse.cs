@@ -1,0 +1,7 @@
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.Account.Account.LoginView
+{
+    public class GetAdminSsoTokenResponse
+    {
+        public string AccessToken { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.Account.Account.LoginView
+{
+    public class SaveUserMobileSettingsResponse
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.Models;
+using System.Collections.Generic;
+
+namespace EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView
+{
+    public class GetSaleProductContainerStatsResponse
+    {
+        public List<SaleProductStatsModel> SaleProductStats { get; set; }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+
+namespace EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR
+{
+    /// <summary>
+    /// The messages of the mobile notification hub; each travels under its type's name.
+    /// </summary>
+    public static class MobileNotificationHubConfiguration
+    {
+        public class AssignmentUserModel
+        {
+            public Guid Id { get; set; }
+
+            public string? UserName { get; set; }
+        }
+
+        public class GroupStartedNotification
+        {
+            public Guid OperatorTaskGroupId { get; set; }
+
+            public AssignmentUserModel User { get; set; }
+        }
+
+        public class GroupLeftNotification
+        {
+            public Guid OperatorTaskGroupId { get; set; }
+
+            public AssignmentUserModel User { get; set; }
+        }
+
+        public class GroupAssignmentChangedNotification
+        {
+            public Guid OperatorTaskGroupId { get; set; }
+
+            public List<AssignmentUserModel> AssignedToUsers { get; set; } = new List<AssignmentUserModel>();
+        }
+
+        public class RefreshTenantSettingsNotification
+        {
+        }
+    }
+}
