@@ -114,8 +114,7 @@ public class HttpApiClientFactory
                         .LogInfo();
                 }
 
-                _progressMessageService.ShowProgressMessage(showCancelButton: false, showCancelButtonAfterDelay: true,
-                    progressMessageId: request.GetRequestId());
+                _progressMessageService.ShowProgressMessage(null, progressId: request.GetRequestId());
 
                 return Task.CompletedTask;
             }

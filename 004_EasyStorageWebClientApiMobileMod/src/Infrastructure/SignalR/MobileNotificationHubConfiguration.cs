@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using EasyStorage.Web.Client.Api.Mobile.Modules.Shared.Shared;
 
 namespace EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR
 {
@@ -38,6 +39,7 @@ namespace EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR
 
         public class RefreshTenantSettingsNotification
         {
+            public GetSharedDataResponse SharedData { get; set; }
         }
     }
 }

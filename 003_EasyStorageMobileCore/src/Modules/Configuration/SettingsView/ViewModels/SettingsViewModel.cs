@@ -221,7 +221,7 @@ public class SettingsViewModel : BaseViewModel
         BaseClassAggregatedService.NotificationService.Notify(BaseClassAggregatedService.LocalizationService.GetString("settings_saved"));
         if (logoutToChangeSettings)
         {
-            await _sharedDataService.InitializeAsync(fullInit: true);
+            await _sharedDataService.InitializeAsync(force: true);
             _userLoginService.LogOut();
         }
         else
@@ -236,12 +236,12 @@ public class SettingsViewModel : BaseViewModel
     {
         if (!BaseClassAggregatedService.GlobalStateService.IsDataFromServerInitialized)
         {
-            await _sharedDataService.InitializeAsync(fullInit: true);
+            await _sharedDataService.InitializeAsync(force: true);
         }
 
         if (BaseClassAggregatedService.GlobalStateService.IsDataFromServerInitialized)
         {
-            await _updateToNewVersionService.UpdateIfNeeded(isForcedCheckFromSettings: true);
+            await _updateToNewVersionService.UpdateIfNeeded(forceUpdate: true);
         }
     }
 }

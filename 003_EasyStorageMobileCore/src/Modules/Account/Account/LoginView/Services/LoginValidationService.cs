@@ -24,7 +24,7 @@ namespace EasyStorage.Mobile.Core.Modules.Account.Account.LoginView.Services
         public bool ValidateUserLogin(LoginResult result)
         {
             bool success = false; 
-            if (result == LoginResult.Success)
+            if (result == LoginResult.UserLoggedIn)
             {
                 success = true;
             }

@@ -82,9 +82,9 @@ public class UserLoginService
             }
         }
 
-        if (tokenResult.ClientStatusCode == HttpStatusCode.BadRequest && tokenResult.ClientErrorException != null)
+        if (tokenResult.StatusCode == HttpStatusCode.BadRequest && tokenResult.ClientErrorException != null)
         {
-            _loggerService.CreateEvent("Invalid user name or password")
+            _loggerService.CreateEvent($"Invalid user name or password")
                 .AddException(tokenResult.ClientErrorException)
                 .LogWarning();
         }

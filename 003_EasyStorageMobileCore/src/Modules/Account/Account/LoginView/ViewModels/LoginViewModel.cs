@@ -148,7 +148,7 @@ namespace EasyStorage.Mobile.Core.Modules.Account.Account.LoginView.ViewModels
 
                     BaseClassAggregatedService.ProgressMessageService.ShowProgressMessage(
                         BaseClassAggregatedService.LocalizationService.GetString("login_show_progress_message"),
-                        force: false, canBeHiddenByUI: true, timeoutInMiliseconds: null);
+                        startImmediately: false, canDismiss: true);
                     var result = await _userLoginService.LogIn(_userName, _password);
                     if (_loginValidationService.ValidateUserLogin(result))
                     {

@@ -18,10 +18,10 @@ public class MultiPickSaleSortService : IMultiPickSaleSortService
 		Guid? lastScannedProductSaleId)
 	{
 		bool OrderByPartiallyPickedNotAllowedToDispach(SaleInControlMultiPickModel s) =>
-			s.SaleStateId >= Sale.SaleState.PartiallyPicked || s.AllowDispatchWithMissingProducts;
+			s.SaleStateId >= EasyStorage.Common.Modules.Sale.Sale.SaleState.PartiallyPicked || s.AllowDispatchWithMissingProducts;
 
 		bool OrderByCancelled(SaleInControlMultiPickModel s) =>
-			s.SaleStateId != Sale.SaleState.CancelledSale;
+			s.SaleStateId != EasyStorage.Common.Modules.Sale.Sale.SaleState.CancelledSale;
 
 		return sale
 			.OrderByDescending(s => !lastScannedProductSaleId.HasValue || s.Id == lastScannedProductSaleId)

@@ -26,7 +26,7 @@ public class SaleProductsPresentationService : ISaleProductsPresentationService
             }
             else
             {
-                product.FullProductDescriptionColor = (System.Drawing.Color?)System.Drawing.Color.White;
+                product.FullProductDescriptionColor = System.Drawing.Color.White;
             }
 
             if (product.QuantityControlled == 0 && product.QuantityPickedOnAllContainers < product.QuantityOrdered)

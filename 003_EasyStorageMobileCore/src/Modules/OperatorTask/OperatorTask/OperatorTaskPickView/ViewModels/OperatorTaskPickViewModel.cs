@@ -2,6 +2,7 @@ using EasyStorage.Common.Infrastructure.HttpClient;
 using EasyStorage.Common.Infrastructure.Logger;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
 using EasyStorage.Common.Modules.Warehouse.Storage;
+using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Command;
 using EasyStorage.Mobile.Core.Infrastructure.FormattedText;
 using EasyStorage.Mobile.Core.Infrastructure.TemporaryFeatures.PickWebhook;
@@ -260,7 +261,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
             WatchProperty(nameof(FormValidatorIsFormValid), HandleFinishContainerButtonsVisibility);
             WatchProperty(nameof(Container), HandleFinishContainerButtonsVisibility);
 
-            WatchProperty(nameof(ProductsSelected), SetContainerWeightForecast, firstInvoke: true);
+            WatchProperty(nameof(ProductsSelected), SetContainerWeightForecast);
             WatchProperty(nameof(ProductsSelected), SetIsProductSelected);
             WatchProperty(nameof(Container), SetContainerWeightForecast);
         }
@@ -672,7 +673,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
                 }
 
                 var httpClient = _httpClientServiceFactory.GetClient(webhookConfig.WebhookUrl,
-                    errorHandler: result =>
+                    onErrorCallback: result =>
                     {
                         result.ClientIsErrorHandled = true;
                         _loggerService.CreateEvent($"Pick Webhook error: {result.ErrorMessage}").AddException(result.ClientErrorException).LogWarning();
@@ -691,11 +692,11 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
                             Quantity = sale.QuantityIncreased,
                             PrinterId = controlZoneName
                         });
-                        var result = await httpClient.Execute(request);
+                        var result = await httpClient.Execute<object>(request);
                         if (!result.Success)
                         {
                             BaseClassAggregatedService.LoggerService
-                                .CreateEvent($"Webhook failed while picking: {(int)result.ClientStatusCode} - {result.ErrorMessage}. Url: {webhookConfig.WebhookUrl}")
+                                .CreateEvent($"Webhook failed while picking: {(int)result.StatusCode} - {result.ErrorMessage}. Url: {webhookConfig.WebhookUrl}")
                                 .LogError();
                         }
                     }
@@ -719,7 +720,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
         {
             if (OperatorTaskRowModel.ProductMeasurementUnitId.HasValue)
             {
-                if (MeasurementUnits.CanSplitProduct(OperatorTaskRowModel.ProductMeasurementUnitId.Value) == false)
+                if (MeasurementUnit.CanSplitProduct(OperatorTaskRowModel.ProductMeasurementUnitId.Value) == false)
                     return false;
             }
 
@@ -841,7 +842,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
             }
             catch (Exception ex)
             {
-                BaseClassAggregatedService.LoggerService.CreateEvent("On Back pressed exception").AddException(ex).LogError();
+                BaseClassAggregatedService.LoggerService.CreateEvent($"On Back pressed exception").AddException(ex).LogError();
             }
         }
 

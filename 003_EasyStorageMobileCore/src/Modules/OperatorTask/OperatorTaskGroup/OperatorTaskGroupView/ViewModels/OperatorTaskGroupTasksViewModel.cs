@@ -275,7 +275,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
           DateTimeOffset? lastModificationTime = task.LastModificationTime;
           if (lastModificationTime.HasValue && this.ParentViewModel.TaskGroupModel.CreationInClientTime < lastModificationTime.Value.ToLocalTime())
           {
-            using (IDialogModel dialog = await this.BaseClassAggregatedService.DialogService.CreateDialogWithTextOk("PutAwayTaskHasBeenUpdatedInfoDialog", this.BaseClassAggregatedService.LocalizationService.GetString("put_away_task_has_been_updated_info"), (Func<IDialogModel, Task>) (async _ => await this.StartTaskAndShowTaskForm(task)), (Func<IDialogModel, Task>) null))
+            using (IDialogModel dialog = await this.BaseClassAggregatedService.DialogService.CreateDialogWithTextOk("PutAwayTaskHasBeenUpdatedInfoDialog", this.BaseClassAggregatedService.LocalizationService.GetString("put_away_task_has_been_updated_info"), (Func<IDialogModel, Task>) (async _ => await this.StartTaskAndShowTaskForm(task))))
             {
               await await dialog.Show();
             }

@@ -234,7 +234,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
 
             if (TasksFilterModel.EnableLocationVerticalPlaceFilterOnMobile)
             {
-                request.LocationVerticalPlaceIds = TasksFilterModel.LocationVerticalPlaceOptions.Where(o => o.IsChecked).Select(o => o.Id).ToList<LocationVerticalPlace?>();
+                request.LocationVerticalPlaceIds = TasksFilterModel.LocationVerticalPlaceOptions.Where(o => o.IsChecked).Select(o => (LocationVerticalPlace?)o.Id).ToList();
             }
 
             request.ShowPickMoveBasketTasks = TasksFilterModel.OperatorTaskGroupFilterTaskTypeShowPickMoveBasket;

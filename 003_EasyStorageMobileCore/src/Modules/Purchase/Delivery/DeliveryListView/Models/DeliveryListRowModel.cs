@@ -25,11 +25,11 @@ public class DeliveryListRowModel : MvxViewModel
     public DeliveryListRowModel(GetDeliveriesResponse.DeliveryModel delivery)
     {
         Id = delivery.Id;
-        Header = new OptionalDisplay([delivery.DeliveryNumber, delivery.DeliveryDate.HasValue ? delivery.DeliveryDate.Value.ToString("dd.MM.yyyy") : ""]).Text;
+        Header = new OptionalDisplay(delivery.DeliveryNumber, delivery.DeliveryDate.HasValue ? delivery.DeliveryDate.Value.ToString("dd.MM.yyyy") : "").Text;
         var description = delivery.DeliveryPurchases?.SelectMany(dp =>
                 new[]
                 {
-                    new OptionalDisplay([dp.PurchaseNumber, dp.PurchaseReferenceNumber]).Text,
+                    new OptionalDisplay(dp.PurchaseNumber, dp.PurchaseReferenceNumber).Text,
                     dp.SupplierName.TruncateIfLonger(60, true),
                 }).ToList();
         description?.Add(delivery.Comment);

@@ -78,8 +78,8 @@ public class DeliveryViewModel : BaseViewModel, IDisposable
         var deliveryListModels = (await BaseClassAggregatedService.HttpApiClientFactory
                 .GetMobileApiAuthorizedClient()
                 .Execute(new GetDeliveriesRequest(skip: fetchedPages * PageSize,
-                    count: PageSize,
-                    keyword: Filter)))
+                    take: PageSize,
+                    filter: Filter)))
             .ResponseData?.Deliveries;
 
         lock (Lock)
@@ -110,9 +110,9 @@ public class DeliveryViewModel : BaseViewModel, IDisposable
     private string GetDeliveryStatusDrawableKey(DeliveryState deliveryStateId) =>
         deliveryStateId switch
         {
-            DeliveryState.New => nameof(Drawables.delivery_item_status_new),
-            DeliveryState.InProgress => nameof(Drawables.delivery_item_status_in_progress),
-            _ => nameof(Drawables.delivery_item_status_unknown)
+            DeliveryState.New => "delivery_item_status_new",
+            DeliveryState.InProgress => "delivery_item_status_in_progress",
+            _ => "delivery_item_status_unknown"
         };
 
     public void Dispose()

@@ -23,6 +23,7 @@ using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProces
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Formatters;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Models;
 using GetDeliveryContainersResponse = EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView.GetDeliveryContainersResponse;
+using GetDeliveryContainersRequest = EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess.GetDeliveryContainersRequest;
 using GetDeliveryProductsRequest = EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess.GetDeliveryProductsRequest;
 
 namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.ViewModels

@@ -4,6 +4,7 @@ using EasyStorage.Common.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess;
+using GetDeliveryContainersRequest = EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess.GetDeliveryContainersRequest;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView;
 using MvvmCross.Commands;
@@ -138,8 +139,8 @@ namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.
 
         public void Dispose()
         {
-            BaseClassAggregatedService.Messenger.UnsubscribeIfNotNull(_deliveryContainersFetchedToken);
-            BaseClassAggregatedService.Messenger.UnsubscribeIfNotNull(_deliveryContainerIsLockedPropertyChangedToken);
+            BaseClassAggregatedService.Messenger.UnsubscribeIfNotNull<DeliveryContainersFetched>(_deliveryContainersFetchedToken);
+            BaseClassAggregatedService.Messenger.UnsubscribeIfNotNull<DeliveryStorageIsLockedPropertyChanged>(_deliveryContainerIsLockedPropertyChangedToken);
 
         }
     }

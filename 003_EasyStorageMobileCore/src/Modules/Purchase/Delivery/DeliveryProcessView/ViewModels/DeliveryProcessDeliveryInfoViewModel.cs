@@ -38,7 +38,7 @@ namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.
 
         private void WatchDelivery()
         {
-            WatchProperty(ParentViewModel, nameof(ParentViewModel.Delivery), () =>
+            WatchProperty(ParentViewModel, nameof(ParentViewModel.DeliveryProcessModel), () =>
             {
                 DeliveryPurchases = ParentViewModel
                     ?.DeliveryProcessModel

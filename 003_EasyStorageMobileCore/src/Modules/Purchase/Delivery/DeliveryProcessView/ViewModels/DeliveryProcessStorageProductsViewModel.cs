@@ -2,6 +2,7 @@ using EasyStorage.Common.Infrastructure.HttpClient;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess;
+using GetDeliveryContainersRequest = EasyStorage.Mobile.Core.Models.Messenger.DeliveryProcess.GetDeliveryContainersRequest;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryListView.Models;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView;
@@ -66,7 +67,7 @@ namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.
                 _fetchingStorageDeliveryProducts = true;
             }
 
-            var req = new GetDeliveryProductsRequest(_deliveryContainer.DeliveryId, _deliveryContainer.Id);
+            var req = new EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryProcessView.GetDeliveryProductsRequest(_deliveryContainer.DeliveryId, _deliveryContainer.Id);
             var response = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(req);
 
             lock (Lock)
@@ -164,7 +165,7 @@ namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.
                 {
                     IsReleaseButtonVisible = true;
 
-                    if (response.ErrorCode == Common.Infrastructure.Exceptions.BusinessLogicErrorCode.ContainerWasAlreadyReleased)
+                    if (response.ErrorCode == EasyStorage.Common.Infrastructure.Exceptions.BusinessLogicErrorCode.ContainerWasAlreadyReleased)
                     {
                         BaseClassAggregatedService.NotificationService.Notify(BaseClassAggregatedService.LocalizationService.GetString("delivery_process_container_has_been_already_released"));
 

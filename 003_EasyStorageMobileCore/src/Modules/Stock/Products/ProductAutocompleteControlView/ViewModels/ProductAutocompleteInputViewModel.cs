@@ -131,7 +131,7 @@ namespace EasyStorage.Mobile.Core.Modules.Stock.Products.ProductAutocompleteCont
                 }
 
                 var result = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient()
-                    .Execute(new GetProductsSearchForAutocompleteRequest(productText, OwnerId, itemsCount: 10, exactMatch, IncludeProductQuantity));
+                    .Execute(new GetProductsSearchForAutocompleteRequest(productText, OwnerId, take: 10, exactMatch, IncludeProductQuantity));
 
                 var enteredCode = productText;
 
@@ -209,7 +209,7 @@ namespace EasyStorage.Mobile.Core.Modules.Stock.Products.ProductAutocompleteCont
                     catch (Exception ex)
                     {
                         BaseClassAggregatedService.LoggerService
-                            .CreateEvent("Error during selecting product in autocomplete")
+                            .CreateEvent($"Error during selecting product in autocomplete")
                             .AddException(ex)
                             .LogError();
                     }

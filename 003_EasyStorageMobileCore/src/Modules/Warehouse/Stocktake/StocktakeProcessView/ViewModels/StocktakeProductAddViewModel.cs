@@ -105,9 +105,9 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
                 .Replace("%Products%", string.Join("\n", apiData.ResponseData.Products.Select(p => p.Quantity.ToString() + " x " + p.Code.TruncateIfLonger(20, false)).ToList()));
 
             using (var dialog = await BaseClassAggregatedService.DialogService.CreateDialogWithTextYesNo("StocktakeMakeLocationEmptyDialog",
-                message: BaseClassAggregatedService.LocalizationService.GetString("stocktake_empty_location_info")
+                text: BaseClassAggregatedService.LocalizationService.GetString("stocktake_empty_location_info")
                     .Replace("%Description%", dialogDescriptionText),
-                onClickCallbackYes: async _ =>
+                actionYes: async _ =>
                 {
                     var apiResult = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(
                         new EmptyStorageStocktakeRequest(ParentViewModel.StocktakeProcessModel.StorageId, ParentViewModel.StocktakeProcessModel.StocktakeId));
@@ -116,7 +116,7 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
                     {
                         if (ParentViewModel.StocktakeProcessModel.OperatorTaskId.HasValue && ParentViewModel.StocktakeProcessModel.OperatorTaskId.Value != Guid.Empty)
                         {
-                            BaseClassAggregatedService.Messenger.Publish(new OperatorTaskHasBeenCompleted(this, OperatorTask.OperatorTaskType.StocktakeTask));
+                            BaseClassAggregatedService.Messenger.Publish(new OperatorTaskHasBeenCompleted(this, EasyStorage.Common.Modules.OperatorTask.OperatorTask.OperatorTaskType.StocktakeTask));
                         }
                         else
                         {
@@ -125,7 +125,7 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
                         }
                     }
                 },
-                onClickCallbackNo: _ =>
+                actionNo: _ =>
                 {
                     BaseClassAggregatedService.NotificationService.Notify(BaseClassAggregatedService.LocalizationService.GetString("global_operation_canceled"));
                     return Task.CompletedTask;
@@ -144,7 +144,7 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
             {
                 if (ParentViewModel.StocktakeProcessModel.OperatorTaskId.HasValue && ParentViewModel.StocktakeProcessModel.OperatorTaskId.Value != Guid.Empty)
                 {
-                    BaseClassAggregatedService.Messenger.Publish(new OperatorTaskHasBeenCompleted(this, OperatorTask.OperatorTaskType.StocktakeTask));
+                    BaseClassAggregatedService.Messenger.Publish(new OperatorTaskHasBeenCompleted(this, EasyStorage.Common.Modules.OperatorTask.OperatorTask.OperatorTaskType.StocktakeTask));
                 }
 
                 await Close(new StocktakeProcessResultModel
@@ -250,11 +250,11 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
 
             if (operationResult == FinishStocktakeResult.Success)
             {
-                BaseClassAggregatedService.Messenger.Publish(new StocktakeProductAdded(this));
+                BaseClassAggregatedService.Messenger.Publish(new StocktakeProductAdded(this, false));
 
                 if (ParentViewModel.StocktakeProcessModel.OperatorTaskId.HasValue && ParentViewModel.StocktakeProcessModel.OperatorTaskId.Value != Guid.Empty)
                 {
-                    BaseClassAggregatedService.Messenger.Publish(new OperatorTaskHasBeenCompleted(this, OperatorTask.OperatorTaskType.StocktakeTask));
+                    BaseClassAggregatedService.Messenger.Publish(new OperatorTaskHasBeenCompleted(this, EasyStorage.Common.Modules.OperatorTask.OperatorTask.OperatorTaskType.StocktakeTask));
                 }
 
                 await Close(new StocktakeProcessResultModel() { IsTaskCompleted = true });
@@ -312,14 +312,14 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
                 var finishStocktakeResult = FinishStocktakeResult.Unknown;
 
                 using (var dialog = await BaseClassAggregatedService.DialogService.CreateDialogWithTextYesNo("StocktakeMissingRequestedProductsDialog",
-                    message: BaseClassAggregatedService.LocalizationService.GetString("stocktake_missing_requested_products_info")
+                    text: BaseClassAggregatedService.LocalizationService.GetString("stocktake_missing_requested_products_info")
                         .Replace("%ProductsListDescription%", dialogDescriptionText),
-                    onClickCallbackYes: async _ =>
+                    actionYes: async _ =>
                     {
                         var sendRequestResult = await SendFinishStocktakeRequest();
                         finishStocktakeResult = sendRequestResult ? FinishStocktakeResult.Success : FinishStocktakeResult.Failure;
                     },
-                    onClickCallbackNo: _ =>
+                    actionNo: _ =>
                     {
                         finishStocktakeResult = FinishStocktakeResult.CancelledByUser;
                         return Task.CompletedTask;

@@ -178,19 +178,18 @@ public class StorageDetailsViewModel : BaseViewModel<StorageDetailsModel>
         {
             using var dialog = await BaseClassAggregatedService.DialogService.CreateDialogWithTextInputPositiveNegative(
                 dialogId: "SetIsLockedPropertyDialog",
-                content: BaseClassAggregatedService.LocalizationService.GetString("storage_lock_reason_dialog_text"),
-                positiveButtonText: BaseClassAggregatedService.LocalizationService.GetString("global_ok"),
-                positiveButtonHandler: async (_, reason) =>
+                text: BaseClassAggregatedService.LocalizationService.GetString("storage_lock_reason_dialog_text"),
+                textPositive: BaseClassAggregatedService.LocalizationService.GetString("global_ok"),
+                actionPositive: async (_, reason) =>
                 {
                     await SendAndProcessRequestToChangeIsLockedProperty(true, reason);
                 },
-                negativeButtonText: BaseClassAggregatedService.LocalizationService.GetString("global_cancel"),
-                negativeButtonHandler: (_, _) =>
+                textNegative: BaseClassAggregatedService.LocalizationService.GetString("global_cancel"),
+                actionNegative: (_, _) =>
                 {
                     // Intentionally empty. No action required on cancel.
                     return Task.CompletedTask;
                 },
-                neutralButtonText: null,
                 options: new()
                 {
                     Title = BaseClassAggregatedService.LocalizationService.GetString("storage_lock_reason_dialog_title"),

@@ -9,6 +9,7 @@ using MvvmCross.ViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Sale;
 using System.Drawing;
 using System.Text.Encodings.Web;
+using EasyStorage.Common.Infrastructure.Extensions;
 
 public class CurrentControlledSaleDetailsControlViewModel :
     BaseViewModel
@@ -266,27 +267,31 @@ public class CurrentControlledSaleDetailsControlViewModel :
         if (HeaderModel != null)
         {
             await SetTemplate(
-                new(
-                    HeaderModel.Id,
-                    HeaderModel.SaleComment,
-                    HeaderModel.SaleSourceName,
-                    HeaderModel.SaleNumber,
-                    HeaderModel.SaleReferenceNumber,
-                    HeaderModel.SaleStateId,
-                    HeaderModel.ShippingCustomerPhoneNumber,
-                    HeaderModel.ShippingCustomerName,
-                    HeaderModel.ShippingCustomerCountryName,
-                    HeaderModel.CarrierName,
-                    HeaderModel.SaleProductsWeight,
-                    HeaderModel.AllowDispatchWithMissingProducts,
-                    HeaderModel.SaleTags,
-                    HeaderModel.AdditionalFields,
-                    HeaderModel.LocationBarcode,
-                    HeaderModel.ControledQuantity,
-                    HeaderModel.ContainerCode,
-                    HeaderModel.SingleProductDefaultConsumablePackageName
-                )
-            );
+                new()
+                {
+                    Sale = new()
+                    {
+                        Id = HeaderModel.Id,
+                        Number = HeaderModel.SaleNumber,
+                        ReferenceNumber = HeaderModel.SaleReferenceNumber,
+                        StateName = HeaderModel.SaleStateId.ToString(),
+                        Comment = HeaderModel.SaleComment,
+                        SourceName = HeaderModel.SaleSourceName,
+                        ProductsWeight = (decimal)HeaderModel.SaleProductsWeight,
+                        Tags = HeaderModel.SaleTags,
+                        AdditionalFields = HeaderModel.AdditionalFields
+                    },
+                    Receiver = new() { Name = HeaderModel.ShippingCustomerName, Phone = HeaderModel.ShippingCustomerPhoneNumber, Country = new() { Name = HeaderModel.ShippingCustomerCountryName } },
+                    Carrier = new() { Name = HeaderModel.CarrierName },
+                    Location = new() { Barcode = HeaderModel.LocationBarcode },
+                    Container = new() { Barcode = HeaderModel.ContainerCode },
+                    Control = new() { ControlledQuantity = HeaderModel.ControledQuantity },
+                    Settings = new()
+                    {
+                        AllowDispatchWithMissingProducts = HeaderModel.AllowDispatchWithMissingProducts,
+                        SingleProductDefaultConsumablePackageName = HeaderModel.SingleProductDefaultConsumablePackageName
+                    }
+                });
         }
     }
     

@@ -197,7 +197,7 @@ public class ControlMultiPickMainViewModel : ParentBaseViewModel<SaleListRowMode
         {
             DataModel.SaleProductsStats = new MvxObservableCollection<SaleProductStatViewModel>(
                 _saleProductsPresentationService.SortSaleProducts(DataModel.SaleProductsStats.ToList(), productId, saleId));
-            _saleProductsPresentationService.SetProductsStatsColors(DataModel.SaleProductsStats.ToList(), saleId: saleId);
+            _saleProductsPresentationService.SetProductsStatsColors(DataModel.SaleProductsStats.ToList(), lastScannedProductSaleId: saleId);
         }
 
         CheckIfControlCanBeFinished();

@@ -128,14 +128,13 @@ public class ControlSingleSaleDataModel : BaseViewModel
             SaleProductsStats = new MvxObservableCollection<SaleProductStatViewModel>(
                 _saleProductsPresentationService.SortSaleProducts(
                     SaleProductsStats.ToList(),
-                    lastControlledProductId: LastControlledProductId,
-                    quantityRemaining: null,
+                    lastScannedProductId: LastControlledProductId,
+                    lastScannedProductSaleId: null,
                     SelectedContainerId.HasValue));
 
             _saleProductsPresentationService.SetProductsStatsColors(
                 SaleProductsStats.ToList(),
-                SelectedContainerId.HasValue,
-                quantityRemaining: null);
+                SelectedContainerId.HasValue);
         }
     }
 

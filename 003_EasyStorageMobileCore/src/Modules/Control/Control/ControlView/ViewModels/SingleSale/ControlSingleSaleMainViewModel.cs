@@ -10,6 +10,8 @@ using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Services;
 using EasyStorage.Mobile.Core.Modules.Common.Services;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView;
+using EasyStorage.Mobile.Core.Infrastructure.Enums;
+using DialogService = EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 
 namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.SingleSale;
 
@@ -43,7 +45,7 @@ public class ControlSingleSaleMainViewModel : ParentBaseViewModel<SaleListRowMod
         DataModel.SelectedContainerId = saleListRowModel.ContainerUnderControlId;
         SingleSaleControlType = BaseClassAggregatedService.GlobalStateService.ServerSideTenantSettings
             .MobileSettings.ControlSettings.SingleSaleDefaultControlType;
-        if (BaseClassAggregatedService.DeviceTypeService.DeviceType == DeviceType.Mobile)
+        if (BaseClassAggregatedService.DeviceTypeService.DeviceType == DeviceTypeEnum.Phone)
         {
             AutomaticallySubmitForm = BaseClassAggregatedService.GlobalStateService.ServerSideTenantSettings.ControlSettings
                 .SingleSaleControlScanPieceByPieceAsDefault;

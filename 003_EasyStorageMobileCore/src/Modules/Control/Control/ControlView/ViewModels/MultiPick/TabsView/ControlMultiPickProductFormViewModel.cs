@@ -21,7 +21,8 @@ using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Controls.Dispa
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Services;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView;
-using static EasyStorage.Web.Client.Api.Mobile.Modules.Shared.Shared.GetSharedDataResponse.TenantSettingsMobileViewModel.ControlSettingsModel;
+using static EasyStorage.Web.Client.Api.Mobile.Modules.Shared.Shared.GetSharedDataResponse;
+using DialogService = EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using Serilog.Events;
 
 namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick.TabsView;
@@ -158,8 +159,7 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
 
                     _dispatchPackagesControlInitialized = true;
                 }
-            },
-            callOnAttachedIfSourceIsMvxViewModel: false
+            }
         );
     }
 
@@ -173,8 +173,7 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
                 ProductsCache = new MvxObservableCollection<ProductAutocompleteItemModel>(
                     _controlProductsCacheBuilderService
                         .BuildFromStats(ParentViewModel.DataModel.SaleProductsStats));
-            },
-            callOnAttachedIfSourceIsMvxViewModel: false
+            }
         );
     }
 
@@ -212,8 +211,7 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
                         Amount = ParentViewModel.DataModel.ProductToConfirm.Quantity;
                     }
                 }
-            },
-            callOnAttachedIfSourceIsMvxViewModel: false
+            }
         );
     }
 
@@ -284,7 +282,7 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
             .ResponseData.CarrierServiceTypeWithDimensions.Select(c => c.ShortName).ToList();
 
         using var dialog = await BaseClassAggregatedService.DialogService.CreateDialogWithSingleSelect(
-            nameof(ControlMultiPickSelectCarrierServiceTypeDialog),
+            "ControlMultiPickSelectCarrierServiceTypeDialog",
             carrierServiceTypesToChoice,
             async (DialogService.IDialogModel d, string s) =>
             {
@@ -437,7 +435,7 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
 
                 bool success = true;
 
-                if (matchedSale.SaleStateId < SaleStates.AddedToPackage && !matchedSale.AllowDispatchWithMissingProducts)
+                if (matchedSale.SaleStateId < EasyStorage.Common.Modules.Sale.Sale.SaleState.Picked && !matchedSale.AllowDispatchWithMissingProducts)
                 {
                     HandleNotFullyPickedSaleProduct(matchedSale);
                 }

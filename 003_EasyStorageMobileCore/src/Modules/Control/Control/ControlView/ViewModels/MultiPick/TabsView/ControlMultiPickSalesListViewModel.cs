@@ -123,8 +123,8 @@ public class ControlMultiPickSalesListViewModel : ChildBaseViewModel<ControlMult
                 }
 
                 bool noneSalesChangeCarrierServiceType = ParentViewModel.DataModel.MultiPickSalesList.All(s => !s.CarrierRequireServiceTypeChange);
-                bool allSalesInCheckoutState = ParentViewModel.DataModel.MultiPickSalesList.All(s => s.SaleStateId >= SaleStateEnum.InCheckout);
-                bool atLeastOneSaleWithoutInfFields = ParentViewModel.DataModel.MultiPickSalesList.Any(s => s.SaleStateId < SaleStateEnum.Checked);
+                bool allSalesInCheckoutState = ParentViewModel.DataModel.MultiPickSalesList.All(s => s.SaleStateId >= EasyStorage.Common.Modules.Sale.Sale.SaleState.Picked);
+                bool atLeastOneSaleWithoutInfFields = ParentViewModel.DataModel.MultiPickSalesList.Any(s => s.SaleStateId < EasyStorage.Common.Modules.Sale.Sale.SaleState.Verified);
 
                 PrintAllWaybillsVisible = testIfAllSalesContainsSameProducts && allSalesInCheckoutState;
 
@@ -168,9 +168,9 @@ public class ControlMultiPickSalesListViewModel : ChildBaseViewModel<ControlMult
         ApiResultBaseModel request = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(new ConfirmAllMultiPickSalesWithoutControlRequest(ParentViewModel.DataModel.SaleProductsStats.Select(sps => new ConfirmAllMultiPickSalesWithoutControlRequest.ConfirmSaleProductModel(
                     saleId: sps.SaleId,
                     productId: sps.ProductId,
-                    saleStateId: sps.SaleStateId,
+                    saleState: sps.SaleStateId,
                     quantityPicked: sps.QuantityPicked,
-                    quantity: sps.QuantityPicked - sps.QuantityControlled//Missing products
+                    quantityChange: sps.QuantityPicked - sps.QuantityControlled//Missing products
                 ))
                 .ToList(),
             BaseClassAggregatedService.PersistentSettingsService.GetLoginSettings()?.ControlZoneId));

@@ -31,15 +31,13 @@ public class
     private void WatchSaleProductStats()
     {
         WatchProperty(ParentViewModel.DataModel, nameof(ParentViewModel.DataModel.SaleProductsStats),
-            SetButtonsVisibility,
-            watchExactMvxObservableCollection: false);
+            SetButtonsVisibility);
     }
 
     private void WatchSelectedContainerId()
     {
         WatchProperty(ParentViewModel.DataModel, nameof(ParentViewModel.DataModel.SelectedContainerId),
-            SetButtonsVisibility,
-            watchExactMvxObservableCollection: false);
+            SetButtonsVisibility);
     }
 
     private void SetButtonsVisibility()
