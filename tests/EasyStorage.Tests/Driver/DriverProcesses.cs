@@ -111,7 +111,7 @@ public sealed class DriverProcesses : IDisposable
     /// <summary>
     /// A project's build output, in the configuration these tests were built in.
     /// </summary>
-    private static string BuildOutput(string projectFolder)
+    internal static string BuildOutput(string projectFolder)
     {
         var testOutput = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
         var repository = testOutput;
@@ -120,7 +120,7 @@ public sealed class DriverProcesses : IDisposable
         return Path.Combine(repository.FullName, projectFolder, "bin", testOutput.Parent!.Name, testOutput.Name);
     }
 
-    private static int FreePort()
+    internal static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -129,7 +129,7 @@ public sealed class DriverProcesses : IDisposable
         return port;
     }
 
-    private static void CopyDirectory(string source, string target)
+    internal static void CopyDirectory(string source, string target)
     {
         foreach (var directory in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
             Directory.CreateDirectory(directory.Replace(source, target));

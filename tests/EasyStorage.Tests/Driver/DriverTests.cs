@@ -54,4 +54,33 @@ public class DriverTests
         var integration = Assert.Single(instance["Instance"]!["Integrations"]!);
         Assert.True(integration["Disabled"]!.Value<bool>());
     }
+
+    [Fact]
+    public void FinishUpdate_swaps_the_downloaded_driver_in_and_keeps_the_installed_one_as_backup()
+    {
+        var root = Directory.CreateTempSubdirectory("easystorage-update-").FullName;
+        var installed = Path.Combine(root, "Driver");
+        var downloaded = Path.Combine(root, "Download");
+        foreach (var (directory, marker) in new[] { (installed, "installed"), (downloaded, "downloaded") })
+        {
+            DriverProcesses.CopyDirectory(DriverProcesses.BuildOutput("012_EasyStorageIntegrationDesktopDri"), directory);
+            File.WriteAllText(Path.Combine(directory, "marker.txt"), marker);
+            // The restarted driver finds no server here, so it ends by itself.
+            File.WriteAllText(Path.Combine(directory, "instance.settings.integration.desktop.driver.json"), Newtonsoft.Json.JsonConvert.SerializeObject(new
+            {
+                Instance = new { WebClientUrl = $"http://127.0.0.1:{DriverProcesses.FreePort()}", InstanceName = "tests-update", Integrations = new[] { new { Id = Guid.NewGuid() } } }
+            }));
+        }
+        var program = "easystorage.integration.desktop.driver" + (OperatingSystem.IsWindows() ? ".exe" : "");
+        var startInfo = new System.Diagnostics.ProcessStartInfo(Path.Combine(downloaded, program)) { WorkingDirectory = downloaded };
+        foreach (var argument in new[] { "finish-update", Path.Combine(installed, program), Path.Combine(downloaded, program) }) startInfo.ArgumentList.Add(argument);
+
+        using var finishUpdate = System.Diagnostics.Process.Start(startInfo)!;
+
+        Assert.True(finishUpdate.WaitForExit(TimeSpan.FromSeconds(60)));
+        Assert.Equal(0, finishUpdate.ExitCode);
+        Assert.Equal("downloaded", File.ReadAllText(Path.Combine(installed, "marker.txt")));
+        Assert.Equal("installed", File.ReadAllText(Path.Combine(installed + "UpdateBackup", "marker.txt")));
+        try { Directory.Delete(root, recursive: true); } catch (IOException) { }
+    }
 }
