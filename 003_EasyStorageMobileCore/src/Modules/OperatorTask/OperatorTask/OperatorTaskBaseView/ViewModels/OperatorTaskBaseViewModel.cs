@@ -16,6 +16,7 @@ using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Models.Messenger.OperatorTasks.TaskCompleted;
 using EasyStorage.Mobile.Core.Models.OperatorTasks;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskBaseView;
+using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView;
 
 namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskBaseView.ViewModels;
 
@@ -45,6 +46,23 @@ public abstract class OperatorTaskBaseViewModel : BaseViewModel<OperatorTaskList
     protected override void PrepareViewModel(OperatorTaskListRowModel task)
     {
         OperatorTaskRowModel = task;
+    }
+
+    /// <summary>
+    /// Starts the task for the user; a task that can't be started closes its form.
+    /// </summary>
+    public override async Task InitializeView()
+    {
+        var result = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(new StartTaskRequest()
+        {
+            OperatorTaskId = OperatorTaskRowModel.Id,
+            UserId = BaseClassAggregatedService.GlobalStateService.UserData.Id
+        });
+        if (!result.Success)
+        {
+            BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(result.ErrorCode);
+            await Close();
+        }
     }
 
     #region Skip

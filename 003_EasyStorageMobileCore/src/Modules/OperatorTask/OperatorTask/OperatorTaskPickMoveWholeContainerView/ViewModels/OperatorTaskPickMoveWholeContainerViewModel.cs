@@ -11,7 +11,6 @@ using EasyStorage.Mobile.Core.Models.Storage;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskBaseView.ViewModels;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskBaseView;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.OperatorTaskMoveView;
-using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView;
 
 namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickMoveWholeContainerView.ViewModels;
 
@@ -23,20 +22,6 @@ public class OperatorTaskPickMoveWholeContainerViewModel : OperatorTaskBaseViewM
 
     public OperatorTaskPickMoveWholeContainerViewModel(IBaseClassAggregatedService baseClassAggregatedService) : base(baseClassAggregatedService)
     {
-    }
-
-    public override async Task InitializeView()
-    {
-        var result = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(new StartTaskRequest()
-        {
-            OperatorTaskId = OperatorTaskRowModel.Id,
-            UserId = BaseClassAggregatedService.GlobalStateService.UserData.Id
-        });
-        if (!result.Success)
-        {
-            BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(result.ErrorCode);
-            await Close();
-        }
     }
 
     public void InitModel()
