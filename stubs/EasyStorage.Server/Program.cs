@@ -61,7 +61,7 @@ app.MapPost("/api/integration/v1/Shared/Update/GetLatestVersionRequest", async (
         LatestVersionUrl = $"{BaseUrl(context)}/updates/{applicationType}"
     };
 
-    return Results.Json(Success(new { versionToUpdate }), new JsonSerializerOptions(JsonSerializerDefaults.Web));
+    return Results.Json(Success(new { versionToUpdate }));
 });
 
 app.MapGet("/updates/{applicationType:int}", (int applicationType) =>
