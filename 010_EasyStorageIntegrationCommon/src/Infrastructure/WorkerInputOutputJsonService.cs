@@ -13,6 +13,11 @@ namespace EasyStorage.Integration.Common.Infrastructure
             return json;
         }
 
+        public T Deserialize<T>(string json)
+        {
+            return _jsonService.Deserialize<T>(json);
+        }
+
         private class WorkerInputOutputJsonServiceInternal : JsonServiceBase
         {
             protected override JsonSerializerSettings GetBaseSerializerSettings()

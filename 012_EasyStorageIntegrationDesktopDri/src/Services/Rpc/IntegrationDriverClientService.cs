@@ -17,6 +17,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Serilog;
 using static EasyStorage.Web.Api.Integration.Modules.Integration.Integration.GetIntegrationSettingsRequest;
+using operatingSystem = EasyStorage.Common.Infrastructure.OperatingSystem.OperatingSystem;
 
 namespace EasyStorage.Integration.Desktop.Driver.Services.Rpc;
 
@@ -143,7 +144,7 @@ public class IntegrationDriverClientService : IIntegrationDriverClientContract
             var workerApp = Applications.AllApplications.OfType<ApplicationIntegraionDesktopWorker>()
                 .First(a => a.IntegrationType == integration.Type);
 
-            var fileName = "easystorage." + workerApp.Name + ".exe";
+            var fileName = "easystorage." + workerApp.Name + (operatingSystem.IsWindows() ? ".exe" : string.Empty);
             startInfo.FileName = Path.Combine(workerPath, fileName);
 
             startInfo.ArgumentList.Add(operationCorrelationId ?? string.Empty);

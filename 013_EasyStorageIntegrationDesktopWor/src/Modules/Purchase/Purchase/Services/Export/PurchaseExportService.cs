@@ -70,7 +70,7 @@ namespace EasyStorage.Integration.Desktop.Worker.PcMarket.Modules.Purchase.Purch
 
                         return
                             new ImportEntity<PurchaseImportEntityReference, IPurchaseImport>(purchaseReference,
-                                purchaseUpdate);
+                                purchaseUpdate) as IImportEntity<PurchaseImportEntityReference>;
                     }
                     catch (Exception ex)
                     {

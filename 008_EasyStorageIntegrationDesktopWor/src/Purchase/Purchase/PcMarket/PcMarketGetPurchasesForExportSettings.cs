@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace EasyStorage.Integration.Desktop.Worker.Common.Messages.Modules.Purchase.Purchase.PcMarket;
+
+public class PcMarketGetPurchasesForExportSettings
+{
+    public string ConnectionString { get; set; }
+    public string SendToWmsText { get; set; }
+    public List<string> ImportProductsGroupsToIgnore { get; set; }
+    public int MaxResults { get; set; }
+}

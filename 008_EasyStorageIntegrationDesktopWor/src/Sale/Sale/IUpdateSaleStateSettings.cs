@@ -1,0 +1,5 @@
+namespace EasyStorage.Integration.Desktop.Worker.Common.Messages.Modules.Sale.Sale;
+
+public interface IUpdateSaleStateSettings
+{
+}

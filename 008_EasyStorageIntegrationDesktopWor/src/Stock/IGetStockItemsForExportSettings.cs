@@ -1,0 +1,5 @@
+namespace EasyStorage.Integration.Desktop.Worker.Common.Messages.Modules.Stock;
+
+public interface IGetStockItemsForExportSettings
+{
+}
