@@ -41,8 +41,7 @@ public class AdminSsoIntentLoginLauncher : IAdminSsoIntentLoginLauncher
         var ssoLoginUrl = System.Uri.EscapeDataString(
             $"/configuration/tenant/sso-login/{this.globalStateService.ServerSideTenant.Id}?redirectUrl={System.Uri.EscapeDataString(intentRedirectUrl)}");
 
-        var baseUrl = this.globalStateService.WebAdminUrl?.Trim().TrimEnd('/')
-            .ReplaceLocalhostWithAndroidHostMachine();
+        var baseUrl = AndroidEmulatorUrlHelper.ReplaceLocalhostWithAndroidHostMachine(this.globalStateService.WebAdminUrl?.Trim().TrimEnd('/'));
 
         var encodedUserName = System.Uri.EscapeDataString(userName);
 

@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
-using CroutonLib;
 using EasyStorage.Common.Infrastructure.AppVersion;
 using EasyStorage.Common.Infrastructure.Cache;
 using EasyStorage.Common.Infrastructure.Configuration;
@@ -42,7 +41,6 @@ using EasyStorage.Mobile.Android.Infrastructure.Views;
 using EasyStorage.Mobile.Android.Modules.Account.Account.LoginView.Services;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Models;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Services;
-using EasyStorage.Mobile.Android.Modules.ServerSettings;
 using EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Services;
 using EasyStorage.Mobile.Core.Infrastructure.AdminSso;
 using EasyStorage.Mobile.Core.Infrastructure.AutoLogOff;
@@ -74,7 +72,7 @@ using EasyStorage.Mobile.Core.Infrastructure.TimeZone;
 using EasyStorage.Mobile.Core.Infrastructure.Version;
 using EasyStorage.Mobile.Core.Infrastructure.Views;
 using EasyStorage.Mobile.Core.Modules.Account.Account.LoginView.Services;
-using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models.SaleProductStatViewModel;
+using static EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models.SaleProductStatViewModel;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Services;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductsView.Services;
 using Microsoft.Extensions.Configuration;
@@ -167,7 +165,7 @@ public static class EasyStorageContainerConfiguration
         provider.RegisterSingleton<IUpdateToNewVersionService>(() =>
         {
             var updateToNewVersionService = new UpdateToNewVersionService(
-                currentTopActivity: Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>(),
+                mvxAndroidCurrentTopActivity: Mvx.IoCProvider.Resolve<IMvxAndroidCurrentTopActivity>(),
                 localizationService: Mvx.IoCProvider.Resolve<ILocalizationService>(),
                 progressMessageService: Mvx.IoCProvider.Resolve<IProgressMessageService>(),
                 dialogService: Mvx.IoCProvider.Resolve<IDialogService>(),
@@ -187,7 +185,7 @@ public static class EasyStorageContainerConfiguration
                 userLoginService: Mvx.IoCProvider.Resolve<UserLoginService>(),
                 globalStateService: Mvx.IoCProvider.Resolve<IGlobalStateService>(),
                 timeService: Mvx.IoCProvider.Resolve<ITimeService>(),
-                lastUserActionsService: Mvx.IoCProvider.Resolve<LoggerLastUserActionsService>()
+                loggerLastUserActionsService: Mvx.IoCProvider.Resolve<LoggerLastUserActionsService>()
             );
 
             return autoLogOffService;
@@ -199,7 +197,7 @@ public static class EasyStorageContainerConfiguration
                 globalStateService: Mvx.IoCProvider.Resolve<IGlobalStateService>(),
                 loggerService: Mvx.IoCProvider.Resolve<ILoggerService<SignalRClient>>(),
                 persistentSettingsService: Mvx.IoCProvider.Resolve<IPersistentSettingsService>(),
-                mvxMessenger: Mvx.IoCProvider.Resolve<IMvxMessenger>(),
+                messenger: Mvx.IoCProvider.Resolve<IMvxMessenger>(),
                 appVersionService: Mvx.IoCProvider.Resolve<AppVersionService>()
             );
 
@@ -235,6 +233,7 @@ public static class EasyStorageContainerConfiguration
         provider.RegisterType<IUserLoginNotificationService, UserLoginNotificationService>();
         provider.RegisterType<IAdminSsoIntentLoginLauncher, AdminSsoIntentLoginLauncher>();
         provider.RegisterType<AdminSsoIntentHandlerService>();
+        provider.RegisterType<EasyStorage.Common.Infrastructure.BusinessErrors.IBusinessErrorHandler, EasyStorage.Common.Infrastructure.BusinessErrors.EmptyBusinessErrorHandler>();
     }
 
     private static void RegisterEasyStorageCommonTypes(IMvxIoCProvider provider)

@@ -33,7 +33,7 @@ public class DialogDatePicker : DialogBase
     private readonly DateTime? _minDate;
     private readonly DateTime? _maxDate;
     private readonly Action<DateTime> _onDateSelected;
-    private readonly DialogService.DialogOptionsModel _options;
+    private readonly DialogOptionsModel _options;
 
     private DatePicker _datePicker;
     private float _scaleFactor = 1.0f;
@@ -53,7 +53,7 @@ public class DialogDatePicker : DialogBase
         DateTime? minDate,
         DateTime? maxDate,
         Action<DateTime> onDateSelected,
-        DialogService.DialogOptionsModel options = null
+        DialogOptionsModel options = null
     ) : base(dialogId, dialogService, mainThreadSafeDispatcher)
     {
         _loggerService = loggerService;

@@ -26,7 +26,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
         private readonly LoggerLastUserActionsService _loggerLastUserActionsService;
         private readonly View _view;
         private readonly bool _wrapInScrollView;
-        private readonly DialogService.DialogOptionsModel _options;
+        private readonly DialogOptionsModel _options;
 
         public DialogWithCustomView(string dialogId,
             ILoggerServiceBase loggerService,
@@ -40,7 +40,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
             LoggerLastUserActionsService loggerLastUserActionsService,
             View view,
             bool wrapInScrollView,
-            DialogService.DialogOptionsModel options = null) : base(dialogId, dialogService, mainThreadSafeDispatcher)
+            DialogOptionsModel options = null) : base(dialogId, dialogService, mainThreadSafeDispatcher)
         {
             _loggerService = loggerService;
             _deviceTypeService = deviceTypeService;

@@ -24,7 +24,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
         private readonly IMainThreadSafeDispatcher _mainThreadSafeDispatcher;
         private readonly LoggerLastUserActionsService _loggerLastUserActionsService;
         private readonly object _fragment;
-        private readonly DialogService.DialogOptionsModel _options;
+        private readonly DialogOptionsModel _options;
 
         private AndroidBaseDialog _androidBaseDialog;
         protected AndroidBaseDialogFragment AndroidBaseDialogFragmentFragmentInstance { get; set; }
@@ -41,7 +41,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
             IMainThreadSafeDispatcher mainThreadSafeDispatcher,
             LoggerLastUserActionsService loggerLastUserActionsService,
             object fragment,
-            DialogService.DialogOptionsModel options = null) : base(dialogId, dialogService, mainThreadSafeDispatcher)
+            DialogOptionsModel options = null) : base(dialogId, dialogService, mainThreadSafeDispatcher)
         {
             _loggerService = loggerService;
             _deviceTypeService = deviceTypeService;

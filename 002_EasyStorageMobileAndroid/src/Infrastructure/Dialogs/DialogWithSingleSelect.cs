@@ -1,6 +1,5 @@
 using Android.Views;
 using Android.Widget;
-using EasyStorage.Common.Extensions;
 using EasyStorage.Common.Infrastructure.Logger;
 using EasyStorage.Mobile.Android.Infrastructure.Dialogs.AndroidBaseDialogs;
 using EasyStorage.Mobile.Core.Infrastructure.Audio;
@@ -31,7 +30,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
         private readonly LoggerLastUserActionsService _loggerLastUserActionsService;
         private readonly List<string> _selectListOptions;
         private readonly Func<IDialogModel, string, Task> _actionOnSelectedItem;
-        private readonly DialogService.DialogOptionsModel _options;
+        private readonly DialogOptionsModel _options;
         private bool _isInProgress;
         private readonly object _lock = new();
 
@@ -47,7 +46,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
             LoggerLastUserActionsService loggerLastUserActionsService, 
             List<string> selectListOptions, 
             Func<IDialogModel, string, Task> actionOnSelectedItem, 
-            DialogService.DialogOptionsModel options):base(dialogId, dialogService, mainThreadSafeDispatcher)
+            DialogOptionsModel options):base(dialogId, dialogService, mainThreadSafeDispatcher)
         {
             _loggerService = loggerService;
             _deviceTypeService = deviceTypeService;
@@ -59,7 +58,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
             _loggerLastUserActionsService = loggerLastUserActionsService;
             _selectListOptions = selectListOptions;
             _actionOnSelectedItem = actionOnSelectedItem;
-            _options = options ?? new DialogService.DialogOptionsModel();
+            _options = options ?? new DialogOptionsModel();
             ConfigureSelectItemOnBarcodeScanned();
         }
 

@@ -2,7 +2,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using EasyStorage.Common.Infrastructure.Logger;
-using EasyStorage.Mobile.Android.Extensions;
 using EasyStorage.Mobile.Android.Infrastructure.Dialogs.AndroidBaseDialogs;
 using EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlView;
 using EasyStorage.Mobile.Core.Infrastructure.Audio;
@@ -12,7 +11,6 @@ using EasyStorage.Mobile.Core.Infrastructure.Dimensions;
 using EasyStorage.Mobile.Core.Infrastructure.Dispatchers;
 using EasyStorage.Mobile.Core.Infrastructure.Localization;
 using EasyStorage.Mobile.Core.Infrastructure.Logger;
-using EasyStorage.Web.Client.Api.Shared.Response.Base;
 using MvvmCross;
 using MvvmCross.Platforms.Android;
 using System;
@@ -31,7 +29,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
         private readonly IMainThreadSafeDispatcher _mainThreadSafeDispatcher;
         private readonly LoggerLastUserActionsService _loggerLastUserActionsService;
         private readonly string _text;
-        private readonly DialogService.DialogOptionsModel _options;
+        private readonly DialogOptionsModel _options;
 
         public DialogWithText(string dialogId,
             ILoggerServiceBase loggerService,
@@ -44,7 +42,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
             IMainThreadSafeDispatcher mainThreadSafeDispatcher,
             LoggerLastUserActionsService loggerLastUserActionsService,
             string text,
-            DialogService.DialogOptionsModel options) : base(dialogId, dialogService, mainThreadSafeDispatcher)
+            DialogOptionsModel options) : base(dialogId, dialogService, mainThreadSafeDispatcher)
         {
             _loggerService = loggerService;
             _deviceTypeService = deviceTypeService;
@@ -86,7 +84,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
             textView.SetPadding(padding, padding, padding, padding);
 
             var dialogInstance = await GetDialogInstance();
-            dialogInstance.AddContentView(textView, fillScreen: true);
+            dialogInstance.AddContentView(textView, wrapInScrollView: true);
         }
     }
 }

@@ -5,11 +5,8 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using EasyStorage.Common.Infrastructure.Logger;
-using EasyStorage.Mobile.Android.Extensions;
 using EasyStorage.Mobile.Android.Infrastructure.Dialogs.AndroidBaseDialogs;
 using EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlView;
-using EasyStorage.Mobile.Android.Services.Audio;
-using EasyStorage.Mobile.Core.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.Audio;
 using EasyStorage.Mobile.Core.Infrastructure.Device;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
@@ -17,7 +14,6 @@ using EasyStorage.Mobile.Core.Infrastructure.Dimensions;
 using EasyStorage.Mobile.Core.Infrastructure.Dispatchers;
 using EasyStorage.Mobile.Core.Infrastructure.Localization;
 using EasyStorage.Mobile.Core.Infrastructure.Logger;
-using EasyStorage.Web.Client.Api.Shared.Response.Base;
 using MvvmCross;
 using MvvmCross.Platforms.Android;
 using System;
@@ -40,7 +36,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
         private readonly LoggerLastUserActionsService _loggerLastUserActionsService;
         private readonly string _text;
         private readonly string _hint;
-        private readonly DialogService.DialogOptionsModel _options;
+        private readonly DialogOptionsModel _options;
 
         private EasyStorageEditText? _editText;
 
@@ -58,7 +54,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
             LoggerLastUserActionsService loggerLastUserActionsService,
             string text,
             string hint,
-            DialogService.DialogOptionsModel options) : base(dialogId, dialogService, mainThreadSafeDispatcher)
+            DialogOptionsModel options) : base(dialogId, dialogService, mainThreadSafeDispatcher)
         {
             _loggerService = loggerService;
             _deviceTypeService = deviceTypeService;
@@ -119,7 +115,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
             rootLayout.AddView(_editText);
 
             dialog = await GetDialogInstance();
-            dialog.AddContentView(rootLayout, fillScreen: true);
+            dialog.AddContentView(rootLayout, wrapInScrollView: true);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Listeners
         Bottom = 3,
     };
 
-    public class DrawableOnClickListener : Object, View.IOnTouchListener
+    public class DrawableOnClickListener : Java.Lang.Object, View.IOnTouchListener
     {
         private readonly DrawablePosition _drawable;
         private readonly System.Action _onClick;

@@ -3,7 +3,7 @@ using Java.Lang;
 
 namespace EasyStorage.Mobile.Android.Infrastructure.Listeners
 {
-    public class InputOnEnterKeyToDismissListener : Object, View.IOnKeyListener
+    public class InputOnEnterKeyToDismissListener : Java.Lang.Object, View.IOnKeyListener
     {
         private readonly System.Action? _onEnterAction;
         private long _lastEventTime;

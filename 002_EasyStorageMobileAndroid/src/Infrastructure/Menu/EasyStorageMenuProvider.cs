@@ -5,7 +5,7 @@ using Java.Lang;
 
 namespace EasyStorage.Mobile.Android.Infrastructure.Menu
 {
-    public class EasyStorageMenuProvider : Object, IMenuProvider
+    public class EasyStorageMenuProvider : Java.Lang.Object, IMenuProvider
     {
         private readonly EasyStorageMenuConfiguration _easyStorageMenuConfiguration;
 

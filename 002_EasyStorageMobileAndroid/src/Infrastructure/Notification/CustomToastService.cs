@@ -25,7 +25,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Notification
             Crouton.CancelAllCroutons();
         }
 
-        private Configuration GetCroutonConfiguration(int durationMs)
+        private CroutonLibrary.Configuration GetCroutonConfiguration(int durationMs)
         {
             return new ConfigurationBuilder()
                     .SetDuration(durationMs)

@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content;
+using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
@@ -7,7 +8,6 @@ using EasyStorage.Mobile.Core.Infrastructure.Dialogs;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Infrastructure.Notification;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
-using EasyStorage.Mobile.Core.ViewModels.BaseViews;
 using MvvmCross;
 using MvvmCross.Platforms.Android;
 using System;
@@ -115,7 +115,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Notification
         }
 
         public static Action<(string tag, string message, Exception exception)> LogException { get; set; } = info =>
-            global::Android.Util.Log.Error(info.tag, info.message, info.exception);
+            global::Android.Util.Log.Error(info.tag, info.message, Java.Lang.Throwable.FromException(info.exception));
 
         private static readonly string TAG = nameof(ToastCompat);
 

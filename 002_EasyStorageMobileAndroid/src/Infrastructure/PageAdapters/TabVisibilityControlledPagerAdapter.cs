@@ -2,7 +2,6 @@ using System;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
-using EasyStorage.Mobile.Android.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
 using MvvmCross.Platforms.Android.Views.ViewPager;

@@ -1,4 +1,3 @@
-using EasyStorage.Mobile.Android.Views.Main.Purchase.Delivery.Shared;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Models;
 using MvvmCross.DroidX.RecyclerView.ItemTemplates;
 

@@ -4,7 +4,6 @@ using EasyStorage.Mobile.Core.Infrastructure.Localization;
 using Humanizer;
 using MvvmCross;
 using MvvmCross.Converters;
-using Resource = EasyStorage.Mobile.Core.Resource;
 
 namespace EasyStorage.Mobile.Android.Infrastructure.ValueConverters
 {

@@ -11,4 +11,9 @@ public enum ButtonTypeEnum
     Tertiary,
     Danger,
     Custom,
+    Ok,
+    Cancel,
+    Dismiss,
+    Normal,
+    Success,
 }

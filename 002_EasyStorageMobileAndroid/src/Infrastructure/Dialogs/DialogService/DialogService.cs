@@ -13,7 +13,6 @@ using EasyStorage.Mobile.Core.Infrastructure.Dimensions;
 using EasyStorage.Mobile.Core.Infrastructure.Dispatchers;
 using EasyStorage.Mobile.Core.Infrastructure.Localization;
 using EasyStorage.Mobile.Core.Infrastructure.Logger;
-using ILoggerService = EasyStorage.Common.Infrastructure.Logger.ILoggerService;
 
 namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs.DialogService
 {

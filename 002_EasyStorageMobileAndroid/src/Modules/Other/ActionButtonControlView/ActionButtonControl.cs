@@ -25,7 +25,6 @@ using EasyStorage.Mobile.Core.Infrastructure.Controls;
 using EasyStorage.Mobile.Core.Infrastructure.Dimensions;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
 using EasyStorage.Mobile.Core.Infrastructure.Command;
-using Google.Android.Material.LinearProgressIndicator;
 
 namespace EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView
 {
@@ -177,7 +176,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView
             {
                 if (isDisabled)
                 {
-                    _button.SetBackgroundColor(backgroundColor.Value.MakeDarker(amount: 0.4f));
+                    _button.SetBackgroundColor(backgroundColor.Value.MakeDarker(value: 0.4f));
                     _button.SetTextColor(ColorExtensions.GetColorFromResource(Resource.Color.color_text_disabled, Context));
                 }
                 else

@@ -16,7 +16,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using EasyStorage.Mobile.Android.Infrastructure.Extensions;
-using EasyStorage.Mobile.Android.Resources;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;

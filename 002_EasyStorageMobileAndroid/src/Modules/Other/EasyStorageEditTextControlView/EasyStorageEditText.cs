@@ -17,7 +17,6 @@ using Android.Widget;
 using EasyStorage.Mobile.Android.Infrastructure.Components;
 using EasyStorage.Mobile.Android.Infrastructure.Extensions;
 using EasyStorage.Mobile.Android.Infrastructure.Listeners;
-using EasyStorage.Mobile.Android.Resources;
 using MvvmCross.Commands;
 
 namespace EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlView

@@ -88,7 +88,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlVie
             base.OnFocusChanged(gainFocus, direction, previouslyFocusedRect);
         }
 
-        protected override void OnConfigurationChanged(Configuration newConfig)
+        protected override void OnConfigurationChanged(global::Android.Content.Res.Configuration newConfig)
         {
             _easyStorageEditTextConfigurationManager.ConfigureControlDepnedsOnPhysicalKeyboardInfo(newConfig);
 
@@ -112,7 +112,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlVie
             }
         }
 
-        public void ConfigureControlDepnedsOnPhysicalKeyboardInfo(Configuration config)
+        public void ConfigureControlDepnedsOnPhysicalKeyboardInfo(global::Android.Content.Res.Configuration config)
         {
             if (IsPhysicalKeyboardPluggedIn(config))
             {
@@ -127,7 +127,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlVie
             _editText.SetRawInputType(_initialInputType);
         }
 
-        private bool IsPhysicalKeyboardPluggedIn(Configuration config)
+        private bool IsPhysicalKeyboardPluggedIn(global::Android.Content.Res.Configuration config)
         {
             if (config == null)
             {

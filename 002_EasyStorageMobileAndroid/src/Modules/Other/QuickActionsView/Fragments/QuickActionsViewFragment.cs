@@ -40,7 +40,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.QuickActionsView.Fragments
         protected override void InitializeChildViewsObsoleteInFuture()
         {
             _filterTextEdit = View.FindViewById<EasyStorageEditText>(Resource.Id.filter_text_edit);
-            _filterTextChangedObservable = this.InitObservableFromEvent(_filterTextEdit, nameof(_filterTextEdit.TextChanged));
+            _filterTextChangedObservable = this.InitObservableFromEvent<global::Android.Text.TextChangedEventArgs, QuickActionsViewModel>(_filterTextEdit, nameof(_filterTextEdit.TextChanged));
 
             var recyclerView = View.FindViewById<MvvmCross.DroidX.RecyclerView.MvxRecyclerView>(Resource.Id.quickActions);
             recyclerView.AddItemDecoration(new DividerItemDecoration(Context, DividerItemDecoration.Vertical));
@@ -97,9 +97,9 @@ namespace EasyStorage.Mobile.Android.Modules.Other.QuickActionsView.Fragments
                 };
 
                 using var dialog = await dialogService.CreateDialogWithFragmentOk(
-                    title: "StorageInfoOnQuickActionDialog",
-                    viewFragment: view,
-                    onOk: _ => Task.CompletedTask,
+                    dialogId: "StorageInfoOnQuickActionDialog",
+                    fragment: view,
+                    actionOk: _ => Task.CompletedTask,
                     options: new()
                     {
                         FocusHandledByContentControls = true

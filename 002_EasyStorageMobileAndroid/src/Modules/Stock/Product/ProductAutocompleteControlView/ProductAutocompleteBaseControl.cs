@@ -176,7 +176,7 @@ public abstract class ProductAutocompleteBaseControl<T> : BaseBindableControl<T>
         };
     }
 
-    protected override void OnConfigurationChanged(Configuration newConfig)
+    protected override void OnConfigurationChanged(global::Android.Content.Res.Configuration newConfig)
     {
         _easyStorageEditTextConfigurationManager.ConfigureControlDepnedsOnPhysicalKeyboardInfo(newConfig);
 

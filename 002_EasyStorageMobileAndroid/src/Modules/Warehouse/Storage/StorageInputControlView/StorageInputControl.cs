@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reactive;
 using System.Reactive.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -14,13 +15,11 @@ using Android.Widget;
 using EasyStorage.Common.Infrastructure.Extensions;
 using EasyStorage.Common.Modules.Warehouse.Storage;
 using EasyStorage.Common.Modules.Warehouse.Zone;
-using EasyStorage.Mobile.Android.Infrastructure.Attributes;
 using EasyStorage.Mobile.Android.Infrastructure.BaseControl;
 using EasyStorage.Mobile.Android.Infrastructure.Components;
 using EasyStorage.Mobile.Android.Infrastructure.Consts;
 using EasyStorage.Mobile.Android.Infrastructure.Extensions;
 using EasyStorage.Mobile.Android.Infrastructure.Listeners;
-using EasyStorage.Mobile.Android.Infrastructure.ServiceLocator;
 using EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlView;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
@@ -117,7 +116,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StorageInputContr
         protected override void ConfigureSubscriptions()
         {
             _storageCodeChangedObservable =
-                Observable.FromEventPattern(h => StorageCodeChanged += h, h => StorageCodeChanged -= h);
+                Observable.FromEventPattern<EventHandler, EventArgs>(h => StorageCodeChanged += h, h => StorageCodeChanged -= h);
 
             _storageCodeChangedSubscription = _storageCodeChangedObservable
                 .Throttle(UiConstants.DefaultValidationThrottle)

@@ -2,7 +2,6 @@ using System;
 using Android.App;
 using Android.Views;
 using Android.Widget;
-using CroutonLib;
 using EasyStorage.Common.Infrastructure.Api;
 using EasyStorage.Common.Infrastructure.Logger;
 using EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlView;

@@ -58,8 +58,8 @@ public class OperatorTaskPickMoveWholeContainerViewFragment
                 new("SourceStorage", () => ViewModel.SourceStorage != null, _moveContainerSourceStorage),
                 new("DestinationStorage", () => ViewModel.DestinationStorage != null, _moveContainerDestinationStorage),
             },
-            buttonControl: _moveButton,
-            buttonHandler: () => ViewModel.MoveHandler());
+            actionButton: _moveButton,
+            onAutomaticFormSubmission: () => ViewModel.MoveHandler());
     }
     public async void BackPressed(System.Action backPressedActivityImpl)
     {

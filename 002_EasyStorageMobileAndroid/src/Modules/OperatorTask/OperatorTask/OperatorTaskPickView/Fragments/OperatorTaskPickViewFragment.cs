@@ -4,14 +4,12 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Android.Runtime;
 using Android.Views;
-using EasyStorage.Common.ResourceRepositories;
 using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Android.Infrastructure.Components;
 using EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView;
 using EasyStorage.Mobile.Android.Modules.Stock.Product.ProductAutocompleteControlView;
 using EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StorageInputControlView;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
-using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickView.ResourceRepositories;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
 using MvvmCross.Binding.BindingContext;
@@ -75,7 +73,7 @@ public class OperatorTaskPickViewFragment
             },
             _pickButton,
 
-            validations: new() { new(IsPickProductQuantityValid) });
+            additionalValidations: new() { new(IsPickProductQuantityValid) });
     }
 
     private bool ProductControlShouldKeepFocus()

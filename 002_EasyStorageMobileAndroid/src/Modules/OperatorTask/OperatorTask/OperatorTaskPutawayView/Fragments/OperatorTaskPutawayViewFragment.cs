@@ -5,7 +5,6 @@ using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StorageInputControlView;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
-using EasyStorage.Mobile.Core.Infrastructure.Wrappers;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskBaseView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPutawayView.ViewModels;

@@ -6,7 +6,6 @@ using EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView;
 using EasyStorage.Mobile.Android.Modules.Stock.Product.ProductAutocompleteControlView;
 using EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StorageInputControlView;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
-using EasyStorage.Mobile.Core.Modules.ConfigurationModule.LoginView.Services;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskBaseView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskReplenishmentView.ViewModels;
@@ -89,7 +88,7 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTask.OperatorT
                     new("Product", () => ViewModel.Product != null, _productAutocomplete),
                     new("DestinationStorage", () =>  ViewModel.DestinationStorage != null, _destinationStorageControl)
                 ],
-                actionButtons: _replenishButton);
+                actionButton: _replenishButton);
         }
 
         #endregion

@@ -44,7 +44,7 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTask.OperatorT
         protected override void FindAndConfigureControls()
         {
             _recyclerView = View.FindViewById<MvxRecyclerView>(Resource.Id.rvStocktakeListItems);
-            _scrollListener = new RecyclerViewOnScrollListener(ViewModel.PageSize / 2, async () => await ViewModel.GetContainersOnLocation());
+            _scrollListener = new RecyclerViewOnScrollListener(ViewModel.PageSize / 2, async () => await ViewModel.GetContainersOnLocation(replace: false));
             _recyclerView?.AddOnScrollListener(_scrollListener);
 
             _filterTextEdit = View.FindViewById<EasyStorageEditText>(Resource.Id.etStocktakeContainersFilter);
@@ -54,7 +54,7 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTask.OperatorT
 
         protected override void ConfigureSubscriptions()
         {
-            _filterTextChangedSubscription = _filterTextChangedObservable.Throttle(UiConstants.DefaultFilterThrottle).ObserveOn(Application.SynchronizationContext).SubscribeWhenChanged(async _ => await ViewModel.GetContainersOnLocation(getFreshData: true));
+            _filterTextChangedSubscription = _filterTextChangedObservable.Throttle(UiConstants.DefaultFilterThrottle).ObserveOn(Application.SynchronizationContext).SubscribeWhenChanged(async _ => await ViewModel.GetContainersOnLocation(replace: true));
         }
 
         protected override void DisposeSubscriptions()

@@ -21,7 +21,7 @@ using MvvmCross.Plugin.Messenger;
 
 namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTask.OperatorTaskStocktakeView.Fragments
 {
-    [MvxFragmentPresentation(ParentActivityViewModelType = typeof(MainViewModel), ContentId = Resource.Id.mainContent, AddToBackStack = true)]
+    [MvxFragmentPresentation(ActivityHostViewModelType = typeof(MainViewModel), FragmentContentId = Resource.Id.mainContent, AddToBackStack = true)]
     [Register("EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskStocktakeView.Fragments.StocktakeOpenFragment")]
     public class StocktakeOpenFragment : FragmentBase<StocktakeOpenViewModel>, ViewPager.IOnPageChangeListener, IFragmentWithBackButtonImplementationBase
     {

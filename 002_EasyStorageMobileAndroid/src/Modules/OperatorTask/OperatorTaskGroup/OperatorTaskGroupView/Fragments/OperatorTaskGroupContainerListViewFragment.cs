@@ -3,7 +3,6 @@ using Android.Runtime;
 using Android.Views;
 using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
-using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupView.ResourceRepositories;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.BindingContext;

@@ -5,7 +5,6 @@ using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.ViewPager.Widget;
 using EasyStorage.Common.Infrastructure.Extensions;
-using EasyStorage.Common.Modules.Logger.Enums;
 using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Android.Infrastructure.Components;
 using EasyStorage.Mobile.Android.Infrastructure.Consts;

@@ -16,7 +16,6 @@ using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using EasyStorage.Common.Infrastructure.Extensions;
-using EasyStorage.Mobile.Android.Infrastructure.Application;
 using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Android.Infrastructure.Extensions;
 using EasyStorage.Mobile.Android.Infrastructure.Components;

@@ -46,11 +46,11 @@ namespace EasyStorage.Mobile.Android.Modules.Purchase.Delivery.DeliveryListView.
         protected override EasyStorageMenuConfiguration ConfigureEasyStorageMenu()
         {
             return new(
-                inflateAction: (menu, inflater) =>
+                onCreateMenu: (menu, inflater) =>
                 {
                     inflater.Inflate(Resource.Menu.menu_new, menu);
                 },
-                menuItemSelectedAction: item =>
+                onItemSelected: item =>
                 {
                     if (item.ItemId == Resource.Id.action_refresh)
                     {
@@ -77,7 +77,7 @@ namespace EasyStorage.Mobile.Android.Modules.Purchase.Delivery.DeliveryListView.
                 _filterTextEdit = View.FindViewById<EasyStorageEditText>(Resource.Id.filter_text_edit);
             }
 
-            _filterTextChangedObservable = this.InitObservableFromEvent(_filterTextEdit, nameof(_filterTextEdit.TextChanged));
+            _filterTextChangedObservable = this.InitObservableFromEvent<global::Android.Text.TextChangedEventArgs, DeliveryViewModel>(_filterTextEdit, nameof(_filterTextEdit.TextChanged));
         }
 
         protected override async Task InitializeViewObsoleteInFuture(bool isAlreadyInitialized)

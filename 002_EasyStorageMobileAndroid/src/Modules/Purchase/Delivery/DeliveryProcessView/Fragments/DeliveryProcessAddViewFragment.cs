@@ -97,6 +97,6 @@ public class DeliveryProcessAddViewFragment : FragmentBase<DeliveryProcessAddVie
                     new FocusControlModel("Product", () => ViewModel.Product != null, _productCodeEdit),
                     new FocusControlModel("DestinationStorage", () => ViewModel.DestinationStorage != null, _destinationStorageEdit)
                 }, _addButton, 
-                saveHandler: ViewModel.AddHandler);
+                onAutomaticFormSubmission: ViewModel.AddHandler);
     }
 }

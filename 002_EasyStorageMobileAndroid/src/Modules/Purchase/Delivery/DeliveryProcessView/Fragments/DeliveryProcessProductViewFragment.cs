@@ -30,7 +30,7 @@ namespace EasyStorage.Mobile.Android.Modules.Purchase.Delivery.DeliveryProcessVi
         protected override void InitializeChildViewsObsoleteInFuture()
         {
             _filterTextEdit = View.FindViewById<EasyStorageEditText>(Resource.Id.filter_text_edit);
-            _filterTextChangedObservable = this.InitObservableFromEvent(_filterTextEdit, nameof(_filterTextEdit.TextChanged));
+            _filterTextChangedObservable = this.InitObservableFromEvent<global::Android.Text.TextChangedEventArgs, DeliveryProcessProductViewModel>(_filterTextEdit, nameof(_filterTextEdit.TextChanged));
         }
 
         protected override void ConfigureSubscriptionsObsoleteInFuture(bool isAlreadyInitialized)

@@ -15,7 +15,7 @@ using EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView;
 
 namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ChangeProductInventoryView.Fragments;
 
-[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true, PopBackStack = MvxPopBackStack.ToMarked)]
+[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true)]
 public class ChangeProductInventoryViewFragment : FragmentBase<ChangeProductInventoryViewModel>, IChangeProductInventoryView
 {
     private StorageInputControl _storageDestination;
@@ -88,7 +88,7 @@ public class ChangeProductInventoryViewFragment : FragmentBase<ChangeProductInve
                         || ViewModel.SourceStorage.StorageTypeId == StorageType.Container), _storageDestination),
                     new FocusControlModel("Product", () => ViewModel.Product != null, _product)
                 }, _changeButton,
-                saveHandler: ViewModel.ChangeHandler);
+                onAutomaticFormSubmission: ViewModel.ChangeHandler);
     }
     
     private void WatchSourceStorage()

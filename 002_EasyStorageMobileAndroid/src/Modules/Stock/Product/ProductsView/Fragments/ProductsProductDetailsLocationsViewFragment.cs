@@ -19,7 +19,6 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Android.App;
 using Android.Text;
-using EasyStorage.Mobile.Android.Modules.Other.MainView.Fragments;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
 
 namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Fragments

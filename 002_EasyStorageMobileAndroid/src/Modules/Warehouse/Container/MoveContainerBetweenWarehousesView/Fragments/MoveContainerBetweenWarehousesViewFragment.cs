@@ -7,23 +7,13 @@ using Android.Views;
 using AndroidX.AppCompat.Widget;
 using AndroidX.ConstraintLayout.Widget;
 using AndroidX.RecyclerView.Widget;
-using CroutonAndroid;
-using CroutonAndroid.Extensions;
-using CroutonAndroid.Implementation;
-using CroutonAndroid.Styles;
 using EasyStorage.Common.Infrastructure.Extensions;
-using EasyStorage.Common.Infrastructure.Managers;
 using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Android.Infrastructure.Components;
 using EasyStorage.Mobile.Android.Infrastructure.Extensions;
-using EasyStorage.Mobile.Android.Infrastructure.FloatingActionButton;
 using EasyStorage.Mobile.Android.Infrastructure.Views;
 using EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView;
-using EasyStorage.Mobile.Android.Modules.Other.EasyStorageCheckboxControlView;
 using EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlView;
-using EasyStorage.Mobile.Android.Modules.Other.EasyStorageViewNavigationControlView;
-using EasyStorage.Mobile.Android.Modules.User.Users.UsersView.Adapters;
-using EasyStorage.Mobile.Android.Modules.User.Users.UsersView.ItemLayouts;
 using EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StorageInputControlView;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
@@ -119,9 +109,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Container.MoveContainerBe
 
             viewModel.FormFocusAndValidationManager = 
                 new FormFocusAndValidationManager<MoveContainerBetweenWarehousesViewModel>(
-                    fragmentViewModel, focusControlModels, _moveButton, onPageLeftAction: null,
-                    resourceManager: null, handler: () => ViewModel.MoveHandler(),
-                    validationResultDetailsShow: null);
+                    fragmentViewModel, focusControlModels, _moveButton, onAutomaticFormSubmission: () => ViewModel.MoveHandler());
         }
     }
 }

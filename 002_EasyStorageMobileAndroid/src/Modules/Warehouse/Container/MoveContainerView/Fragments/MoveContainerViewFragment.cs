@@ -113,7 +113,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Container.MoveContainerVi
                 new FocusControlModel(nameof(ViewModel.DestinationStorage), () => ViewModel.DestinationStorage != null, _destinationStorage, SetSourceStorageAllowedWarehousIds)
             };
 
-            ViewModel.FormFocusAndValidationManager = new FormFocusAndValidationManager<MoveContainerViewModel>(ViewModel, controlModels, _moveButton, saveHandler: () => ViewModel.MoveHandler());
+            ViewModel.FormFocusAndValidationManager = new FormFocusAndValidationManager<MoveContainerViewModel>(ViewModel, controlModels, _moveButton, onAutomaticFormSubmission: () => ViewModel.MoveHandler());
         }
     }
 }

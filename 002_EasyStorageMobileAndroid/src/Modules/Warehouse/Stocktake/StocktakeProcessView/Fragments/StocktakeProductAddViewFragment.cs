@@ -75,7 +75,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Stocktake.StocktakeProces
                 ViewModel,
                 controlModels,
                 _saveButton,
-                saveHandler: ViewModel.SaveHandler);
+                onAutomaticFormSubmission: ViewModel.SaveHandler);
         }
     }
 }

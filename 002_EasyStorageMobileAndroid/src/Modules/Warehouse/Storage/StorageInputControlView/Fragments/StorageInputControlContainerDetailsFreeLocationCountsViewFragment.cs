@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
-using EasyStorage.Mobile.Android.Infrastructure.Attributes;
 using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlView.ViewModels;

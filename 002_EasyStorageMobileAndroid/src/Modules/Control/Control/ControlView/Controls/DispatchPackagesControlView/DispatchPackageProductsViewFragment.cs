@@ -1,14 +1,12 @@
 using Android.Runtime;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
-using EasyStorage.Mobile.Android.Modules.Other.MainView.ViewFragments;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Controls.DispatchPackagesControlView;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
-using EasyStorage.Mobile.Android.Modules.Shared.Fragments;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
 using MvvmCross.Binding;
 using MvvmCross.Platforms.Android.Views.ViewPager;

@@ -1,7 +1,6 @@
 using Android.Runtime;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragments.MultiPick.Base;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragments.MultiPick;
-using EasyStorage.Mobile.Android.Modules.Control.DocumentsList.ControlView.Models;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;

@@ -55,7 +55,7 @@ namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragmen
 
         protected override void FindAndConfigureDeviceSpecificControls(global::Android.OS.Bundle savedInstanceState)
         {
-			if (ViewModel.BaseClassAggregatedService.DeviceTypeService.DeviceType == DeviceTypeEnum.Default)
+			if (ViewModel.BaseClassAggregatedService.DeviceTypeService.DeviceType == DeviceTypeEnum.Phone)
 			{
                 SetupPagerOnDevice();
             }

@@ -12,7 +12,6 @@ using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Android.Infrastructure.PageAdapters;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Controls.CurrentControlledSaleDetailsControlView;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Controls.CurrentControlledSaleLocationControlView;
-using EasyStorage.Mobile.Android.Modules.Control.Control.SwitchControlType.Fragments;
 using EasyStorage.Mobile.Android.Modules.Shared.Controls;
 using EasyStorage.Mobile.Core.Infrastructure.Enums;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;

@@ -1,6 +1,5 @@
 using Android.Runtime;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragments.MultiPick;
-using EasyStorage.Mobile.Android.Modules.Control.DocumentsList.ControlView.Models;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;
@@ -16,9 +15,7 @@ using Android.Widget;
 using EasyStorage.Mobile.Android.Infrastructure;
 using EasyStorage.Mobile.Android.Infrastructure.Menu;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
-using EasyStorage.Mobile.Core.Infrastructure.Constants;
 using EasyStorage.Mobile.Core.Infrastructure.Enums;
-using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator.Language;
 
 namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragments.MultiPick.Base
 {
@@ -34,11 +31,11 @@ namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragmen
 		protected override EasyStorageMenuConfiguration? ConfigureEasyStorageMenu()
 		{
 			return new EasyStorageMenuConfiguration(
-				configure: (menu, inflater) =>
+				onCreateMenu: (menu, inflater) =>
 				{
 					inflater.Inflate(Resource.Menu.multipick_containers_listview_menu, menu);
 				},
-                onMenuItemSelected: (item) =>
+                onItemSelected: (item) =>
 				{
 					switch (item.ItemId)
 					{

@@ -1,6 +1,5 @@
 using Android.Runtime;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragments.MultiPick;
-using EasyStorage.Mobile.Android.Modules.Control.DocumentsList.ControlView.Models;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;
@@ -82,7 +81,7 @@ namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragmen
 
 		public object CreateCurrentControlledSaleDetailsControl()
 		{
-			return new CurrentControlledSaleDetailsControl(Context)
+			return new CurrentControlledSaleDetailsControl(Context, null)
 			{
 				HeaderModel = ViewModel.ParentViewModel.CurrentControlledSaleDetailsControlHeaderModel
 			};
@@ -90,7 +89,7 @@ namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragmen
 
 		public object CreateCurrentControlledSaleLocationControl()
 		{
-			var control = new CurrentControlledSaleLocationControl(Context);
+			var control = new CurrentControlledSaleLocationControl(Context, null);
 			control.ControlLocationBarcode = ViewModel.ParentViewModel.CurrentControlledSaleDetailsControlHeaderModel.LocationBarcode;
 
 			if (control.BindingContext.DataContext is CurrentControlledSaleLocationControlViewModel vm)
@@ -115,7 +114,7 @@ namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragmen
 
 			var toReturn = new StackedViewContainerControl(
 				context: Context,
-				viewControlDelegates: views.Select(v => (Func<object>)(() => v)).ToList());
+				controls: views.Select(v => (Func<object>)(() => v)).ToList());
 
             return toReturn;
         }

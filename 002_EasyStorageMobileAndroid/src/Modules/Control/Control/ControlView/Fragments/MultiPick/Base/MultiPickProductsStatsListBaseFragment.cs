@@ -1,6 +1,5 @@
 using Android.Runtime;
 using EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragments.MultiPick;
-using EasyStorage.Mobile.Android.Modules.Control.DocumentsList.ControlView.Models;
 using EasyStorage.Mobile.Core.Infrastructure.Extensions;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Models;
@@ -12,7 +11,6 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using Android.Views;
-using EasyStorage.Mobile.Core.Infrastructure.Messages;
 
 namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Fragments.MultiPick.Base
 {

@@ -4,7 +4,6 @@ using Android.Views;
 using EasyStorage.Mobile.Android.Infrastructure.BaseFragments;
 using EasyStorage.Mobile.Android.Infrastructure.Components;
 using EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView;
-using EasyStorage.Mobile.Android.Modules.Stock.Product.Fragments.ProductSearch;
 using EasyStorage.Mobile.Android.Modules.Stock.Product.ProductAutocompleteControlView;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.ServiceLocator;
@@ -83,6 +82,6 @@ public class SaleControlProductFormViewBaseFragment<T> : FragmentBase<T>
                         _productCodeEdit)
                 },
                 _confirmProductAmountButton,
-                confirmButtonClickAction: ViewModel.ConfirmProductAmount);
+                onAutomaticFormSubmission: ViewModel.ConfirmProductAmount);
     }
 }
