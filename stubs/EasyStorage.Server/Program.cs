@@ -2,7 +2,7 @@
 // the two integration routes the driver posts to from its own settings file (server.settings.json,
 // or the file given with --settings), serves the versions on offer as zips of folders, and is the
 // JSON-RPC caller on the driver's two WebSockets. The /driver routes forward a call to the driver
-// connected for an integration and return the driver's answer.
+// connected for an integration and return the driver's answer. The mobile app's API is in MobileApi.
 using System.IO.Compression;
 using System.Net.WebSockets;
 using System.Text.Json;
@@ -22,6 +22,7 @@ var settingsDirectory = Path.GetDirectoryName(settingsPath)!;
 
 var app = builder.Build();
 app.UseWebSockets();
+app.MapMobileApi(Path.GetFullPath(builder.Configuration["mobile-data"] ?? Path.Combine(AppContext.BaseDirectory, "mobile.data.json")));
 
 var webAppConnections = new IntegrationDriverConnections();
 var adminAppConnections = new IntegrationDriverConnections();
