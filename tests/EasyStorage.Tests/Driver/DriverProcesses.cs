@@ -42,6 +42,7 @@ public sealed class DriverProcesses : IDisposable
 
         _server = Start(Path.Combine(BuildOutput("stubs/EasyStorage.Server"), "EasyStorage.Server"), Root,
             "--urls", ServerUrl, $"--settings={serverSettingsPath}");
+        WaitUntilListening(new Uri(ServerUrl).Port);
         Driver = Start(Path.Combine(DriverDirectory, "easystorage.integration.desktop.driver"), DriverDirectory, "start");
     }
 
@@ -118,6 +119,27 @@ public sealed class DriverProcesses : IDisposable
         while (!File.Exists(Path.Combine(repository.FullName, "EasyStorage.slnx"))) repository = repository.Parent!;
 
         return Path.Combine(repository.FullName, projectFolder, "bin", testOutput.Parent!.Name, testOutput.Name);
+    }
+
+    /// <summary>
+    /// The driver exits when the server doesn't answer its first request: start it once the server listens.
+    /// </summary>
+    private void WaitUntilListening(int port)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(60);
+        while (true)
+        {
+            try
+            {
+                using var client = new TcpClient();
+                client.Connect(IPAddress.Loopback, port);
+                return;
+            }
+            catch (SocketException) when (DateTime.UtcNow < deadline && !_server.HasExited)
+            {
+                Thread.Sleep(100);
+            }
+        }
     }
 
     internal static int FreePort()
