@@ -28,7 +28,7 @@ public class StaThreadRunner
                 }
             });
 
-        thread.SetApartmentState(ApartmentState.STA);
+        if (System.OperatingSystem.IsWindows()) thread.SetApartmentState(ApartmentState.STA);
         thread.Start();
         thread.Join();
 

@@ -47,7 +47,7 @@ public static class ThreadRunner
             IsBackground = true
         };
 
-        thread.SetApartmentState(apartmentState);
+        if (System.OperatingSystem.IsWindows()) thread.SetApartmentState(apartmentState);
         thread.Start();
 
         // If the worker sets Finished just after Join gives up, this exchange fails, and the

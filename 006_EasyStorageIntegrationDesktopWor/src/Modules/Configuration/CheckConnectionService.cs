@@ -46,7 +46,7 @@ public class CheckConnectionService : ICheckConnectionService
                     checkConnectionSettings.ApplicationUserLogin, checkConnectionSettings.ApplicationUserPassword).DoAction(subiektApp =>
                 {
                     sferaConnectionSuccess = true;
-                });
+                }, "Check connection");
             });
             staThreadRunner.Run();
         }

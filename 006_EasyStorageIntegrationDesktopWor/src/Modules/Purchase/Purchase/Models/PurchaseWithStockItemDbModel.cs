@@ -1,4 +1,3 @@
-using EasyStorage.Common.Infrastructure.Entities.POCOEntities;
 using EasyStorage.Integration.Desktop.Worker.Subiekt.Infrastructure.Enums;
 
 namespace EasyStorage.Integration.Desktop.Worker.Subiekt.Modules.Purchase.Purchase.Models;

@@ -85,7 +85,7 @@ public class PurchaseExportService
                             return stockItem;
                         }).ToList()
                     )
-                );
+                ) as IImportEntity<PurchaseImportEntityReference>;
             }
             catch (Exception e)
             {

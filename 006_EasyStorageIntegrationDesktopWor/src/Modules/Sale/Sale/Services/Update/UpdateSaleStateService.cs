@@ -74,7 +74,7 @@ public class UpdateSaleStateService
                 subiektApp.UstawPoleWlasne(document, settings.WmsNumberText, settings.EsSaleNumber);
                 subiektApp.UstawPoleWlasne(document, settings.WmsStateText, SaleStateResource.ResourceManager.GetLocalizedString<SaleState>(settings.EsSaleState));
                 document.Zamknij();
-            });
+            }, $"Update sale state to {settings.EsSaleState} for documentId {settings.SaleDocumentId}, ES number {settings.EsSaleNumber}");
         });
 
         staThreadToSaveStock.Run();

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using EasyStorage.Common.Infrastructure.Optional;
 using EasyStorage.Integration.Common.Modules.Stock.Product;
+using EasyStorage.Integration.Common.Modules.Stock.ProductGroup;
 using EasyStorage.Integration.Common.Modules.Stock.Shared;
 using EasyStorage.Integration.Common.Shared.ImportEntity;
 using EasyStorage.Integration.Desktop.Worker.Subiekt.Modules.Stock.Product.Models;
@@ -66,38 +68,48 @@ namespace EasyStorage.Integration.Desktop.Worker.Subiekt.Modules.Stock.Product.S
                 })
                 .ToList();
 
-            var productImportEntities = groupedTransientProducts
-                .Select(g => new ProductImport(
-                    g.Key.tw_Id,
+            var importEntities = groupedTransientProducts
+                .Select(g => (IImportEntity<StockItemImportEntityReference>)new ImportEntity<StockItemImportEntityReference, IProductImport>(
+                    new StockItemImportEntityReference(g.Key.tw_Id.ToString(), g.Key.tw_PodstKodKresk, g.Key.tw_Symbol),
+                    new ProductImport(
+                    g.Key.tw_Id.ToString(),
                     g.Key.tw_Symbol,
                     g.Key.tw_Nazwa,
-                    g.Key.kh_Symbol,
-                    g.Key.adr_NazwaPelna,
                     g.Key.tw_PodstKodKresk,
-                    "",
-                    null,
-                    g.Key.product_Comment,
-                    new List<string>(),
                     g.Key.tw_Opis,
+                    g.Key.adr_NazwaPelna,
+                    g.Key.tw_Masa,
+                    "kg",
+                    null,
+                    GetSize(g.Key.product_Width),
+                    GetSize(g.Key.product_Depth),
+                    GetSize(g.Key.product_Height),
+                    g.Key.tw_JednMiary,
+                    g.Key.grt_Id != null ?
+                        new ProductGroupImport(g.Key.grt_Id.ToString(), g.Key.grt_Nazwa) :
+                        null,
+                    null,
                     g
                         .Where(b => !string.IsNullOrEmpty(b.kk_Kod))
                         .Select(b => new ProductAdditionalBarcodeImport(
                             b.kk_Kod,
                             null))
-                        .ToList(),
-                    g.Key.grt_Id != null ?
-                        new ProductCategoryImport(g.Key.grt_Id.ToString(), g.Key.grt_Nazwa) :
-                        null,
-                    g.Key.tw_Masa,
-                    g.Key.product_Width,
-                    g.Key.product_Height,
-                    g.Key.product_Depth,
-                    defaultSizeMeasurementUnitId))
+                        .ToList<IProductAdditionalBarcodeImport>(),
+                    comment: g.Key.product_Comment,
+                    sizeMeasurementUnitId: defaultSizeMeasurementUnitId)))
                 .ToList();
 
-            var importEntities = productImportEntities.Cast<IImportEntity<StockItemImportEntityReference>>().ToList();
-
             return importEntities;
+        }
+
+        /// <summary>
+        /// A size own field holds text; one that is empty or no number leaves the size undefined.
+        /// </summary>
+        private static Optional<decimal> GetSize(string text)
+        {
+            return decimal.TryParse(text?.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out var size)
+                ? new Optional<decimal>(size)
+                : Optional<decimal>.Undefined();
         }
 
         public static Optional<decimal> AddError(List<string> errors, string message)

@@ -150,7 +150,7 @@ public class MMDocumentCreationService
                         subiektDocument.ReleaseComObject();
                         subiektDocumentManager.ReleaseComObject();
                     }
-                });
+                }, $"Create MM document from {documentData.SourceWarehouseSymbol} to {documentData.DestinationWarehouseSymbol}");
         });
         
         // Execute the synchronous COM interop in the isolated thread and wait for completion

@@ -1,0 +1,37 @@
+// Stand-in for InsERT's GT launcher of the Sfera COM interop (Subiekt GT): the members the Subiekt worker
+// (006) sets and calls. Uruchom starts no process; it hands out an in-process Subiekt.
+namespace InsERT;
+
+public enum ProduktEnum
+{
+    gtaProduktSubiekt = 1
+}
+
+public enum AutentykacjaEnum
+{
+    gtaAutentykacjaWindows = 0,
+    gtaAutentykacjaMieszana = 1
+}
+
+public class GTClass
+{
+    public ProduktEnum Produkt { get; set; }
+    public string Serwer { get; set; } = "";
+    public string Baza { get; set; } = "";
+    public AutentykacjaEnum Autentykacja { get; set; }
+    public string Uzytkownik { get; set; } = "";
+    public string UzytkownikHaslo { get; set; } = "";
+    public string Operator { get; set; } = "";
+    public string OperatorHaslo { get; set; } = "";
+
+    /// <summary>The running Subiekt, or a refusal when no database or operator is given.</summary>
+    public object Uruchom(int tryb, int opcje)
+    {
+        if (Produkt != ProduktEnum.gtaProduktSubiekt || string.IsNullOrEmpty(Baza) || string.IsNullOrEmpty(Operator))
+        {
+            throw SferaErrors.Refused("Subiekt cannot be started without a database and an operator");
+        }
+
+        return new Subiekt();
+    }
+}
