@@ -1,12 +1,11 @@
 using EasyStorage.Common.Infrastructure.Extensions;
-using EasyStorage.Common.Infrastructure.Threading;
 using EasyStorage.Integration.Desktop.Worker.Common.Messages.Modules.Configuration;
 using EasyStorage.Integration.Desktop.Worker.Navireo.Infrastructure.NavireoSfera;
 using Microsoft.Data.SqlClient;
 
 namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Configuration;
 
-public class CheckConnectionService : ICheckConnectionService
+public class CheckConnectionService(NavireoSferaApplicationServiceFactory navireoSferaApplicationServiceFactory) : ICheckConnectionService
 {
     public async Task<CheckConnectionToWorkerResponseMessage> CheckConnection(CheckConnectionSettings checkConnectionSettings)
     {
@@ -28,17 +27,14 @@ public class CheckConnectionService : ICheckConnectionService
         string sferaConnectionExceptionMessage = null;
         try
         {
-            new StaThreadRunner(() =>
-            {
-                var subiektApplication = new NavireoSferaApplication(checkConnectionSettings.ConnectionString,
-                                                                     checkConnectionSettings.ApplicationUserLogin,
-                                                                     checkConnectionSettings.ApplicationUserPassword);
+            var subiektApplication = navireoSferaApplicationServiceFactory.GetInstance(checkConnectionSettings.ConnectionString,
+                                                                                        checkConnectionSettings.ApplicationUserLogin,
+                                                                                        checkConnectionSettings.ApplicationUserPassword);
 
-                subiektApplication.DoAction(_ =>
-                {
-                    sferaConnectionSuccess = true;
-                });
-            }).Run();
+            subiektApplication.DoAction(_ =>
+            {
+                sferaConnectionSuccess = true;
+            }, "Check connection");
         }
         catch (Exception e)
         {

@@ -1,6 +1,5 @@
 using EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions;
 using EasyStorage.Common.Infrastructure.Extensions;
-using EasyStorage.Common.Infrastructure.Threading;
 using EasyStorage.Common.Modules.Sale.Sale;
 using EasyStorage.Integration.Common.Shared.Consts;
 using EasyStorage.Integration.Desktop.Worker.Common.Infrastructure;
@@ -18,15 +17,18 @@ public class UpdateSaleStateService
     private readonly INavireoOwnFieldDbService _navireoOwnFieldDbService;
     private readonly INavireoESActionDictionaryService _navireoESActionDictionaryService;
     private readonly SaleDbService _saleDbService;
+    private readonly NavireoSferaApplicationServiceFactory _navireoSferaApplicationServiceFactory;
 
     public UpdateSaleStateService(
         INavireoOwnFieldDbService navireoOwnFieldDbService,
         INavireoESActionDictionaryService navireoESActionDictionaryService,
-        SaleDbService saleDbService)
+        SaleDbService saleDbService,
+        NavireoSferaApplicationServiceFactory navireoSferaApplicationServiceFactory)
     {
         _navireoOwnFieldDbService = navireoOwnFieldDbService;
         _navireoESActionDictionaryService = navireoESActionDictionaryService;
         _saleDbService = saleDbService;
+        _navireoSferaApplicationServiceFactory = navireoSferaApplicationServiceFactory;
     }
 
     public Task<bool> UpdateState(NavireoUpdateSaleStateSettings settings)
@@ -64,46 +66,41 @@ public class UpdateSaleStateService
             throw new ExternalIntegrationWmsStateFieldDoesNotExistException();
         }
 
-        StaThreadRunner staThreadRunner = new(() =>
+        var app = _navireoSferaApplicationServiceFactory.GetInstance(settings.ConnectionString, settings.OperatorLogin,
+            settings.OperatorPassword);
+        app.DoAction(navireoApp =>
         {
-            var app = new NavireoSferaApplication(settings.ConnectionString, settings.OperatorLogin,
-                settings.OperatorPassword);
-            app.DoAction(navireoApp =>
+            InsERT.SuDokumentyManager? sudokManager = null;
+            InsERT.SuDokument? suDocument = null;
+
+            try
             {
-                InsERT.SuDokumentyManager? sudokManager = null;
-                InsERT.SuDokument? suDocument = null;
+                sudokManager = navireoApp.SuDokumentyManager;
+                suDocument = (InsERT.SuDokument?)sudokManager.WczytajDokument(settings.SaleDocumentId);
 
-                try
+                if (suDocument is null)
                 {
-                    sudokManager = navireoApp.SuDokumentyManager;
-                    suDocument = (InsERT.SuDokument?)sudokManager.WczytajDokument(settings.SaleDocumentId);
-
-                    if (suDocument is null)
-                    {
-                        throw new ExternalIntegrationDocumentNotFoundException(settings.SaleDocumentId);
-                    }
-
-                    // Ustawienie pola wlasnego na WZ - 'In WMS'
-                    navireoApp.UstawPoleWlasne(suDocument, settings.WmsActionText, wmsActionOwnFieldInWmsValueName);
-
-                    // Ustawienie pola wlasnego status w WMS
-                    navireoApp.UstawPoleWlasne(suDocument, settings.WmsStateText,
-                        SaleResources.ResourceManager.GetLocalizedString(settings.EsSaleState));
-
-                    // Ustawienie pola wlasnego 'numer dokumentu esWMS'
-                    navireoApp.UstawPoleWlasne(suDocument, settings.WmsNumberText, settings.EsSaleNumber);
-
-                    suDocument.Zamknij();
+                    throw new ExternalIntegrationDocumentNotFoundException(settings.SaleDocumentId);
                 }
-                finally
-                {
-                    suDocument?.ReleaseComObject();
-                    sudokManager?.ReleaseComObject();
-                }
-            });
-        });
 
-        staThreadRunner.Run();
+                // Ustawienie pola wlasnego na WZ - 'In WMS'
+                navireoApp.UstawPoleWlasne(suDocument, settings.WmsActionText, wmsActionOwnFieldInWmsValueName);
+
+                // Ustawienie pola wlasnego status w WMS
+                navireoApp.UstawPoleWlasne(suDocument, settings.WmsStateText,
+                    SaleResources.ResourceManager.GetLocalizedString(settings.EsSaleState));
+
+                // Ustawienie pola wlasnego 'numer dokumentu esWMS'
+                navireoApp.UstawPoleWlasne(suDocument, settings.WmsNumberText, settings.EsSaleNumber);
+
+                suDocument.Zamknij();
+            }
+            finally
+            {
+                suDocument?.ReleaseComObject();
+                sudokManager?.ReleaseComObject();
+            }
+        }, $"Update sale state to {settings.EsSaleState} for documentId {settings.SaleDocumentId}, ES number {settings.EsSaleNumber}");
 
         return Task.FromResult(true);
     }

@@ -10,7 +10,7 @@ namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Stock.Product.S
 {
     public interface IProductDbService
     {
-        Task<List<ProductWithAdditionalBarcodeDbModel>> Get(string connectionString, int skip, int take, int? importFromProductId, int? exactProductId);
+        Task<List<ProductWithAdditionalBarcodeDbModel>> Get(string connectionString, int skip, int take, int? importFromProductId, int? importExactProductId);
         List<NavireoProductType> GetProductTypesToImport();
         Task<List<ProductStockModel>> GetProductStock(string connectionString, List<int> productsIds);
     }

@@ -10,7 +10,7 @@ namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Stock.Product.S
 {
     public interface IProductExportService
     {
-        Task<IImportEntity<StockItemImportEntityReference>> ExportProduct(NavireoGetStockItemForExportSettings settings);
+        Task<IImportEntity<StockItemImportEntityReference>?> ExportProduct(NavireoGetStockItemForExportSettings settings);
         Task<List<IImportEntity<StockItemImportEntityReference>>> ExportProducts(NavireoGetStockItemsForExportSettings settings);
     }
 }

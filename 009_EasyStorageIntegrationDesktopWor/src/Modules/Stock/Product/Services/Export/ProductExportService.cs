@@ -3,7 +3,6 @@ using EasyStorage.Integration.Common.Modules.Stock.Product;
 using EasyStorage.Integration.Common.Modules.Stock.Shared;
 using EasyStorage.Integration.Common.Shared.ImportEntity;
 using EasyStorage.Integration.Desktop.Worker.Common.Messages.Modules.Stock.Navireo;
-using EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Administration.Dictionary.Product.Type.Services;
 using EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Stock.Product.Models;
 using EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Stock.Product.Services.Db;
 
