@@ -20,30 +20,12 @@ public class NavireoWorkerTests
     [Fact]
     public async Task CheckConnection_reaches_the_worker_through_the_driver_and_reports_the_database_and_Sfera_apart()
     {
-        using var processes = new DriverProcesses(Guid.NewGuid(), "navireo",
-        [
-            new
-            {
-                ApplicationType = (int)ApplicationType.IntegrationDesktopWorkerNavireo,
-                AppVersion = new { Major = 1, Minor = 0, Build = 0, InformationalVersion = "1.0.0", ShortVersion = "1.0.0" },
-                Folder = DriverProcesses.BuildOutput("009_EasyStorageIntegrationDesktopWor")
-            }
-        ]);
+        using var processes = WorkerDriver.Start("navireo", ApplicationType.IntegrationDesktopWorkerNavireo, "009_EasyStorageIntegrationDesktopWor");
 
-        var answer = await processes.CallDriver("ProcessMessage", new
-        {
-            MessageCommand = "CheckConnection",
-            MessageCommandArgumentSettingsJson = JsonConvert.SerializeObject(new
-            {
-                ConnectionString = UnreachableDatabase(), ApplicationUserLogin = "Operator", ApplicationUserPassword = "secret"
-            })
-        });
+        var answer = await processes.ProcessMessage("CheckConnection",
+            new { ConnectionString = UnreachableDatabase(), ApplicationUserLogin = "Operator", ApplicationUserPassword = "secret" });
 
-        Assert.True(answer["Success"]!.Value<bool>(), answer.ToString());
-        var check = JObject.Parse(answer["Data"]!.ToString());
-        Assert.True(check["IsAlive"]!.Value<bool>());
-        Assert.False(check["DbConnectionSuccess"]!.Value<bool>());
-        Assert.StartsWith("Microsoft.Data.SqlClient.SqlException - ", check["DbConnectionExceptionMessage"]!.ToString());
+        var check = WorkerDriver.AssertDatabaseUnreachable(answer);
         // The Sfera session looks the operator up in the database before it logs in.
         Assert.False(check["ApiConnectionSuccess"]!.Value<bool>());
         Assert.StartsWith("Microsoft.Data.SqlClient.SqlException - ", check["ApiConnectionExceptionMessage"]!.ToString());

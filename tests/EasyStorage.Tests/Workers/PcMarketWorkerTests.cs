@@ -1,6 +1,5 @@
 using EasyStorage.Common.Infrastructure.Application;
 using EasyStorage.Tests.Driver;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace EasyStorage.Tests.Workers;
@@ -10,32 +9,18 @@ namespace EasyStorage.Tests.Workers;
 /// </summary>
 public class PcMarketWorkerTests
 {
-    private static DriverProcesses StartWithPcMarketWorker() => new(Guid.NewGuid(), "pcmarket",
-    [
-        new
-        {
-            ApplicationType = (int)ApplicationType.IntegrationDesktopWorkerPcMarket,
-            AppVersion = new { Major = 1, Minor = 0, Build = 0, InformationalVersion = "1.0.0", ShortVersion = "1.0.0" },
-            Folder = DriverProcesses.BuildOutput("013_EasyStorageIntegrationDesktopWor")
-        }
-    ]);
-
-    private static Task<JObject> Send(DriverProcesses processes, string command, object settings) =>
-        processes.CallDriver("ProcessMessage", new { MessageCommand = command, MessageCommandArgumentSettingsJson = JsonConvert.SerializeObject(settings) });
+    private static DriverProcesses StartWithPcMarketWorker() =>
+        WorkerDriver.Start("pcmarket", ApplicationType.IntegrationDesktopWorkerPcMarket, "013_EasyStorageIntegrationDesktopWor");
 
     [Fact]
     public async Task CheckConnection_reaches_the_worker_and_reports_the_unreachable_database()
     {
         using var processes = StartWithPcMarketWorker();
 
-        var answer = await Send(processes, "CheckConnection",
+        var answer = await processes.ProcessMessage("CheckConnection",
             new { ConnectionString = $"Server=127.0.0.1,{DriverProcesses.FreePort()};Database=pcmarket;User Id=sa;Password=none;Connect Timeout=5" });
 
-        Assert.True(answer["Success"]!.Value<bool>(), answer.ToString());
-        var check = JObject.Parse(answer["Data"]!.ToString());
-        Assert.True(check["IsAlive"]!.Value<bool>());
-        Assert.False(check["DbConnectionSuccess"]!.Value<bool>());
-        Assert.StartsWith("Microsoft.Data.SqlClient.SqlException - ", check["DbConnectionExceptionMessage"]!.ToString());
+        WorkerDriver.AssertDatabaseUnreachable(answer);
     }
 
     [Fact]
@@ -43,7 +28,7 @@ public class PcMarketWorkerTests
     {
         using var processes = StartWithPcMarketWorker();
 
-        var answer = await Send(processes, "NoSuchCommand", new { });
+        var answer = await processes.ProcessMessage("NoSuchCommand", new { });
 
         Assert.False(answer["Success"]!.Value<bool>());
         Assert.Equal("Worker exit code: 1", answer["Message"]!.ToString());

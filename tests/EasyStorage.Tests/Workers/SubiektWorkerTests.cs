@@ -1,6 +1,5 @@
 using EasyStorage.Common.Infrastructure.Application;
 using EasyStorage.Tests.Driver;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace EasyStorage.Tests.Workers;
@@ -16,21 +15,14 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
 
     public sealed class SubiektDriver : IDisposable
     {
-        public DriverProcesses Processes { get; } = new(Guid.NewGuid(), "subiekt",
-        [
-            new
-            {
-                ApplicationType = (int)ApplicationType.IntegrationDesktopWorkerSubiekt,
-                AppVersion = new { Major = 1, Minor = 0, Build = 0, InformationalVersion = "1.0.0", ShortVersion = "1.0.0" },
-                Folder = DriverProcesses.BuildOutput("006_EasyStorageIntegrationDesktopWor")
-            }
-        ]);
+        public DriverProcesses Processes { get; } =
+            WorkerDriver.Start("subiekt", ApplicationType.IntegrationDesktopWorkerSubiekt, "006_EasyStorageIntegrationDesktopWor");
 
         public void Dispose() => Processes.Dispose();
     }
 
     private Task<JObject> Send(string command, object settings) =>
-        driver.Processes.CallDriver("ProcessMessage", new { MessageCommand = command, MessageCommandArgumentSettingsJson = JsonConvert.SerializeObject(settings) });
+        driver.Processes.ProcessMessage(command, settings);
 
     [Fact]
     public async Task CheckConnection_reports_the_unreachable_database_and_the_Sfera_session()
@@ -38,11 +30,7 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
         var answer = await Send("CheckConnection",
             new { ConnectionString = UnreachableDatabase, ApplicationUserLogin = "Szef", ApplicationUserPassword = "" });
 
-        Assert.True(answer["Success"]!.Value<bool>(), answer.ToString());
-        var check = JObject.Parse(answer["Data"]!.ToString());
-        Assert.True(check["IsAlive"]!.Value<bool>());
-        Assert.False(check["DbConnectionSuccess"]!.Value<bool>());
-        Assert.StartsWith("Microsoft.Data.SqlClient.SqlException - ", check["DbConnectionExceptionMessage"]!.ToString());
+        var check = WorkerDriver.AssertDatabaseUnreachable(answer);
         Assert.True(check["ApiConnectionSuccess"]!.Value<bool>(), check.ToString());
 
         var withoutOperator = JObject.Parse((await Send("CheckConnection",

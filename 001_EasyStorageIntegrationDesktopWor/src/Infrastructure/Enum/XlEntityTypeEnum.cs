@@ -17,6 +17,8 @@ public enum XlEntityTypeEnum
     DOCUMENT_PM = 1089,
     DOCUMENT_WM = 1601,
     DOCUMENT_RLS = 3584,
+    DocumentHeaderIncome = DOCUMENT_PW,
+    DocumentHeaderExpense = DOCUMENT_RW,
     /// <summary>
     /// Equals 16, the same number as the product type used elsewhere; it does not denote a
     /// document.

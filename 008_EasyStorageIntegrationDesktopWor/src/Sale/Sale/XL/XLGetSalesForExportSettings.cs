@@ -14,7 +14,6 @@ public class XLGetSalesForExportSettings : IGetSalesForExportSettings
     public string WmsActionText { get; set; }
     public string SendToWmsText { get; set; }
     public int MaxResults { get; set; }
-    public bool ProcessSaleImmediately { get; set; }
     public string WmsProductSetAsProductAttributeName { get; set; }
     public string WmsProductSetAsProductAttributeValue { get; set; }
 }

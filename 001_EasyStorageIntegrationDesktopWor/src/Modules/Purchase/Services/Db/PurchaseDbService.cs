@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Dapper;
-using EasyStorage.Integration.Desktop.Worker.XL.Extensions;
 using EasyStorage.Integration.Desktop.Worker.XL.Modules.Purchase.Models;
 using Microsoft.Data.SqlClient;
 

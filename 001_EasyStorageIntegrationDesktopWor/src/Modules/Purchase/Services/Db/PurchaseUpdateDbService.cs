@@ -1,7 +1,6 @@
 using Dapper;
 using EasyStorage.Common.Infrastructure.Exceptions;
 using EasyStorage.Common.Infrastructure.Extensions;
-using EasyStorage.Common.Modules.Purchase.Item.Models;
 using EasyStorage.Common.Modules.Purchase.Purchase;
 using PurchaseStateResources = EasyStorage.Common.Modules.Purchase.Purchase.Resources.PurchaseState;
 using EasyStorage.Integration.Common.Shared.Consts;

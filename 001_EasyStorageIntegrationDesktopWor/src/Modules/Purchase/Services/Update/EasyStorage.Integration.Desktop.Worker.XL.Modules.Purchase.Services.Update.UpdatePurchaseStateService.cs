@@ -8,7 +8,7 @@ using EasyStorage.Integration.Desktop.Worker.XL.Modules.Purchase.Services.Db.War
 
 namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Purchase.Services.Update;
 
-public class UpdatePurchaseStateService
+public class UpdatePurchaseStateService : IUpdatePurchaseStateService
 {
     private readonly IPurchaseUpdateDbService _purchaseUpdateDbService;
 
@@ -28,7 +28,7 @@ public class UpdatePurchaseStateService
     /// read-committed scope. If either call throws, Complete is never reached and neither change is
     /// kept.
     /// </summary>
-    public async Task<bool> UpdateState(XLUpdatePurchaseStateSettings settings)
+    public async Task<bool> UpdateStateFromSql(XLUpdatePurchaseStateSettings settings)
     {
         using ITransactionScope transaction = _transactionScopeService.CreateReadCommitted(false);
         bool resultValue = await _purchaseUpdateDbService.UpdateESState(settings.ConnectionString, settings.DocumentId, settings.DocumentReferenceType, settings.EsPurchaseNumber, settings.EsPurchaseState, settings.WmsActionText, settings.WmsNumberText, settings.WmsStateText);

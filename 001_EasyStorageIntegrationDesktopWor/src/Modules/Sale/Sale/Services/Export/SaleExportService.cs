@@ -1,4 +1,7 @@
+using EasyStorage.Integration.Common.Modules.Dispatch.Carrier;
+using EasyStorage.Integration.Common.Modules.Sale.Customer;
 using EasyStorage.Integration.Common.Modules.Sale.Sale;
+using EasyStorage.Integration.Common.Modules.Warehouse.Warehouse;
 using EasyStorage.Integration.Common.Shared.ImportEntity;
 using EasyStorage.Integration.Desktop.Worker.Common.Messages.Modules.Sale.Sale.XL;
 using EasyStorage.Integration.Desktop.Worker.XL.Infrastructure.Document;
@@ -81,46 +84,72 @@ public class SaleExportService
         // from the group's first row, because they repeat on every line row.
         return salesWithProducts.GroupBy(p => new { p.DocumentId, p.DocumentType })
             .OrderBy(s => s.Key.DocumentId).ToList()
-            .Select(s => new ImportEntity<SaleImportEntityReference, ISaleImport>(new SaleImportEntityReference
+            .Select(s =>
             {
-                CompanyGid = s.Key.DocumentId.ToString(),
-                CorrelationId = s.Key.DocumentId.ToString(),
-                ReferenceNumber = s.First().RelatedDocumentNumber,
-                SaleNumber = s.First().Number,
-                Date = s.First().CreatedDateTime,
-                Comment = s.First().Comment,
-                DescriptionInCompany = s.First().Comment,
-                SaleSourceType = GetSaleSourceType(s.Key.DocumentType),
-                StockItems = s.GroupBy(pr => new { pr.ProductLineDocumentId, pr.ProductLineNo }).Select(pr =>
-                {
-                    var subject = pr.First();
-                    ISaleStockItemImport stockItem = null;
-                    // A line whose type is neither product nor product set still gets exported as
-                    // an unknown item instead of being dropped.
-                    if (subject.StockItemType == StockItemTypeEnum.Product)
+                var first = s.First();
+                var reference = new SaleImportEntityReference(s.Key.DocumentId.ToString(), first.DocumentNumber,
+                    _documentMetadataService.GetDocumentReferenceType(s.Key.DocumentType));
+                var invoiceCustomer = new CustomerImport(first.InvoiceCustomerCode, first.InvoiceCustomerName,
+                    invoiceCompanyName: first.InvoiceCustomerName, invoiceTaxId: first.InvoiceCustomerTaxId,
+                    invoiceAddressCountryIsoCode: first.InvoiceCustomerCountryIsoCode, invoiceAddressCity: first.InvoiceCustomerCity,
+                    invoiceAddressStreet: first.InvoiceCustomerStreet, invoiceAddressPostCode: first.InvoiceCustomerPostCode);
+                // An order's one-time address, when it has one, is where it ships to.
+                var shippingCustomer = first.OneTimeShippingCustomerCode != null
+                    ? new CustomerImport(first.OneTimeShippingCustomerCode, first.OneTimeShippingCustomerName,
+                        first.OneTimeShippingCustomerEmail, first.OneTimeShippingCustomerPhoneNumber,
+                        shippingCompanyName: first.OneTimeShippingCustomerName, shippingAddressCountryIsoCode: first.OneTimeShippingCustomerCountryIsoCode,
+                        shippingAddressCity: first.OneTimeShippingCustomerCity, shippingAddressStreet: first.OneTimeShippingCustomerStreet,
+                        shippingAddressPostCode: first.OneTimeShippingCustomerPostCode, pickupPointId: first.OneTimeShippingCustomerPickupPointId)
+                    : new CustomerImport(first.ShippingCustomerCode, first.ShippingCustomerName,
+                        shippingCompanyName: first.ShippingCustomerName, shippingAddressCountryIsoCode: first.ShippingCustomerCountryIsoCode,
+                        shippingAddressCity: first.ShippingCustomerCity, shippingAddressStreet: first.ShippingCustomerStreet,
+                        shippingAddressPostCode: first.ShippingCustomerPostCode);
+                var paymentType = s.Select(pt1 => pt1.PaymentType1).FirstOrDefault()
+                    ?? s.Select(pt2 => pt2.PaymentType2).FirstOrDefault();
+                var deliveryMethod = s.Select(d => d.DeliveryMethod).Select(x => x?.Trim())
+                    .Where(x => !string.IsNullOrEmpty(x)).FirstOrDefault();
+                return new ImportEntity<SaleImportEntityReference, ISaleImport>(reference, new SaleImport(
+                    reference,
+                    first.DocumentNumber,
+                    first.CreateDate,
+                    null,
+                    first.Comment,
+                    first.ResponsiblePerson,
+                    SaleTypeImport.Normal,
+                    [new WarehouseImport(first.WarehouseSymbol, first.WarehouseName)],
+                    invoiceCustomer,
+                    shippingCustomer,
+                    s.GroupBy(pr => new { pr.ProductLineDocumentId, pr.ProductLineNo }).Select(pr =>
                     {
-                        stockItem = new SaleProductImport(subject.ProductGid, subject.ProductBarcode,
-                            subject.ProductCode, subject.Quantity);
-                    }
-                    else if (subject.StockItemType == StockItemTypeEnum.ProductSet)
-                    {
-                        stockItem = new SaleProductSetImport(subject.ProductGid, subject.ProductBarcode,
-                            subject.ProductCode, subject.Quantity);
-                    }
-                    else
-                    {
-                        stockItem = new SaleUnknownStockItemImport(subject.ProductGid, subject.ProductBarcode,
-                            subject.ProductCode, subject.Quantity);
-                    }
+                        var subject = pr.First();
+                        ISaleStockItemImport stockItem = null;
+                        // A line whose type is neither product nor product set still gets exported as
+                        // an unknown item instead of being dropped.
+                        if (subject.StockItemType == StockItemTypeEnum.Product)
+                        {
+                            stockItem = new SaleProductImport(subject.ProductGid, subject.ProductBarcode,
+                                subject.ProductCode, subject.Quantity);
+                        }
+                        else if (subject.StockItemType == StockItemTypeEnum.ProductSet)
+                        {
+                            stockItem = new SaleProductSetImport(subject.ProductGid, subject.ProductBarcode,
+                                subject.ProductCode, subject.Quantity);
+                        }
+                        else
+                        {
+                            stockItem = new SaleUnknownStockItemImport(subject.ProductGid, subject.ProductBarcode,
+                                subject.ProductCode, subject.Quantity);
+                        }
 
-                    return stockItem;
-                }).ToList(),
-                PaymentType = s.Select(pt1 => pt1.PaymentType1).FirstOrDefault()
-                    ?? s.Select(pt2 => pt2.PaymentType2).FirstOrDefault(),
-                DeliveryMethod = s.Select(d => d.DeliveryMethod).Select(x => x?.Trim())
-                    .Where(x => !string.IsNullOrEmpty(x)).FirstOrDefault(),
-                ProcessImmediately = settings.ProcessSaleImmediately
-            })).OfType<IImportEntity<SaleImportEntityReference>>().ToList();
+                        return stockItem;
+                    }).ToList(),
+                    deliveryMethod == null ? null : new CarrierServiceTypeImport(deliveryMethod, deliveryMethod),
+                    GetSaleSourceType(s.Key.DocumentType),
+                    null,
+                    null,
+                    paymentType == null ? null : [paymentType],
+                    new AmountModel { Value = first.AmountValue, Currency = first.AmountCurrency }));
+            }).OfType<IImportEntity<SaleImportEntityReference>>().ToList();
     }
 
     /// <summary>

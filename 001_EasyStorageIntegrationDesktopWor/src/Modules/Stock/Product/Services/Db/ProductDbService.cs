@@ -1,11 +1,7 @@
 using System.Linq;
 using Dapper;
-using EasyStorage.Integration.Common.Abstraction.Operation;
-using EasyStorage.Integration.Common.Infrastructure.Logger.Abstraction;
-using EasyStorage.Integration.Desktop.Worker.XL.Infrastructure.Db;
 using EasyStorage.Integration.Desktop.Worker.XL.Infrastructure.Enum;
 using EasyStorage.Integration.Desktop.Worker.XL.Modules.Administration.Dictionary.ES.Services;
-using EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.Product.Constants;
 using EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.Product.Models;
 using Microsoft.Data.SqlClient;
 

@@ -1,14 +1,9 @@
 using System.Linq;
 using EasyStorage.Common.Infrastructure.Optional;
-using EasyStorage.Integration.Common.Abstraction.Operation;
-using EasyStorage.Integration.Common.Infrastructure.Converters;
-using EasyStorage.Integration.Common.Infrastructure.Logger.Abstraction;
 using EasyStorage.Integration.Common.Modules.Stock.Product;
 using EasyStorage.Integration.Common.Modules.Stock.ProductGroup;
 using EasyStorage.Integration.Common.Modules.Stock.Shared;
 using EasyStorage.Integration.Common.Shared.ImportEntity;
-using EasyStorage.Integration.Desktop.Worker.XL.Modules.Administration.Settings.Operation;
-using EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.Product.Constants;
 using EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.Product.Models;
 using EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.Product.Services.Db;
 
@@ -83,12 +78,12 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.Product.Servic
                                     .ToList(),
                                 null,
                                 null
-                            ));
+                            )) as IImportEntity<StockItemImportEntityReference>;
                     }
                     catch (Exception e)
                     {
                         return new ImportEntityError<StockItemImportEntityReference, IProductImport>(
-                            new StockItemImportEntityReference(p.Key.Twr_GIDNumer.ToString()), e);
+                            new StockItemImportEntityReference(p.Key.Twr_GIDNumer.ToString(), null, p.Key.Twr_Kod), e);
                     }
                 })
                 .ToList();

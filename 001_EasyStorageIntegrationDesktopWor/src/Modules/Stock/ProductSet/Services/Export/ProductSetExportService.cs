@@ -122,7 +122,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.ProductSet.Ser
                     return new ImportEntity<StockItemImportEntityReference, IProductSetImport>(
                             new StockItemImportEntityReference(p.Key.Twr_GIDNumer.ToString(), ean, p.Key.Twr_Kod, null),
                             new ProductSetImport(p.Key.Twr_GIDNumer.ToString(), p.Key.Twr_Nazwa, p.Key.Twr_Kod, ean,
-                                productSetsComponentsToAdd.Select(psp => new ProductSetComponentImport(psp, (int)p.First(ps => ps.Component_ReE_TwrNumer == int.Parse(psp.Reference.Reference)).Component_ReE_Ilosc)).OfType<IProductSetComponentImport>().ToList()));
+                                productSetsComponentsToAdd.Select(psp => new ProductSetComponentImport(psp, (int)p.First(ps => ps.Component_ReE_TwrNumer == int.Parse(psp.Reference.Reference)).Component_ReE_Ilosc)).OfType<IProductSetComponentImport>().ToList())) as IImportEntity<StockItemImportEntityReference>;
                 }
                 catch (Exception ex)
                 {

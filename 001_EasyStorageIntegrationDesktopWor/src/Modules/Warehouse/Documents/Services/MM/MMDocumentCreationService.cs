@@ -26,7 +26,7 @@ public class MMDocumentCreationService : IMMDocumentCreationService
     private readonly ProductDbService _productDbService;
     private readonly XLAttributeService _xlAttributeService;
     private readonly IXLOperatorService _xLOperatorService;
-    private readonly ILoggerService _loggerService;
+    private readonly ILoggerService<MMDocumentCreationService> _loggerService;
     private readonly DocumentSerieService _documentSerieService;
 
     public MMDocumentCreationService(
@@ -34,7 +34,7 @@ public class MMDocumentCreationService : IMMDocumentCreationService
         ProductDbService productDbService,
         XLAttributeService xlAttributeService,
         IXLOperatorService xLOperatorService,
-        ILoggerService loggerService,
+        ILoggerService<MMDocumentCreationService> loggerService,
         DocumentSerieService documentSerieService)
     {
         _warehouseService = warehouseService;
@@ -227,8 +227,8 @@ public class MMDocumentCreationService : IMMDocumentCreationService
             // still returned.
             if (!setAttributeValueResult.Success)
             {
-                _loggerService.LogWarning(
-                    $"Document category name attribute has not been added to document {getDocNumebr.NumerDokumentu}: {setAttributeValueResult.Message}");
+                _loggerService.CreateEvent(
+                    $"Document category name attribute has not been added to document {getDocNumebr.NumerDokumentu}: {setAttributeValueResult.Message}").LogWarning();
             }
 
             createDocumentResult.DocumentNumber = getDocNumebr.NumerDokumentu;

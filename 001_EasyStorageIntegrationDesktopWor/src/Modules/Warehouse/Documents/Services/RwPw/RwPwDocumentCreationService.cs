@@ -25,14 +25,14 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Warehouse.Documents.
         private readonly ProductDbService _productDbService;
         private readonly XLAttributeService _xlAttributeService;
         private readonly IXLOperatorService _xLOperatorService;
-        private readonly ILoggerService _loggerService;
+        private readonly ILoggerService<RwPwDocumentCreationService> _loggerService;
         private readonly DocumentSerieService _documentSerieService;
 
         public RwPwDocumentCreationService(IWarehouseService warehouseService,
                                            ProductDbService productDbService,
                                            XLAttributeService xlAttributeService,
                                            IXLOperatorService xLOperatorService,
-                                           ILoggerService loggerService,
+                                           ILoggerService<RwPwDocumentCreationService> loggerService,
                                            DocumentSerieService documentSerieService)
         {
             _warehouseService = warehouseService;
@@ -214,9 +214,9 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Warehouse.Documents.
                     // this runs.
                     var attributeSetResult = await _xlAttributeService.SetAttributeValueOnDocument(
                         documentData.ConnectionString,
-                        documentData.DocumentType == ExpenseIncomeDocumentType.Income
+                        (int)(documentData.DocumentType == ExpenseIncomeDocumentType.Income
                             ? XlEntityTypeEnum.DocumentHeaderIncome
-                            : XlEntityTypeEnum.DocumentHeaderExpense,
+                            : XlEntityTypeEnum.DocumentHeaderExpense),
                         addDocumentValueObject.GIDNumer,
                         _xLOperatorService.GetOperatorMainCompanyId(documentData.ConnectionString, documentData.OperatorLogin), documentCategryAttributeId, documentData.DocumentCategoryName);
 
@@ -226,7 +226,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Warehouse.Documents.
                     {
                         string message = "Document category name attribute has not been added to document " +
                                          $"{getDocNumebr.NumerDokumentu}: {attributeSetResult.Message}";
-                        _loggerService.LogWarning(message);
+                        _loggerService.CreateEvent($"{message}").LogWarning();
                     }
 
                     // The number is set only after every step above has succeeded for this

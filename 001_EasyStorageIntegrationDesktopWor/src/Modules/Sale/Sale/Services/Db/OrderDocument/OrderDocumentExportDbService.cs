@@ -3,7 +3,6 @@ using Dapper;
 using EasyStorage.Common.Infrastructure.Exceptions;
 using System.Data;
 using EasyStorage.Integration.Desktop.Worker.XL.Modules.Administration.Dictionary.ES.Services;
-using EasyStorage.Integration.Desktop.Worker.XL.Modules.MessageBus.Messages.Sale.GetSalesForWmsMessage;
 using EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.Product.Services.Db;
 using EasyStorage.Integration.Desktop.Worker.XL.Modules.Sale.Sale.Models;
 using EasyStorage.Integration.Desktop.Worker.XL.Infrastructure.Enum;
