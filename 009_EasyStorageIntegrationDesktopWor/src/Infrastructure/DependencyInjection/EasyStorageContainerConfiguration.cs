@@ -2,7 +2,6 @@ using EasyStorage.Common.Infrastructure.DependencyInjection;
 using EasyStorage.Common.Infrastructure.DependencyInjection.EasyStorageContainerBuilder;
 using EasyStorage.Common.Infrastructure.Logger;
 using Microsoft.Extensions.Logging;
-using Microsoft.Extensions.Logging.Abstractions;
 
 namespace EasyStorage.Integration.Desktop.Worker.Navireo.Infrastructure.DependencyInjection;
 
@@ -13,8 +12,8 @@ public class EasyStorageContainerConfiguration : EasyStorageContainerConfigurati
         containerBuilder.RegisterServicesFromCurrentAssembly(this);
         containerBuilder.RegisterServicesFromAssembly<EasyStorage.Integration.Common.Infrastructure.DependencyInjection.EasyStorageContainerConfiguration>();
 
-        // The Sfera session and the COM scopes log through ILoggerService<T>; a worker keeps no log of its own.
-        containerBuilder.RegisterSingletonCustom<ILoggerFactory>(_ => NullLoggerFactory.Instance);
+        // The worker's log goes to its standard error, which the driver's output takes in.
+        containerBuilder.RegisterSingleton<ILoggerFactory>(LoggerFactory.Create(logging => logging.AddConsole(console => console.LogToStandardErrorThreshold = LogLevel.Trace)));
         containerBuilder.RegisterGenericTransient(typeof(ILoggerService<>), typeof(LoggerServiceCommonImplementationService<>));
     }
 }
