@@ -1,4 +1,5 @@
 using EasyStorage.Common.Infrastructure.Extensions;
+using EasyStorage.Common.Infrastructure.Threading;
 using EasyStorage.Integration.Desktop.Worker.Common.Messages.Modules.Configuration;
 using EasyStorage.Integration.Desktop.Worker.Navireo.Infrastructure.NavireoSfera;
 using Microsoft.Data.SqlClient;
@@ -27,14 +28,17 @@ public class CheckConnectionService(NavireoSferaApplicationServiceFactory navire
         string sferaConnectionExceptionMessage = null;
         try
         {
-            var subiektApplication = navireoSferaApplicationServiceFactory.GetInstance(checkConnectionSettings.ConnectionString,
-                                                                                        checkConnectionSettings.ApplicationUserLogin,
-                                                                                        checkConnectionSettings.ApplicationUserPassword);
-
-            subiektApplication.DoAction(_ =>
+            new StaThreadRunner(() =>
             {
-                sferaConnectionSuccess = true;
-            }, "Check connection");
+                var subiektApplication = navireoSferaApplicationServiceFactory.GetInstance(checkConnectionSettings.ConnectionString,
+                                                                     checkConnectionSettings.ApplicationUserLogin,
+                                                                     checkConnectionSettings.ApplicationUserPassword);
+
+                subiektApplication.DoAction(_ =>
+                {
+                    sferaConnectionSuccess = true;
+                }, "Check connection");
+            }).Run();
         }
         catch (Exception e)
         {

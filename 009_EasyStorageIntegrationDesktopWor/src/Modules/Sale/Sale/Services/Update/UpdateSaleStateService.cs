@@ -1,5 +1,6 @@
 using EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions;
 using EasyStorage.Common.Infrastructure.Extensions;
+using EasyStorage.Common.Infrastructure.Threading;
 using EasyStorage.Common.Modules.Sale.Sale;
 using EasyStorage.Integration.Common.Shared.Consts;
 using EasyStorage.Integration.Desktop.Worker.Common.Infrastructure;
@@ -66,41 +67,46 @@ public class UpdateSaleStateService
             throw new ExternalIntegrationWmsStateFieldDoesNotExistException();
         }
 
-        var app = _navireoSferaApplicationServiceFactory.GetInstance(settings.ConnectionString, settings.OperatorLogin,
-            settings.OperatorPassword);
-        app.DoAction(navireoApp =>
+        StaThreadRunner staThreadRunner = new(() =>
         {
-            InsERT.SuDokumentyManager? sudokManager = null;
-            InsERT.SuDokument? suDocument = null;
-
-            try
+            var app = _navireoSferaApplicationServiceFactory.GetInstance(settings.ConnectionString, settings.OperatorLogin,
+                settings.OperatorPassword);
+            app.DoAction(navireoApp =>
             {
-                sudokManager = navireoApp.SuDokumentyManager;
-                suDocument = (InsERT.SuDokument?)sudokManager.WczytajDokument(settings.SaleDocumentId);
+                InsERT.SuDokumentyManager? sudokManager = null;
+                InsERT.SuDokument? suDocument = null;
 
-                if (suDocument is null)
+                try
                 {
-                    throw new ExternalIntegrationDocumentNotFoundException(settings.SaleDocumentId);
+                    sudokManager = navireoApp.SuDokumentyManager;
+                    suDocument = (InsERT.SuDokument?)sudokManager.WczytajDokument(settings.SaleDocumentId);
+
+                    if (suDocument is null)
+                    {
+                        throw new ExternalIntegrationDocumentNotFoundException(settings.SaleDocumentId);
+                    }
+
+                    // Ustawienie pola wlasnego na WZ - 'In WMS'
+                    navireoApp.UstawPoleWlasne(suDocument, settings.WmsActionText, wmsActionOwnFieldInWmsValueName);
+
+                    // Ustawienie pola wlasnego status w WMS
+                    navireoApp.UstawPoleWlasne(suDocument, settings.WmsStateText,
+                        SaleResources.ResourceManager.GetLocalizedString(settings.EsSaleState));
+
+                    // Ustawienie pola wlasnego 'numer dokumentu esWMS'
+                    navireoApp.UstawPoleWlasne(suDocument, settings.WmsNumberText, settings.EsSaleNumber);
+
+                    suDocument.Zamknij();
                 }
+                finally
+                {
+                    suDocument?.ReleaseComObject();
+                    sudokManager?.ReleaseComObject();
+                }
+            }, $"Update sale state to {settings.EsSaleState} for documentId {settings.SaleDocumentId}, ES number {settings.EsSaleNumber}");
+        });
 
-                // Ustawienie pola wlasnego na WZ - 'In WMS'
-                navireoApp.UstawPoleWlasne(suDocument, settings.WmsActionText, wmsActionOwnFieldInWmsValueName);
-
-                // Ustawienie pola wlasnego status w WMS
-                navireoApp.UstawPoleWlasne(suDocument, settings.WmsStateText,
-                    SaleResources.ResourceManager.GetLocalizedString(settings.EsSaleState));
-
-                // Ustawienie pola wlasnego 'numer dokumentu esWMS'
-                navireoApp.UstawPoleWlasne(suDocument, settings.WmsNumberText, settings.EsSaleNumber);
-
-                suDocument.Zamknij();
-            }
-            finally
-            {
-                suDocument?.ReleaseComObject();
-                sudokManager?.ReleaseComObject();
-            }
-        }, $"Update sale state to {settings.EsSaleState} for documentId {settings.SaleDocumentId}, ES number {settings.EsSaleNumber}");
+        staThreadRunner.Run();
 
         return Task.FromResult(true);
     }
