@@ -1,8 +1,7 @@
 using EasyStorage.Common.Infrastructure.DependencyInjection;
 using EasyStorage.Common.Infrastructure.DependencyInjection.EasyStorageContainerBuilder;
-using EasyStorage.Common.Infrastructure.Logger;
+using EasyStorage.Integration.Desktop.Worker.Common.Infrastructure;
 using EasyStorage.Common.Infrastructure.Transactions;
-using Microsoft.Extensions.Logging;
 
 namespace EasyStorage.Integration.Desktop.Worker.XL.Infrastructure.DependencyInjection;
 
@@ -12,10 +11,7 @@ public class EasyStorageContainerConfiguration : EasyStorageContainerConfigurati
     {
         containerBuilder.RegisterServicesFromCurrentAssembly(this);
         containerBuilder.RegisterServicesFromAssembly<EasyStorage.Integration.Common.Infrastructure.DependencyInjection.EasyStorageContainerConfiguration>();
-
-        // The worker's log goes to its standard error, which the driver's output takes in.
-        containerBuilder.RegisterSingleton<ILoggerFactory>(LoggerFactory.Create(logging => logging.AddConsole(console => console.LogToStandardErrorThreshold = LogLevel.Trace)));
-        containerBuilder.RegisterGenericTransient(typeof(ILoggerService<>), typeof(LoggerServiceCommonImplementationService<>));
+        containerBuilder.RegisterWorkerLogging();
         containerBuilder.RegisterTransient<TransactionScopeService>();
     }
 }

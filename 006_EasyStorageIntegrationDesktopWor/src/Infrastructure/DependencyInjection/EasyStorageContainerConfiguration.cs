@@ -1,7 +1,6 @@
 using EasyStorage.Common.Infrastructure.DependencyInjection;
 using EasyStorage.Common.Infrastructure.DependencyInjection.EasyStorageContainerBuilder;
-using EasyStorage.Common.Infrastructure.Logger;
-using Microsoft.Extensions.Logging;
+using EasyStorage.Integration.Desktop.Worker.Common.Infrastructure;
 
 namespace EasyStorage.Integration.Desktop.Worker.Subiekt.Infrastructure.DependencyInjection;
 
@@ -11,9 +10,6 @@ public class EasyStorageContainerConfiguration : EasyStorageContainerConfigurati
     {
         containerBuilder.RegisterServicesFromCurrentAssembly(this);
         containerBuilder.RegisterServicesFromAssembly<EasyStorage.Integration.Common.Infrastructure.DependencyInjection.EasyStorageContainerConfiguration>();
-
-        // The worker's log goes to its standard error, which the driver's output takes in.
-        containerBuilder.RegisterSingleton<ILoggerFactory>(LoggerFactory.Create(logging => logging.AddConsole(console => console.LogToStandardErrorThreshold = LogLevel.Trace)));
-        containerBuilder.RegisterGenericTransient(typeof(ILoggerService<>), typeof(LoggerServiceCommonImplementationService<>));
+        containerBuilder.RegisterWorkerLogging();
     }
 }
