@@ -1,7 +1,9 @@
 using System.Text.Json;
 using EasyStorage.Common.Infrastructure.BusinessErrors;
 using EasyStorage.Common.Infrastructure.BusinessErrors.Exceptions;
+using EasyStorage.Common.Infrastructure.Excel.Resources;
 using EasyStorage.Common.Infrastructure.Exceptions;
+using EasyStorage.Common.Infrastructure.Extensions;
 using EasyStorage.Common.Infrastructure.Json;
 
 namespace EasyStorage.Tests.Common;
@@ -20,6 +22,17 @@ public class BusinessErrorTests
 
         Assert.Contains("4711", text);
         Assert.Throws<NotImplementedException>(() => ErrorFormatterService.Format(new UnmappedBusinessException()));
+    }
+
+    [Fact]
+    public void Resource_texts_carry_the_values_their_callers_pass()
+    {
+        var productSetText = ErrorFormatterService.Format(new ExternalIntegrationProductSetHasMoreComponentsInRecipeThanPossibleToFetchFromDbException(4711));
+        var importText = ImportFormattableResource.GetValidatorValueNotFound("kg2", "Unit").Format();
+
+        Assert.Contains("4711", productSetText);
+        Assert.Contains("\"kg2\"", importText);
+        Assert.Contains("\"Unit\"", importText);
     }
 
     [Fact]
