@@ -107,6 +107,7 @@ public sealed class MobileCore
         provider.RegisterSingleton(Nothing.For<IAdminSsoIntentLoginLauncher>());
         provider.RegisterSingleton(Nothing.For<IUserLoginNotificationService>());
         provider.RegisterSingleton(Nothing.For<ISingleSaleControlNotificationService>());
+        provider.RegisterSingleton(Nothing.For<IMultiPickControlNotificationService>());
         provider.RegisterSingleton(Nothing.For<IShowProductDetailsDialogViewService>());
         provider.RegisterSingleton<INotificationService>(Notifications);
         provider.RegisterSingleton<ILocalizationService>(new KeyLocalization());

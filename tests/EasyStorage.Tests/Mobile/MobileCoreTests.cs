@@ -5,6 +5,9 @@ using EasyStorage.Mobile.Core.Infrastructure.ApiError;
 using EasyStorage.Mobile.Core.Infrastructure.Command;
 using EasyStorage.Mobile.Core.Infrastructure.Http;
 using EasyStorage.Mobile.Core.Infrastructure.Navigation;
+using EasyStorage.Mobile.Core.Models.Product;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick.TabsView;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.Models;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.ViewModels;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryListView;
@@ -47,6 +50,23 @@ public class MobileCoreTests
 
         Assert.Equal(1, runs);
         Assert.True(command.CanExecute(null));
+    }
+
+    [Fact]
+    public void The_multi_pick_control_form_takes_only_a_product_to_confirm_scanned_after_it_opened()
+    {
+        var core = new MobileCore();
+        var control = core.Resolve<ControlMultiPickMainViewModel>();
+        control.DataModel.ProductToConfirm = new ProductAutocompleteItemModel { Id = Guid.NewGuid(), Quantity = 3 };
+        var form = core.Resolve<ControlMultiPickProductFormViewModel>();
+        form.ParentViewModel = control;
+
+        form.SetupPropertyWatchers();
+        Assert.False(form.IsFormValid);
+
+        control.DataModel.ProductToConfirm = new ProductAutocompleteItemModel { Id = Guid.NewGuid(), Quantity = 2 };
+        Assert.True(form.IsFormValid);
+        Assert.Equal(2, form.Amount);
     }
 
     [Fact]

@@ -148,24 +148,27 @@ public abstract class BaseViewModel : MvxViewModel
         BaseClassAggregatedService.KeyboardService.HideKeyboard();
     }
 
-    public void WatchProperty(string propertyName, Action action, bool deep = false)
+    public void WatchProperty(string propertyName, Action action, bool deep = false, bool firstInvoke = true)
     {
-        Watcher.WatchProperty(propertyName, action, deep);
+        Watcher.WatchProperty(propertyName, action, deep, firstInvoke);
     }
 
-    public void WatchProperty(string propertyName, Func<Task> action, bool deep = false)
+    public void WatchProperty(string propertyName, Func<Task> action, bool deep = false, bool firstInvoke = true)
     {
-        Watcher.WatchProperty(propertyName, action, deep).LogExceptionIfAny(ServiceLocator.ServiceLocator.LoggerServiceFactory);
+        Watcher.WatchProperty(propertyName, action, deep, firstInvoke).LogExceptionIfAny(ServiceLocator.ServiceLocator.LoggerServiceFactory);
     }
 
-    public void WatchProperty(MvxViewModel model, string propertyName, Func<Task> action, bool deep = false)
+    public void WatchProperty(MvxViewModel model, string propertyName, Func<Task> action, bool deep = false,
+        bool callOnAttachedIfSourceIsMvxViewModel = true, bool watchExactMvxObservableCollection = true)
     {
-        Watcher.WatchProperty(model, propertyName, action, deep).LogExceptionIfAny(ServiceLocator.ServiceLocator.LoggerServiceFactory);
+        Watcher.WatchProperty(model, propertyName, action, deep, callOnAttachedIfSourceIsMvxViewModel, watchExactMvxObservableCollection)
+            .LogExceptionIfAny(ServiceLocator.ServiceLocator.LoggerServiceFactory);
     }
 
-    protected void WatchProperty(MvxViewModel model, string propertyName, Action action, bool deep = false)
+    protected void WatchProperty(MvxViewModel model, string propertyName, Action action, bool deep = false,
+        bool callOnAttachedIfSourceIsMvxViewModel = true, bool watchExactMvxObservableCollection = true)
     {
-        Watcher.WatchProperty(model, propertyName, action, deep);
+        Watcher.WatchProperty(model, propertyName, action, deep, callOnAttachedIfSourceIsMvxViewModel, watchExactMvxObservableCollection);
     }
 
     public void RemoveWatchPropertyHandlers()

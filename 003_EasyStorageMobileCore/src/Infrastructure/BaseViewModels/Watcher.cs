@@ -70,50 +70,55 @@ public class Watcher
         _collectionEventHandlers[propertyName] = handler;
     }
 
-    public void WatchProperty(string propertyName, Action action, bool deep)
+    public void WatchProperty(string propertyName, Action action, bool deep, bool firstInvoke = true)
     {
-        WatchProperty(_viewModel, propertyName, action, deep);
+        WatchProperty(_viewModel, propertyName, action, deep, callOnAttachedIfSourceIsMvxViewModel: firstInvoke);
     }
 
 
-    public void WatchProperty(MvxViewModel model, string propertyName, Action action, bool deep)
+    public void WatchProperty(MvxViewModel model, string propertyName, Action action, bool deep,
+        bool callOnAttachedIfSourceIsMvxViewModel = true, bool watchExactMvxObservableCollection = true)
     {
         void PropertyChangeHandler(object? sender, PropertyChangedEventArgs args)
         {
             if (args.PropertyName != propertyName) return;
 
-            ReWatchCollection(model, propertyName, deep);
+            if (watchExactMvxObservableCollection) ReWatchCollection(model, propertyName, deep);
             action();
         }
 
-        action();
+        if (callOnAttachedIfSourceIsMvxViewModel) action();
 
         _handlers.Add(new Tuple<PropertyChangedEventHandler, MvxViewModel>(PropertyChangeHandler, model));
         model.PropertyChanged += PropertyChangeHandler;
-        WatchCollection(model, propertyName, action, deep);
+        if (watchExactMvxObservableCollection) WatchCollection(model, propertyName, action, deep);
     }
 
-    public async Task WatchProperty(string propertyName, Func<Task> action, bool deep)
+    public async Task WatchProperty(string propertyName, Func<Task> action, bool deep, bool firstInvoke = true)
     { 
-        await WatchProperty(_viewModel, propertyName, action, deep);
+        await WatchProperty(_viewModel, propertyName, action, deep, callOnAttachedIfSourceIsMvxViewModel: firstInvoke);
     }
 
-    public async Task WatchProperty(MvxViewModel model, string propertyName, Func<Task> action, bool deep)
+    public async Task WatchProperty(MvxViewModel model, string propertyName, Func<Task> action, bool deep,
+        bool callOnAttachedIfSourceIsMvxViewModel = true, bool watchExactMvxObservableCollection = true)
     {
         void PropertyChangeHandler(object? sender, PropertyChangedEventArgs args)
         {
             if (args.PropertyName != propertyName) return;
 
-            ReWatchCollection(model, propertyName, deep);
-            WatchCollectionAsync(model, propertyName, action, deep);
+            if (watchExactMvxObservableCollection)
+            {
+                ReWatchCollection(model, propertyName, deep);
+                WatchCollectionAsync(model, propertyName, action, deep);
+            }
             action().LogExceptionIfAny(ServiceLocator.ServiceLocator.LoggerServiceFactory);
         }
 
-        await action();
+        if (callOnAttachedIfSourceIsMvxViewModel) await action();
 
         _handlers.Add(new Tuple<PropertyChangedEventHandler, MvxViewModel>(PropertyChangeHandler, model));
         model.PropertyChanged += PropertyChangeHandler;
-        WatchCollectionAsync(model, propertyName, action, deep);
+        if (watchExactMvxObservableCollection) WatchCollectionAsync(model, propertyName, action, deep);
     }
 
     public void RemoveWatchPropertyHandlers()

@@ -261,7 +261,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
             WatchProperty(nameof(FormValidatorIsFormValid), HandleFinishContainerButtonsVisibility);
             WatchProperty(nameof(Container), HandleFinishContainerButtonsVisibility);
 
-            WatchProperty(nameof(ProductsSelected), SetContainerWeightForecast);
+            WatchProperty(nameof(ProductsSelected), SetContainerWeightForecast, firstInvoke: true);
             WatchProperty(nameof(ProductsSelected), SetIsProductSelected);
             WatchProperty(nameof(Container), SetContainerWeightForecast);
         }

@@ -159,7 +159,8 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
 
                     _dispatchPackagesControlInitialized = true;
                 }
-            }
+            },
+            callOnAttachedIfSourceIsMvxViewModel: false
         );
     }
 
@@ -173,7 +174,8 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
                 ProductsCache = new MvxObservableCollection<ProductAutocompleteItemModel>(
                     _controlProductsCacheBuilderService
                         .BuildFromStats(ParentViewModel.DataModel.SaleProductsStats));
-            }
+            },
+            callOnAttachedIfSourceIsMvxViewModel: false
         );
     }
 
@@ -211,7 +213,8 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
                         Amount = ParentViewModel.DataModel.ProductToConfirm.Quantity;
                     }
                 }
-            }
+            },
+            callOnAttachedIfSourceIsMvxViewModel: false
         );
     }
 

@@ -31,13 +31,15 @@ public class
     private void WatchSaleProductStats()
     {
         WatchProperty(ParentViewModel.DataModel, nameof(ParentViewModel.DataModel.SaleProductsStats),
-            SetButtonsVisibility);
+            SetButtonsVisibility,
+            watchExactMvxObservableCollection: false);
     }
 
     private void WatchSelectedContainerId()
     {
         WatchProperty(ParentViewModel.DataModel, nameof(ParentViewModel.DataModel.SelectedContainerId),
-            SetButtonsVisibility);
+            SetButtonsVisibility,
+            watchExactMvxObservableCollection: false);
     }
 
     private void SetButtonsVisibility()
