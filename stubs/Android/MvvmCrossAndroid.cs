@@ -48,7 +48,7 @@ namespace MvvmCross.Platforms.Android.Presenters
 
 namespace MvvmCross.Platforms.Android.Presenters.Attributes
 {
-    public enum MvxPopBackStack { None = 0, Inclusive = 1 }
+    public enum MvxPopBackStack { None = 0, Inclusive = 1, ToMarked = 2 }
 
     public abstract class MvxBasePresentationAttribute : Attribute { }
 
@@ -67,6 +67,7 @@ namespace MvvmCross.Platforms.Android.Presenters.Attributes
         public int FragmentContentId { get; set; }
         public bool AddToBackStack { get; set; }
         public bool IsCacheableFragment { get; set; }
+        public MvxPopBackStack PopBackStack { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -15,7 +15,7 @@ using EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView;
 
 namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ChangeProductInventoryView.Fragments;
 
-[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true)]
+[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true, PopBackStack = MvxPopBackStack.ToMarked)]
 public class ChangeProductInventoryViewFragment : FragmentBase<ChangeProductInventoryViewModel>, IChangeProductInventoryView
 {
     private StorageInputControl _storageDestination;

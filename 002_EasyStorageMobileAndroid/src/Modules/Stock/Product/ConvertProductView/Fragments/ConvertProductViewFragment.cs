@@ -13,7 +13,7 @@ using EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView;
 
 namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ConvertProductView.Fragments;
 
-[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true)]
+[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true, PopBackStack = MvxPopBackStack.ToMarked)]
 public class ConvertProductViewFragment : FragmentBase<ConvertProductViewModel>
 {
     private ProductAutocompleteControl _sourceProductInput;

@@ -16,7 +16,7 @@ using EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView;
 
 namespace EasyStorage.Mobile.Android.Modules.Stock.Product.MoveProductBetweenWarehousesView.Fragments;
 
-[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true)]
+[MvxFragmentPresentation(typeof(MainViewModel), Resource.Id.content_frame, true, PopBackStack = MvxPopBackStack.ToMarked)]
 public class MoveProductBetweenWarehousesViewFragment : FragmentBase<MoveProductBetweenWarehousesViewModel>
 {
     private ProductAutocompleteControl _productInput;
