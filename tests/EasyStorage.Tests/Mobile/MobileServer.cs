@@ -5,7 +5,8 @@ namespace EasyStorage.Tests.Mobile;
 
 /// <summary>
 /// The stand-in server started from its build output on a free port, serving the mobile API from
-/// the data file shipped beside it; the screens' tests share it.
+/// the data file shipped beside it; the screens' tests share it. It listens on 127.0.0.2, a loopback
+/// address that the app's AndroidEmulatorUrlHelper leaves as it is (127.0.0.1 it turns into 10.0.2.2).
 /// </summary>
 public sealed class MobileServer : IDisposable
 {
@@ -13,7 +14,7 @@ public sealed class MobileServer : IDisposable
 
     public MobileServer()
     {
-        Url = $"http://127.0.0.1:{DriverProcesses.FreePort()}";
+        Url = $"http://127.0.0.2:{DriverProcesses.FreePort()}";
         var output = DriverProcesses.BuildOutput("stubs/EasyStorage.Server");
         var startInfo = new ProcessStartInfo(Path.Combine(output, OperatingSystem.IsWindows() ? "EasyStorage.Server.exe" : "EasyStorage.Server"))
         {

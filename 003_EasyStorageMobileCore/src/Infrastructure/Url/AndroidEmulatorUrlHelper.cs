@@ -10,7 +10,7 @@ public static class AndroidEmulatorUrlHelper
 
     public static string ReplaceLocalhostWithAndroidHostMachine(string url)
     {
-        if (string.IsNullOrWhiteSpace(url) || !OperatingSystem.IsAndroid())
+        if (string.IsNullOrWhiteSpace(url))
         {
             return url;
         }
