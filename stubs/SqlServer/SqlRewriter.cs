@@ -16,11 +16,8 @@ public sealed class SqlRewriter : TSqlFragmentVisitor
     private static readonly Dictionary<string, string> FunctionNames = new(StringComparer.OrdinalIgnoreCase)
     {
         ["ISNULL"] = "ifnull",
-        ["SCOPE_IDENTITY"] = "last_insert_rowid",
-        ["LEN"] = "length"
+        ["SCOPE_IDENTITY"] = "last_insert_rowid"
     };
-
-    private static readonly string[] DateParts = ["DATEDIFF", "DATEADD", "DATEPART"];
 
     private readonly string _sql;
     private readonly ISet<string> _tableVariables;
@@ -69,7 +66,7 @@ public sealed class SqlRewriter : TSqlFragmentVisitor
     {
         if (node.CallTarget != null) Delete(node.CallTarget.StartOffset, node.FunctionName.StartOffset);
         if (FunctionNames.TryGetValue(node.FunctionName.Value, out var name)) Replace(node.FunctionName, name);
-        if (DateParts.Contains(node.FunctionName.Value, StringComparer.OrdinalIgnoreCase) && node.Parameters.Count > 0)
+        if (node.FunctionName.Value.Equals("DATEDIFF", StringComparison.OrdinalIgnoreCase) && node.Parameters.Count > 0)
         {
             Replace(node.Parameters[0], $"'{Source(node.Parameters[0])}'");
         }
