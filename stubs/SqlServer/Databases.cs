@@ -32,6 +32,7 @@ public sealed class Databases(string folder)
             var connection = new SqliteConnection("Data Source=:memory:");
             connection.Open();
             SqlFunctions.Register(connection);
+            XlFunctions.Register(connection);
             foreach (var file in files)
             {
                 using var command = connection.CreateCommand();

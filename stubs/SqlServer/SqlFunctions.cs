@@ -36,6 +36,6 @@ public static class SqlFunctions
 
     private static long Ticks(DateTime start, DateTime end, long unit) => end.Ticks / unit - start.Ticks / unit;
 
-    private static DateTime Date(string text) =>
+    internal static DateTime Date(string text) =>
         ResultSet.ParseDate(text) ?? throw new SqlServerError(241, "Conversion failed when converting date and/or time from character string.");
 }

@@ -50,7 +50,8 @@ public sealed class SqlRewriter : TSqlFragmentVisitor
         {
             text.Remove(start - fragment.StartOffset, length).Insert(start - fragment.StartOffset, replacement);
         }
-        rewriter.Text = text.ToString();
+        // ScriptDom's EXISTS predicate begins at its subquery: the keyword is put back in front.
+        rewriter.Text = (fragment is ExistsPredicate ? "EXISTS " : "") + text;
         return rewriter;
     }
 
