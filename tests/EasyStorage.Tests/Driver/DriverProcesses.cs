@@ -54,6 +54,25 @@ public sealed class DriverProcesses : IDisposable
     public string InstanceSettingsPath => Path.Combine(DriverDirectory, "instance.settings.integration.desktop.driver.json");
 
     /// <summary>
+    /// What the stand-in, the driver and the workers it starts (which share its standard error) have written so far.
+    /// </summary>
+    public string Output
+    {
+        get { lock (_output) return _output.ToString(); }
+    }
+
+    /// <summary>
+    /// The output written after its first <paramref name="start"/> characters, once that holds the text or ten seconds
+    /// have passed: a worker's lines reach it a moment after the driver's answer.
+    /// </summary>
+    public async Task<string> OutputAfter(int start, string text)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(10);
+        while (!Output[start..].Contains(text) && DateTime.UtcNow < deadline) await Task.Delay(100);
+        return Output[start..];
+    }
+
+    /// <summary>
     /// Sends a call through the stand-in to the connected driver, waiting until the driver has
     /// connected; returns the driver's answer.
     /// </summary>
