@@ -1,6 +1,6 @@
 // Stand-in for Navireo's Sfera application object (its COM interop is not served here): the login, the
 // session's document manager and own fields that the Navireo worker (009) calls. It runs in the worker's
-// own process and keeps everything in memory.
+// own process, on the database that its login names.
 using System.Runtime.InteropServices;
 
 namespace InsERT;
@@ -16,17 +16,17 @@ public class NavireoClass
     private SuDokumentyManager? _dokumentyManager;
 
     /// <summary>
-    /// Opens the session. A server or database left empty, or an operator id that names no operator
-    /// (the worker's user lookup gives 0 for an unknown login), is refused.
+    /// Opens the session on the database of the server and database given, as the SQL user given or the
+    /// Windows user. A database that does not open, or an operator id that the database does not have (the
+    /// worker's user lookup gives 0 for an unknown login), is refused.
     /// </summary>
     public void Zaloguj(string server, AutentykacjaEnum serverAuthentication, string user, string password, string database,
         string extra1, string extra2, AutentykacjaEnum operatorAuthentication, int operatorId, string? operatorPassword)
     {
         if (_dokumentyManager != null) throw new COMException("Session already open.");
-        if (string.IsNullOrEmpty(server) || string.IsNullOrEmpty(database)) throw new COMException("Login failed: no server or database.");
-        if (operatorId <= 0) throw new COMException($"Login failed: no operator with id {operatorId}.");
 
-        _dokumentyManager = new SuDokumentyManager();
+        _dokumentyManager = new SuDokumentyManager(SferaBaza.Zaloguj(server, database, serverAuthentication == AutentykacjaEnum.tsrNTAutentykacja, user, password,
+            "uz_Id", operatorId));
     }
 
     /// <summary>The session runs inside the calling process.</summary>
@@ -42,7 +42,7 @@ public class NavireoClass
         return wasOpen;
     }
 
-    /// <summary>Sets an own field of a saved, open document of this stand-in.</summary>
+    /// <summary>Sets an own field of a saved, open document, at once.</summary>
     public void UstawPoleWlasne(object obiekt, string nazwaPola, object wartosc)
     {
         _ = SuDokumentyManager;

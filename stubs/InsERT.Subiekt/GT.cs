@@ -1,5 +1,5 @@
 // Stand-in for InsERT's GT launcher of the Sfera COM interop (Subiekt GT): the members the Subiekt worker
-// (006) sets and calls. Uruchom starts no process; it hands out an in-process Subiekt.
+// (006) sets and calls. Uruchom starts no process; it hands out an in-process Subiekt on the database it names.
 namespace InsERT;
 
 public enum ProduktEnum
@@ -24,14 +24,15 @@ public class GTClass
     public string Operator { get; set; } = "";
     public string OperatorHaslo { get; set; } = "";
 
-    /// <summary>The running Subiekt, or a refusal when no database or operator is given.</summary>
+    /// <summary>
+    /// The running Subiekt, or a refusal for another product, a database that does not open with the given user,
+    /// or an operator (by name) that the database does not have.
+    /// </summary>
     public object Uruchom(int tryb, int opcje)
     {
-        if (Produkt != ProduktEnum.gtaProduktSubiekt || string.IsNullOrEmpty(Baza) || string.IsNullOrEmpty(Operator))
-        {
-            throw SferaErrors.Refused("Subiekt cannot be started without a database and an operator");
-        }
+        if (Produkt != ProduktEnum.gtaProduktSubiekt) throw SferaErrors.Refused("Only Subiekt can be started");
 
-        return new Subiekt();
+        return new Subiekt(SferaBaza.Zaloguj(Serwer, Baza, Autentykacja == AutentykacjaEnum.gtaAutentykacjaWindows, Uzytkownik, UzytkownikHaslo,
+            "uz_Nazwisko", Operator));
     }
 }

@@ -8,8 +8,10 @@ namespace SqlServer;
 /// Rewrites one parsed T-SQL statement, expression or predicate into the SQL that SQLite runs, by
 /// edits of its text: schema prefixes and table hints dropped, TOP and OFFSET … FETCH turned into
 /// LIMIT and OFFSET, + between strings into ||, N'…' into '…', (MAX) types into TEXT, the T-SQL
-/// functions that SQLite names otherwise renamed, table variables into their temporary tables and
-/// SELECT @v = … into a plain SELECT whose columns the batch assigns.
+/// functions that SQLite names otherwise renamed, table variables into their temporary tables,
+/// SELECT @v = … into a plain SELECT whose columns the batch assigns, and CROSS APPLY (VALUES …),
+/// whose rows read the tables before it (SQLite has no lateral join), into a CROSS JOIN on the rows'
+/// numbers, each of its columns read as a CASE on that number.
 /// </summary>
 public sealed class SqlRewriter : TSqlFragmentVisitor
 {
@@ -22,6 +24,7 @@ public sealed class SqlRewriter : TSqlFragmentVisitor
     private readonly string _sql;
     private readonly ISet<string> _tableVariables;
     private readonly List<(int Start, int Length, string Text)> _edits = [];
+    private readonly Dictionary<string, (string Alias, string Text)> _appliedColumns = new(StringComparer.OrdinalIgnoreCase);
 
     private SqlRewriter(string sql, ISet<string> tableVariables)
     {
@@ -87,6 +90,21 @@ public sealed class SqlRewriter : TSqlFragmentVisitor
     public override void ExplicitVisit(QuerySpecification node)
     {
         var end = node.StartOffset + node.FragmentLength;
+        var applies = node.FromClause?.TableReferences.SelectMany(CrossApplies).ToList() ?? [];
+        foreach (var apply in applies)
+        {
+            var values = (InlineDerivedTable)apply.SecondTableReference;
+            var alias = values.Alias.Value;
+            for (var column = 0; column < values.Columns.Count; column++)
+            {
+                var cases = values.RowValues.Select((row, number) => $"WHEN {number + 1} THEN {Rewrite(row.ColumnValues[column])}");
+                _appliedColumns[values.Columns[column].Value] = (alias, $"(CASE {alias}.column1 {string.Join(" ", cases)} END)");
+            }
+            var firstEnd = apply.FirstTableReference.StartOffset + apply.FirstTableReference.FragmentLength;
+            var numbers = string.Join(", ", values.RowValues.Select((_, number) => $"({number + 1})"));
+            Delete(firstEnd, apply.StartOffset + apply.FragmentLength);
+            _edits.Add((firstEnd, 0, $" CROSS JOIN (VALUES {numbers}) {alias}"));
+        }
         if (node.TopRowFilter != null)
         {
             Replace(node.TopRowFilter, "");
@@ -98,6 +116,28 @@ public sealed class SqlRewriter : TSqlFragmentVisitor
             Replace(node.OffsetClause, $"LIMIT {fetch} OFFSET {Source(node.OffsetClause.OffsetExpression)}");
         }
         base.ExplicitVisit(node);
+        foreach (var column in applies.SelectMany(apply => ((InlineDerivedTable)apply.SecondTableReference).Columns)) _appliedColumns.Remove(column.Value);
+    }
+
+    public override void ExplicitVisit(UnqualifiedJoin node)
+    {
+        if (node is { UnqualifiedJoinType: UnqualifiedJoinType.CrossApply, SecondTableReference: InlineDerivedTable }) node.FirstTableReference.Accept(this);
+        else base.ExplicitVisit(node);
+    }
+
+    public override void ExplicitVisit(SelectScalarExpression node)
+    {
+        if (node.ColumnName == null && AppliedColumn(node.Expression) != null)
+        {
+            _edits.Add((node.StartOffset + node.FragmentLength, 0, $" AS {((ColumnReferenceExpression)node.Expression).MultiPartIdentifier.Identifiers[^1].Value}"));
+        }
+        base.ExplicitVisit(node);
+    }
+
+    public override void ExplicitVisit(ColumnReferenceExpression node)
+    {
+        if (AppliedColumn(node) is { } text) Replace(node, text);
+        else base.ExplicitVisit(node);
     }
 
     public override void ExplicitVisit(BinaryExpression node)
@@ -134,6 +174,36 @@ public sealed class SqlRewriter : TSqlFragmentVisitor
         Delete(node.StartOffset, node.Expression.StartOffset);
         Assignments.Add(node.Variable.Name);
         node.Expression.Accept(this);
+    }
+
+    /// <summary>
+    /// The CROSS APPLY (VALUES …) alias (columns) joins of a FROM clause's table reference.
+    /// </summary>
+    private static IEnumerable<UnqualifiedJoin> CrossApplies(TableReference reference) => reference switch
+    {
+        UnqualifiedJoin { UnqualifiedJoinType: UnqualifiedJoinType.CrossApply, SecondTableReference: InlineDerivedTable } apply =>
+            CrossApplies(apply.FirstTableReference).Append(apply),
+        JoinTableReference join => CrossApplies(join.FirstTableReference).Concat(CrossApplies(join.SecondTableReference)),
+        _ => []
+    };
+
+    /// <summary>
+    /// The CASE that a column of a CROSS APPLY (VALUES …) reads as, or null for any other expression.
+    /// </summary>
+    private string? AppliedColumn(ScalarExpression expression)
+    {
+        if (expression is not ColumnReferenceExpression { MultiPartIdentifier.Identifiers: var names } || names.Count is 0 or > 2) return null;
+
+        return _appliedColumns.TryGetValue(names[^1].Value, out var applied) && (names.Count == 1 || names[0].Value.Equals(applied.Alias, StringComparison.OrdinalIgnoreCase))
+            ? applied.Text
+            : null;
+    }
+
+    private string Rewrite(TSqlFragment fragment)
+    {
+        var rewritten = Rewrite(_sql, fragment, _tableVariables);
+        Variables.UnionWith(rewritten.Variables);
+        return rewritten.Text;
     }
 
     private static bool IsText(ScalarExpression expression) => expression switch
