@@ -1,5 +1,7 @@
 using System.Diagnostics;
+using Dapper;
 using EasyStorage.Tests.Driver;
+using Microsoft.Data.SqlClient;
 
 namespace EasyStorage.Tests.Workers;
 
@@ -28,6 +30,12 @@ public sealed class SqlServerStandIn : IDisposable
     }
 
     public string ConnectionString { get; }
+
+    public async Task<List<T>> Query<T>(string sql, object? parameters = null)
+    {
+        await using var connection = new SqlConnection(ConnectionString);
+        return (await connection.QueryAsync<T>(sql, parameters)).ToList();
+    }
 
     public void Dispose()
     {

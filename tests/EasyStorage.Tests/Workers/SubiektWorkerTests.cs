@@ -1,7 +1,5 @@
-using Dapper;
 using EasyStorage.Common.Infrastructure.Application;
 using EasyStorage.Tests.Driver;
-using Microsoft.Data.SqlClient;
 using Newtonsoft.Json.Linq;
 
 namespace EasyStorage.Tests.Workers;
@@ -61,18 +59,7 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
     private Task<JObject> Send(string command, object settings) =>
         driver.Processes.ProcessMessage(command, settings);
 
-    private async Task<JToken> Data(string command, object settings)
-    {
-        var answer = await Send(command, settings);
-        Assert.True(answer["Success"]!.Value<bool>(), answer.ToString());
-        return JToken.Parse(answer["Data"]!.ToString());
-    }
-
-    private static async Task<List<T>> Query<T>(SqlServerStandIn database, string sql, object parameters)
-    {
-        await using var connection = new SqlConnection(database.ConnectionString);
-        return (await connection.QueryAsync<T>(sql, parameters)).ToList();
-    }
+    private Task<JToken> Data(string command, object settings) => driver.Processes.Data(command, settings);
 
     private static object SalesExport(SqlServerStandIn database) => new
     {
@@ -154,7 +141,7 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
             WmsActionText = "Akcja WMS", WmsNumberText = "Numer WMS", WmsStateText = "Stan WMS"
         })).Value<bool>());
 
-        var fields = Assert.Single(await Query<(int, string, string)>(database, "SELECT pwd_Liczba1, pwd_Tekst1, pwd_Tekst2 FROM pw_Dane WHERE pwd_IdObiektu = @id", new { id = 2 }));
+        var fields = Assert.Single(await database.Query<(int, string, string)>("SELECT pwd_Liczba1, pwd_Tekst1, pwd_Tekst2 FROM pw_Dane WHERE pwd_IdObiektu = @id", new { id = 2 }));
         Assert.Equal((6, "S/7"), (fields.Item1, fields.Item2));
         Assert.False(string.IsNullOrEmpty(fields.Item3));
         Assert.DoesNotContain(await Data("GetSalesForExport", SalesExport(database)), s => s["Entity"]!["SaleNumber"]!.ToString() == "WZ 1/2020");
@@ -174,7 +161,7 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
 
         Assert.True(result["Success"]!.Value<bool>());
         Assert.Equal(["Zamówienie Sprawdzone", "Sprawdzone"],
-            await Query<string>(database, "SELECT dok_Uwagi FROM dok__Dokument WHERE dok_Id IN (7, 8) ORDER BY dok_Id", new { }));
+            await database.Query<string>("SELECT dok_Uwagi FROM dok__Dokument WHERE dok_Id IN (7, 8) ORDER BY dok_Id"));
     }
 
     [Fact]
@@ -189,11 +176,11 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
         Assert.True(result["Success"]!.Value<bool>(), result.ToString());
         var number = $"WZv 1/{DateTime.Now.Year}";
         Assert.Equal(number, result["IntegrationInfoLogs"]!.Single()["FormattableResource"]!["ResourceMetadata"]!["docNo"]!.ToString());
-        var order = Assert.Single(await Query<(int, string)>(database, "SELECT dok_DoDokId, dok_DoDokNrPelny FROM dok__Dokument WHERE dok_Id = @id", new { id = 3 }));
+        var order = Assert.Single(await database.Query<(int, string)>("SELECT dok_DoDokId, dok_DoDokNrPelny FROM dok__Dokument WHERE dok_Id = @id", new { id = 3 }));
         Assert.Equal(number, order.Item2);
         Assert.Equal([(100, 4m), (101, 1m)],
-            await Query<(int, decimal)>(database, "SELECT ob_TowId, ob_IloscMag FROM dok_Pozycja WHERE ob_DokMagId = @id ORDER BY ob_TowId", new { id = order.Item1 }));
-        Assert.Equal([46m, 2m], await Query<decimal>(database, "SELECT st_Stan FROM tw_Stan WHERE st_MagId = 1 ORDER BY st_TowId", new { }));
+            await database.Query<(int, decimal)>("SELECT ob_TowId, ob_IloscMag FROM dok_Pozycja WHERE ob_DokMagId = @id ORDER BY ob_TowId", new { id = order.Item1 }));
+        Assert.Equal([46m, 2m], await database.Query<decimal>("SELECT st_Stan FROM tw_Stan WHERE st_MagId = 1 ORDER BY st_TowId"));
         Assert.False(again["Success"]!.Value<bool>());
         Assert.Equal("Worker exit code: 1", again["Message"]!.ToString());
     }
@@ -223,7 +210,7 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
             WmsActionText = "Akcja WMS", WmsNumberText = "Numer WMS", WmsStateText = "Stan WMS"
         })).Value<bool>());
 
-        Assert.Equal((6, "D/7"), Assert.Single(await Query<(int, string)>(database, "SELECT pwd_Liczba1, pwd_Tekst1 FROM pw_Dane WHERE pwd_IdObiektu = @id", new { id = 6 })));
+        Assert.Equal((6, "D/7"), Assert.Single(await database.Query<(int, string)>("SELECT pwd_Liczba1, pwd_Tekst1 FROM pw_Dane WHERE pwd_IdObiektu = @id", new { id = 6 })));
         Assert.Equal(["MM 1/2020"], (await Data("GetPurchasesForExport", PurchasesExport(database))).Select(p => p["Entity"]!["PurchaseNumber"]!.ToString()));
     }
 
@@ -259,10 +246,10 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
         var number = $"MM 1/{DateTime.Now.Year}";
         Assert.Equal(number, result["DocumentNumber"]!.ToString());
         Assert.Equal(["100:10", "101:3", "102:0"], result["CreateDocumentPositionsResult"]!.Select(p => $"{p["ProductReference"]}:{p["ProductQuantityMoved"]}"));
-        Assert.Equal(("Do WMS", "Szef", 1, 2), Assert.Single(await Query<(string, string, int, int)>(database,
+        Assert.Equal(("Do WMS", "Szef", 1, 2), Assert.Single(await database.Query<(string, string, int, int)>(
             "SELECT dok_Uwagi, dok_Wystawil, dok_MagId, dok_OdbiorcaId FROM dok__Dokument WHERE dok_NrPelny = @number", new { number })));
         Assert.Equal(["1:100:40", "1:101:0", "2:100:10", "2:101:3"],
-            (await Query<(int, int, decimal)>(database, "SELECT st_MagId, st_TowId, st_Stan FROM tw_Stan", new { })).Select(s => $"{s.Item1}:{s.Item2}:{s.Item3:0}").Order());
-        Assert.Single(await Query<int>(database, "SELECT kat_Id FROM sl_Kategoria WHERE kat_Nazwa = @name AND kat_Typ = 2", new { name = "Przesunięcia WMS" }));
+            (await database.Query<(int, int, decimal)>("SELECT st_MagId, st_TowId, st_Stan FROM tw_Stan")).Select(s => $"{s.Item1}:{s.Item2}:{s.Item3:0}").Order());
+        Assert.Single(await database.Query<int>("SELECT kat_Id FROM sl_Kategoria WHERE kat_Nazwa = @name AND kat_Typ = 2", new { name = "Przesunięcia WMS" }));
     }
 }

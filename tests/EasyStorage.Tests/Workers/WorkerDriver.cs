@@ -25,6 +25,16 @@ public static class WorkerDriver
         processes.CallDriver("ProcessMessage", new { MessageCommand = command, MessageCommandArgumentSettingsJson = JsonConvert.SerializeObject(settings) });
 
     /// <summary>
+    /// The data of the driver's answer to a command that succeeded.
+    /// </summary>
+    public static async Task<JToken> Data(this DriverProcesses processes, string command, object settings)
+    {
+        var answer = await processes.ProcessMessage(command, settings);
+        Assert.True(answer["Success"]!.Value<bool>(), answer.ToString());
+        return JToken.Parse(answer["Data"]!.ToString());
+    }
+
+    /// <summary>
     /// The data of a CheckConnection answer from a live worker whose database check failed on SQL Server.
     /// </summary>
     public static JObject AssertDatabaseUnreachable(JObject answer)
