@@ -10,7 +10,7 @@ public static class CrossSettings
 {
     private static readonly object Lock = new();
     private static string _filePath = Path.Combine(
-        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Plugin.Settings", "settings.json");
+        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Plugin.Settings", "settings.json");
     private static ISettings? _current;
 
     /// <summary>The json file behind <see cref="Current"/>; setting it makes the next Current read that file.</summary>

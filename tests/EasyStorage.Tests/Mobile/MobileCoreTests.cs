@@ -92,7 +92,7 @@ public class MobileCoreTests
 
         Assert.Equal("/api/mobile/v1/Purchase/Delivery/DeliveryListView/GetDeliveriesRequest", await answer);
         Assert.False(result.Success);
-        Assert.Contains("delivery_process_delivery_doesnt_exist", core.Notifications.Shown);
+        Assert.Contains("! delivery_process_delivery_doesnt_exist", core.Printed);
     }
 
     private static int FreePort()

@@ -75,7 +75,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         await ((IMvxAsyncCommand)screen.Login).ExecuteAsync();
 
         Assert.False(core.Resolve<IGlobalStateService>().UserData?.IsValid ?? false);
-        Assert.Contains("login_invalidusernameorpassword", core.Notifications.Shown);
+        Assert.Contains("! login_invalidusernameorpassword", core.Printed);
     }
 
     [Fact]
@@ -123,7 +123,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
 
         await screen.MoveHandler();
 
-        Assert.Contains("move_product_moved", core.Notifications.Shown);
+        Assert.Contains("! move_product_moved", core.Printed);
         Assert.Equal(source - 2, await core.Amount(screen.Product.Id, screen.SourceStorage.Id));
         Assert.Equal(destination + 2, await core.Amount(screen.Product.Id, screen.DestinationStorage.Id));
     }
@@ -156,7 +156,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
 
         await screen.MoveHandler();
 
-        Assert.Contains("move_container_to_location_moved", core.Notifications.Shown);
+        Assert.Contains("! move_container_to_location_moved", core.Printed);
         Assert.Equal("A-02", (await core.ScanStorage("C-0002")).LocationBarcode);
     }
 
@@ -284,7 +284,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         await add.SaveHandler();
         await ((IMvxAsyncCommand)add.SaveAndClose).ExecuteAsync();
 
-        Assert.Contains("stocktake_finished", core.Notifications.Shown);
+        Assert.Contains("! stocktake_finished", core.Printed);
         Assert.Equal(4, await core.Amount(product.Id, location.Id));
     }
 

@@ -264,7 +264,7 @@ public static class EasyStorageContainerConfiguration
 
         provider.RegisterSingleton<Microsoft.Extensions.Logging.ILoggerFactory>(() =>
         {
-            var serilogLogger = Mvx.IoCProvider.Resolve<Serilog.ILogger>();
+            var serilogLogger = Mvx.IoCProvider.Resolve<Serilog.Core.Logger>();
 
             var loggerFactory = new SerilogLoggerFactory(serilogLogger);
 

@@ -1,0 +1,240 @@
+// Part of the example that plays Android's part for the mobile app: each screen that the app navigates to
+// is shown as its fragment shows it (FragmentBase's calls when it starts and resumes, then what
+// ViewAppeared runs) and printed: its view model's name, public properties and commands. Typed lines then
+// work the shown screen: `<Property> = <value>`, `<Command> [argument]`, `back`, `show`.
+using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using System.Windows.Input;
+using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
+using EasyStorage.Mobile.Core.Infrastructure.Navigation;
+using EasyStorage.Mobile.Core.Infrastructure.SignalR;
+using EasyStorage.Mobile.Core.Models.Product;
+using EasyStorage.Mobile.Core.Models.Storage;
+using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductAutocompleteControlView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlView.ViewModels;
+using MvvmCross;
+using MvvmCross.Commands;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
+
+namespace EasyStorage.Examples.MobileHost;
+
+public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter output)
+{
+    private BaseViewModel? _shown;
+
+    /// <summary>Starts 003's AppStart, as MvvmCross's Android layer does once the setup is done, and shows the first screen.</summary>
+    public async Task StartApp()
+    {
+        await Mvx.IoCProvider!.Resolve<IMvxAppStart>().StartAsync();
+        if (navigation.ShownViewModels.OfType<MainViewModel>().FirstOrDefault() is { } main)
+        {
+            // The main view's activity (002 MainView) when it starts and resumes.
+            await main.HandleLoggedInUserOnStart();
+            main.ConfigurePropertyChangedObsoleteInFuture(false);
+            main.ConfigureSubscriptionsObsoleteInFuture(false);
+            main.ConfigureEventsAndApplicationInfo();
+            await Mvx.IoCProvider.Resolve<ISignalRService>().Initialize();
+        }
+
+        await ShowNavigated();
+    }
+
+    /// <summary>Works the shown screen with one typed line, then shows the screen the app is on.</summary>
+    public async Task Run(string line)
+    {
+        line = line.Trim();
+        try
+        {
+            if (line == "back")
+            {
+                await Mvx.IoCProvider!.Resolve<INavigationService>().Close(_shown!);
+            }
+            else if (line == "show")
+            {
+                Print(_shown!);
+            }
+            else if (line.Split('=', 2) is [var name, var value])
+            {
+                var property = _shown!.GetType().GetProperty(name.Trim()) ?? throw new ArgumentException($"{name.Trim()} is no property of the screen");
+                property.SetValue(_shown, await Value(value.Trim(), property.PropertyType));
+            }
+            else if (line.Length > 0)
+            {
+                await RunCommand(line.Split(' ', 2));
+            }
+        }
+        catch (Exception exception)
+        {
+            output.WriteLine($"! {exception.GetBaseException().Message}");
+        }
+
+        await ShowNavigated();
+    }
+
+    /// <summary>
+    /// A view model shown as its fragment shows it: FragmentBase's OnStart and OnResume, then the work
+    /// of ViewAppeared, awaited.
+    /// </summary>
+    public static async Task<T> Show<T>(T viewModel) where T : BaseViewModel
+    {
+        var isAlreadyInitialized = viewModel.IsAlreadyInitialized;
+        viewModel.ConfigureSubscriptions();
+        viewModel.ConfigurePropertyChanged();
+        viewModel.SetupPropertyWatchers();
+        await viewModel.InitializeView();
+        viewModel.ConfigurePropertyChangedObsoleteInFuture(isAlreadyInitialized);
+        viewModel.ConfigureSubscriptionsObsoleteInFuture(isAlreadyInitialized);
+        await viewModel.InitializeViewObsoleteInFuture(isAlreadyInitialized);
+        await viewModel.Validate();
+        viewModel.IsAlreadyInitialized = true;
+        await viewModel.ViewAppearedObsoleteInFuture();
+        return viewModel;
+    }
+
+    /// <summary>A storage code typed into a screen's storage input, as the input control looks it up.</summary>
+    public static async Task<StorageFullModel> Storage(string code)
+    {
+        var input = Mvx.IoCProvider!.Resolve<StorageInputControlViewModel>();
+        input.StorageCode = code;
+        await input.GetAndValidateStorage();
+        return input.Storage;
+    }
+
+    /// <summary>A product code typed into a screen's product input, once its search has chosen the product.</summary>
+    public static async Task<ProductAutocompleteItemModel> Product(string code)
+    {
+        var input = Mvx.IoCProvider!.Resolve<ProductAutocompleteInputViewModel>();
+        await input.GetAndSetProductSearchItems(code, exactMatch: true);
+        for (var wait = 0; input.Product is null && wait < 100; wait++) await Task.Delay(50);
+        return input.Product!;
+    }
+
+    private async Task ShowNavigated()
+    {
+        // Some of the app's work goes on in the background after a command returns (a log-out, say).
+        await Task.Delay(300);
+        if (navigation.ShownViewModels.LastOrDefault() is not BaseViewModel top || top == _shown) return;
+
+        // FragmentBase's OnStop for the screen that is covered or closed.
+        _shown?.DisposePropertyChanged();
+        _shown?.DisposeSubscriptions();
+        _shown?.RemoveWatchPropertyHandlers();
+        _shown = await Show(top);
+        Print(top);
+    }
+
+    /// <summary>
+    /// A command of the shown screen, or a method that its fragment calls; what is not on the screen is
+    /// looked for on the main view, whose drawer menu stays over every screen (its items call
+    /// ShowViewModel with the screen's view model, e.g. `ShowViewModel SettingsViewModel`).
+    /// </summary>
+    private async Task RunCommand(string[] words)
+    {
+        var (name, argument) = (words[0], words.ElementAtOrDefault(1));
+        foreach (var screen in new[] { _shown!, navigation.ShownViewModels.OfType<MainViewModel>().FirstOrDefault() }.OfType<BaseViewModel>().Distinct())
+        {
+            if (screen.GetType().GetProperty(name)?.GetValue(screen) is ICommand command)
+            {
+                var parameterType = command.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IMvxCommand<>))?.GetGenericArguments()[0];
+                var parameter = parameterType is null || argument is null ? argument : await Value(argument, parameterType);
+                if (command is IMvxAsyncCommand asyncCommand) await asyncCommand.ExecuteAsync(parameter);
+                else command.Execute(parameter);
+                return;
+            }
+
+            var method = screen.GetType().GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !p.HasDefaultValue) <= (argument is null ? 0 : 1));
+            if (method is null) continue;
+
+            if (method.IsGenericMethodDefinition)
+            {
+                method = method.MakeGenericMethod(typeof(BaseViewModel).Assembly.GetTypes().Single(t => t.Name == argument));
+                argument = null;
+            }
+
+            var parameters = method.GetParameters();
+            var arguments = new object?[parameters.Length];
+            for (var i = 0; i < parameters.Length; i++)
+                arguments[i] = i == 0 && argument is not null ? await Value(argument, parameters[0].ParameterType) : parameters[i].DefaultValue;
+            if (method.Invoke(screen, arguments) is Task task) await task;
+            return;
+        }
+
+        throw new ArgumentException($"{name} is no command of the screen");
+    }
+
+    /// <summary>
+    /// A typed value as the screen's control takes it: text and numbers as typed, a storage or a product
+    /// code through the app's storage and product inputs, and for a row or choice the number of its item
+    /// in the screen's lists.
+    /// </summary>
+    private async Task<object?> Value(string text, Type type)
+    {
+        type = Nullable.GetUnderlyingType(type) ?? type;
+        if (text.Length == 0 && type != typeof(string)) return null;
+        if (type == typeof(string)) return text;
+        if (type.IsEnum) return Enum.Parse(type, text, ignoreCase: true);
+        if (type == typeof(Guid)) return Guid.Parse(text);
+        if (typeof(IConvertible).IsAssignableFrom(type)) return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        if (type == typeof(StorageFullModel)) return await Storage(text);
+        if (type == typeof(ProductAutocompleteItemModel)) return await Product(text);
+
+        var index = int.Parse(text);
+        return Properties(_shown!).Select(p => p.Value).OfType<IEnumerable>().Where(v => v is not string)
+            .Select(list => list.Cast<object?>().Where(type.IsInstanceOfType).ToList()).First(items => items.Count > 0)[index];
+    }
+
+    private void Print(BaseViewModel screen)
+    {
+        output.WriteLine($"== {screen.GetType().Name}");
+        var commands = new List<string>();
+        foreach (var (name, value) in Properties(screen))
+        {
+            if (value is ICommand) commands.Add(name);
+            else if (value is IEnumerable list and not string)
+            {
+                output.WriteLine($"  {name}:");
+                var index = 0;
+                foreach (var item in list) output.WriteLine($"    {index++}: {Describe(item)}");
+            }
+            else output.WriteLine($"  {name} = {Describe(value)}");
+        }
+
+        output.WriteLine($"  commands: {string.Join(", ", commands)}");
+    }
+
+    /// <summary>The screen's own public properties, those below BaseViewModel, with their values.</summary>
+    private static IEnumerable<(string Name, object? Value)> Properties(object screen)
+    {
+        foreach (var property in screen.GetType().GetProperties())
+        {
+            if (property.DeclaringType!.IsAssignableFrom(typeof(BaseViewModel)) || property.GetIndexParameters().Length > 0) continue;
+
+            object? value;
+            try
+            {
+                value = property.GetValue(screen);
+            }
+            catch (TargetInvocationException)
+            {
+                continue;
+            }
+
+            yield return (property.Name, value);
+        }
+    }
+
+    /// <summary>A value on one line: as text when it is simple, else its simple properties.</summary>
+    private static string Describe(object? value) => value switch
+    {
+        null => "",
+        string or Guid or DateTime or Enum or IConvertible => Convert.ToString(value, CultureInfo.InvariantCulture)!,
+        _ when value.GetType().GetMethod(nameof(ToString), Type.EmptyTypes)!.DeclaringType != typeof(object) => value.ToString()!,
+        _ => string.Join(", ", value.GetType().GetProperties()
+            .Where(p => p.GetIndexParameters().Length == 0 && (Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType) is var type
+                && (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Guid)))
+            .Select(p => $"{p.Name}={p.GetValue(value)}"))
+    };
+}

@@ -1,0 +1,14 @@
+// The example that plays Android's part for the mobile app. Android is not served here, so this console
+// program does what Android and MvvmCross's Android layer do for the app, and no more: it fills the
+// container with 002's own EasyStorageContainerConfiguration, puts console services in place of the few
+// whose work is Android's own (MobileHostSetup), starts 003's App and AppStart, and shows each screen the
+// app navigates to as a fragment shows it (ConsoleScreens). Typed lines then work the shown screen:
+// `<Property> = <value>`, `<Command> [argument]`, `back` and `show`.
+using EasyStorage.Examples.MobileHost;
+
+var screens = MobileHostSetup.Initialize(Console.In, Console.Out);
+await screens.StartApp();
+while (Console.ReadLine() is { } line)
+{
+    await screens.Run(line);
+}
