@@ -144,11 +144,12 @@ public sealed class ConsoleDialogService(TextReader input, TextWriter output) : 
             return _hidden.Task;
         }
 
-        /// <summary>A list item goes to the list's action; a button hides the dialog and runs its action, or the other way round when the options ask to wait for it.</summary>
+        /// <summary>A list item hides the dialog and goes to the list's action; a button does the same with its action, or the other way round when the options ask to wait for it.</summary>
         private async Task Choose(int index)
         {
             if (index < Items.Count)
             {
+                await Hide();
                 await OnSelected!(this, Items[index]);
                 return;
             }

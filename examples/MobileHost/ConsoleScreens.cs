@@ -1,7 +1,8 @@
 // Part of the example that plays Android's part for the mobile app: each screen that the app navigates to
 // is shown as its fragment shows it (FragmentBase's calls when it starts and resumes, then what
-// ViewAppeared runs) and printed: its view model's name, public properties and commands. Typed lines then
-// work the shown screen: `<Property> = <value>`, `<Command> [argument]`, `back`, `show`.
+// ViewAppeared runs), with the tabs of its view pager, and printed: its view model's name, public
+// properties and commands, and its tabs'. Typed lines then work the shown screen: `<Property> = <value>`,
+// `<Command> [argument]`, `back`, `show`.
 using System.Collections;
 using System.Globalization;
 using System.Reflection;
@@ -24,6 +25,7 @@ namespace EasyStorage.Examples.MobileHost;
 public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter output)
 {
     private BaseViewModel? _shown;
+    private List<BaseViewModel> _tabs = [];
 
     /// <summary>Starts 003's AppStart, as MvvmCross's Android layer does once the setup is done, and shows the first screen.</summary>
     public async Task StartApp()
@@ -54,12 +56,13 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
             }
             else if (line == "show")
             {
-                Print(_shown!);
+                Print();
             }
             else if (line.Split('=', 2) is [var name, var value])
             {
-                var property = _shown!.GetType().GetProperty(name.Trim()) ?? throw new ArgumentException($"{name.Trim()} is no property of the screen");
-                property.SetValue(_shown, await Value(value.Trim(), property.PropertyType));
+                var screen = _tabs.Prepend(_shown!).FirstOrDefault(s => s.GetType().GetProperty(name.Trim())?.CanWrite == true) ?? throw new ArgumentException($"{name.Trim()} is no property of the screen");
+                var property = screen.GetType().GetProperty(name.Trim())!;
+                property.SetValue(screen, await Value(value.Trim(), property.PropertyType));
             }
             else if (line.Length > 0)
             {
@@ -75,11 +78,18 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
     }
 
     /// <summary>
-    /// A view model shown as its fragment shows it: FragmentBase's OnStart and OnResume, then the work
-    /// of ViewAppeared, awaited.
+    /// A view model shown as its fragment shows it: the view models of its controls, FragmentBase's OnStart
+    /// and OnResume, then the work of ViewAppeared, awaited.
     /// </summary>
     public static async Task<T> Show<T>(T viewModel) where T : BaseViewModel
     {
+        // The fragment's controls make their own view models.
+        foreach (var property in viewModel.GetType().GetProperties().Where(p => p.CanWrite && typeof(BaseViewModel).IsAssignableFrom(p.PropertyType) && !p.PropertyType.IsAbstract
+                     && p.Name != nameof(IChildBaseViewModel<BaseViewModel>.ParentViewModel) && p.GetValue(viewModel) is null))
+        {
+            property.SetValue(viewModel, Mvx.IoCProvider!.Resolve(property.PropertyType));
+        }
+
         var isAlreadyInitialized = viewModel.IsAlreadyInitialized;
         viewModel.ConfigureSubscriptions();
         viewModel.ConfigurePropertyChanged();
@@ -119,11 +129,41 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         if (navigation.ShownViewModels.LastOrDefault() is not BaseViewModel top || top == _shown) return;
 
         // FragmentBase's OnStop for the screen that is covered or closed.
-        _shown?.DisposePropertyChanged();
-        _shown?.DisposeSubscriptions();
-        _shown?.RemoveWatchPropertyHandlers();
+        foreach (var covered in _tabs.Prepend(_shown).OfType<BaseViewModel>())
+        {
+            covered.DisposePropertyChanged();
+            covered.DisposeSubscriptions();
+            covered.RemoveWatchPropertyHandlers();
+        }
+
         _shown = await Show(top);
-        Print(top);
+        _tabs = await ShowTabs(top);
+        Print();
+    }
+
+    /// <summary>
+    /// The tabs that the screen's fragment puts in its view pager: the core's view models that name the
+    /// screen's view model as their parent, each shown with its parent set.
+    /// </summary>
+    private async Task<List<BaseViewModel>> ShowTabs(BaseViewModel screen)
+    {
+        var tabs = new List<BaseViewModel>();
+        var parentOf = typeof(IChildBaseViewModel<>).MakeGenericType(screen.GetType());
+        foreach (var type in typeof(BaseViewModel).Assembly.GetTypes().Where(t => !t.IsAbstract && parentOf.IsAssignableFrom(t)))
+        {
+            var tab = (BaseViewModel)Mvx.IoCProvider!.Resolve(type);
+            parentOf.GetProperty(nameof(IChildBaseViewModel<BaseViewModel>.ParentViewModel))!.SetValue(tab, screen);
+            try
+            {
+                tabs.Add(await Show(tab));
+            }
+            catch (Exception exception)
+            {
+                output.WriteLine($"! {type.Name}: {exception.GetBaseException().Message}");
+            }
+        }
+
+        return tabs;
     }
 
     /// <summary>
@@ -134,7 +174,7 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
     private async Task RunCommand(string[] words)
     {
         var (name, argument) = (words[0], words.ElementAtOrDefault(1));
-        foreach (var screen in new[] { _shown!, navigation.ShownViewModels.OfType<MainViewModel>().FirstOrDefault() }.OfType<BaseViewModel>().Distinct())
+        foreach (var screen in _tabs.Prepend(_shown!).Append(navigation.ShownViewModels.OfType<MainViewModel>().FirstOrDefault()).OfType<BaseViewModel>().Distinct())
         {
             if (screen.GetType().GetProperty(name)?.GetValue(screen) is ICommand command)
             {
@@ -182,13 +222,18 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         if (type == typeof(ProductAutocompleteItemModel)) return await Product(text);
 
         var index = int.Parse(text);
-        return Properties(_shown!).Select(p => p.Value).OfType<IEnumerable>().Where(v => v is not string)
+        return _tabs.Prepend(_shown!).SelectMany(Properties).Select(p => p.Value).OfType<IEnumerable>().Where(v => v is not string)
             .Select(list => list.Cast<object?>().Where(type.IsInstanceOfType).ToList()).First(items => items.Count > 0)[index];
     }
 
-    private void Print(BaseViewModel screen)
+    private void Print()
     {
-        output.WriteLine($"== {screen.GetType().Name}");
+        foreach (var screen in _tabs.Prepend(_shown!)) Print(screen, screen == _shown ? "==" : "--");
+    }
+
+    private void Print(BaseViewModel screen, string mark)
+    {
+        output.WriteLine($"{mark} {screen.GetType().Name}");
         var commands = new List<string>();
         foreach (var (name, value) in Properties(screen))
         {
@@ -205,12 +250,12 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         output.WriteLine($"  commands: {string.Join(", ", commands)}");
     }
 
-    /// <summary>The screen's own public properties, those below BaseViewModel, with their values.</summary>
+    /// <summary>The screen's own public properties, those below BaseViewModel and other than its parent, with their values.</summary>
     private static IEnumerable<(string Name, object? Value)> Properties(object screen)
     {
         foreach (var property in screen.GetType().GetProperties())
         {
-            if (property.DeclaringType!.IsAssignableFrom(typeof(BaseViewModel)) || property.GetIndexParameters().Length > 0) continue;
+            if (property.DeclaringType!.IsAssignableFrom(typeof(BaseViewModel)) || typeof(BaseViewModel).IsAssignableFrom(property.PropertyType) || property.GetIndexParameters().Length > 0) continue;
 
             object? value;
             try
