@@ -1,6 +1,10 @@
 // Part of the stand-in web server: the shape of the data its mobile API serves (mobile.data.json,
 // or the file given with --mobile-data), kept in memory and changed by the requests.
+using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
+using EasyStorage.Common.Modules.OperatorTask.OperatorTaskGroup;
+using EasyStorage.Common.Modules.Sale.Sale;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Shared.Shared;
+using EasyStorage.Web.Client.Api.Mobile.Modules.Stock.Product.ProductsView;
 
 namespace EasyStorage.Server;
 
@@ -16,6 +20,8 @@ public class MobileData
     /// <summary>Sales picked into a dispatch container and waiting for their control.</summary>
     public List<SaleData> Sales { get; set; } = [];
     public List<TaskGroupData> TaskGroups { get; set; } = [];
+    /// <summary>The reasons an operator chooses from to skip a task; the app asks for some by their code.</summary>
+    public List<SkipReasonData> SkipReasons { get; set; } = [];
 
     public class UserData
     {
@@ -34,6 +40,17 @@ public class MobileData
         public string Barcode { get; set; } = "";
         public string Name { get; set; } = "";
         public Guid OwnerId { get; set; }
+        public List<GetProductUnitsResponse.ProductUnitModel> Units { get; set; } = [];
+        public List<MinMaxData> MinMax { get; set; } = [];
+    }
+
+    /// <summary>The least and most of a product that a warehouse should hold.</summary>
+    public class MinMaxData
+    {
+        public string TagName { get; set; } = "";
+        public Guid WarehouseId { get; set; }
+        public int MinQuantity { get; set; }
+        public int MaxQuantity { get; set; }
     }
 
     public class StorageData
@@ -44,6 +61,9 @@ public class MobileData
         public Guid WarehouseId { get; set; }
         public int ZoneId { get; set; }
         public Guid OwnerId { get; set; }
+        public bool IsLocked { get; set; }
+        /// <summary>A pick container whose picking is finished.</summary>
+        public bool IsFinished { get; set; }
     }
 
     /// <summary>The amount of a product on a location or in a container.</summary>
@@ -58,14 +78,18 @@ public class MobileData
     {
         public Guid Id { get; set; }
         public string DeliveryNumber { get; set; } = "";
+        public bool Completed { get; set; }
         public List<LineData> Lines { get; set; } = [];
+        /// <summary>Where the received amounts went.</summary>
+        public List<StockData> Receipts { get; set; } = [];
     }
 
     public class SaleData
     {
         public Guid Id { get; set; }
         public string SaleNumber { get; set; } = "";
-        public Guid OperatorTaskGroupId { get; set; }
+        public SaleState State { get; set; }
+        public Guid? OperatorTaskGroupId { get; set; }
         public Guid ContainerId { get; set; }
         public List<LineData> Lines { get; set; } = [];
     }
@@ -74,17 +98,37 @@ public class MobileData
     {
         public Guid Id { get; set; }
         public string Name { get; set; } = "";
+        public OperatorTaskGroupType Type { get; set; } = OperatorTaskGroupType.OperatorTaskSaleGroup;
+        /// <summary>A group made of the tasks of several sales.</summary>
+        public bool IsMultiGroup { get; set; }
         public List<TaskData> Tasks { get; set; } = [];
     }
 
-    /// <summary>A pick of a product's amount from a storage; done once picked.</summary>
+    /// <summary>
+    /// An operator task: a product's amount, or without a product a whole container, from a storage
+    /// to another; a stocktake task counts its storage in its stocktake. Done once completed; a skipped
+    /// task is put aside with its reason.
+    /// </summary>
     public class TaskData
     {
         public Guid Id { get; set; }
-        public Guid ProductId { get; set; }
+        public OperatorTaskType Type { get; set; } = OperatorTaskType.Pick;
+        public Guid? ProductId { get; set; }
         public Guid SourceStorageId { get; set; }
+        public Guid? DestinationStorageId { get; set; }
         public int Quantity { get; set; }
+        public Guid? StocktakeId { get; set; }
+        public List<Guid> AssignedUserIds { get; set; } = [];
+        public Guid? PerformerUserId { get; set; }
+        public int? SkipReasonId { get; set; }
         public bool Done { get; set; }
+    }
+
+    public class SkipReasonData
+    {
+        public int Id { get; set; }
+        public string Code { get; set; } = "";
+        public string Description { get; set; } = "";
     }
 
     /// <summary>A product of a delivery or a sale: ordered, and received or picked.</summary>

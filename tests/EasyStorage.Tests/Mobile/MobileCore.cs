@@ -76,6 +76,13 @@ public sealed class MobileCore
         Assert.Equal(UserLoginService.LoginResult.UserLoggedIn, await Resolve<UserLoginService>().LogIn("operator", "secret"));
     }
 
+    /// <summary>Waits, a few seconds at most, for what the app goes on doing after a command has returned.</summary>
+    public static async Task Until(Func<Task<bool>> condition)
+    {
+        for (var wait = 0; !await condition() && wait < 100; wait++) await Task.Delay(50);
+        Assert.True(await condition());
+    }
+
     private sealed class TypedLines(Queue<string> lines) : TextReader
     {
         public override string? ReadLine()

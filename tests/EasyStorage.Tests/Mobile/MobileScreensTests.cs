@@ -1,3 +1,7 @@
+using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
+using EasyStorage.Common.Modules.Warehouse.Storage;
+using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
+using EasyStorage.Mobile.Core.Infrastructure.Http;
 using EasyStorage.Mobile.Core.Infrastructure.GlobalState;
 using EasyStorage.Mobile.Core.Infrastructure.Navigation;
 using EasyStorage.Mobile.Core.Infrastructure.Settings;
@@ -8,26 +12,37 @@ using EasyStorage.Mobile.Core.Modules.Account.Account.LoginView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Configuration.SettingsView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlListView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.SingleSale;
+using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickMoveBasketView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickMoveWholeContainerView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPutawayView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskReplenishmentView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskStocktakeView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.CreateMultiGroupView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupView.ViewModels;
-using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView.Filters;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Other.ConnectToServerView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Other.QuickActionsView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryListView.Models;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryListView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.Models;
 using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.ChangeProductInventoryView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.ConvertProductView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.MoveProductBetweenWarehousesView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.MoveProductView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductAutocompleteControlView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductInventoryMinMaxConfigurationDetailsView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductsView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Container.MoveContainerBetweenWarehousesView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Container.MoveContainerView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.Models;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StoragesView.ViewModels;
+using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.Models;
+using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupView;
+using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView;
 using MvvmCross.Commands;
 
 namespace EasyStorage.Tests.Mobile;
@@ -293,17 +308,8 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     {
         var core = new MobileCore(server.Url);
         await core.LogIn();
-        var groups = await core.Open<OperatorTasksGroupsViewModel>();
-        groups.TasksFilterModel = new OperatorTasksFilterOptionsModel(groups.BaseClassAggregatedService);
-        await groups.GetOperatorTasksGroups(true);
-        await ((IMvxAsyncCommand<OperatorTaskGroupListRowModel>)groups.OperatorTaskGroupSelected).ExecuteAsync(Assert.Single(groups.OperatorTasksGroups));
-        var tasks = core.Resolve<OperatorTaskGroupTasksViewModel>();
-        tasks.ParentViewModel = await core.Shown<OperatorTaskGroupMainViewModel>();
-        await core.Show(tasks);
-        await tasks.ParentViewModel.GetOperatorTasks(true);
 
-        await ((IMvxAsyncCommand<OperatorTaskListRowModel>)tasks.OperatorTaskSelected).ExecuteAsync(Assert.Single(tasks.ParentViewModel.OperatorTasks));
-        var pick = await core.Shown<OperatorTaskPickViewModel>();
+        var pick = await OpenTask<OperatorTaskPickViewModel>(core, Id("302"), Id("401"));
         pick.InitModel();
         pick.SourceStorage = await core.ScanStorage("A-02");
         pick.Container = await pick.CustomStorageGet("P-0001", null!);
@@ -312,5 +318,385 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
 
         Assert.Equal(1, await core.Amount(pick.OperatorTaskRowModel.ProductId!.Value, pick.Container.Id));
         Assert.DoesNotContain(pick, core.MvxNavigation.ShownViewModels);
+    }
+
+    [Fact]
+    public async Task A_putaway_task_takes_its_amount_from_the_receiving_container_to_its_location()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var putaway = await OpenTask<OperatorTaskPutawayViewModel>(core, Id("303"), Id("402"));
+
+        putaway.SourceStorage = await core.ScanStorage("R-0001");
+        putaway.DestinationStorage = await core.ScanStorage("A-04");
+
+        await MobileCore.Until(() => Task.FromResult(!core.MvxNavigation.ShownViewModels.Contains(putaway)));
+        Assert.Equal(4, await core.Amount(Id("0d1"), Id("501")));
+        Assert.Empty(await Tasks(core, Id("303")));
+    }
+
+    [Fact]
+    public async Task A_replenishment_task_moves_the_product_to_the_scanned_location()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var replenishment = await OpenTask<OperatorTaskProductReplenishmentViewModel>(core, Id("304"), Id("403"));
+        replenishment.InitModel();
+        replenishment.SourceStorage = await core.ScanStorage("A-05");
+        replenishment.Product = await core.ScanProduct("SKU-2");
+        replenishment.DestinationStorage = await core.ScanStorage("S-02");
+
+        await ((IMvxAsyncCommand)replenishment.Replenish).ExecuteAsync();
+
+        Assert.Equal(2, await core.Amount(Id("0d2"), Id("503")));
+        Assert.Equal(3, await core.Amount(Id("0d2"), Id("502")));
+    }
+
+    [Fact]
+    public async Task A_pick_move_basket_task_takes_the_basket_to_its_destination()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var move = await OpenTask<OperatorTaskPickMoveBasketViewModel>(core, Id("305"), Id("404"));
+        move.SourceStorage = await core.ScanStorage("P-0002");
+        move.DestinationStorage = await core.ScanStorage("D-02");
+
+        await move.MoveHandler();
+
+        Assert.Equal("D-02", (await core.ScanStorage("P-0002")).LocationBarcode);
+        Assert.DoesNotContain(move, core.MvxNavigation.ShownViewModels);
+    }
+
+    [Fact]
+    public async Task A_pick_move_whole_container_task_takes_the_container_to_its_destination()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var move = await OpenTask<OperatorTaskPickMoveWholeContainerViewModel>(core, Id("306"), Id("405"));
+        move.SourceStorage = await core.ScanStorage("W-0001");
+        move.DestinationStorage = await core.ScanStorage("D-02");
+
+        await move.MoveHandler();
+
+        Assert.Equal("D-02", (await core.ScanStorage("W-0001")).LocationBarcode);
+        Assert.Empty(await Tasks(core, Id("306")));
+    }
+
+    [Fact]
+    public async Task A_task_skipped_with_a_reason_leaves_the_group_s_tasks()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var pick = await OpenTask<OperatorTaskPickViewModel>(core, Id("307"), Id("406"));
+        core.Typed.Enqueue("1");
+        core.Typed.Enqueue("1");
+
+        await ((IMvxAsyncCommand)pick.Skip).ExecuteAsync();
+
+        Assert.Contains("1) No access to the location", core.Printed);
+        Assert.Contains("[OperatorTaskAnotherTaskHasNotBeenCreatedDialog] pick_another_task_has_not_been_created", core.Printed);
+        Assert.Empty(await Tasks(core, Id("307")));
+        Assert.DoesNotContain(pick, core.MvxNavigation.ShownViewModels);
+    }
+
+    [Fact]
+    public async Task A_task_left_is_no_longer_the_operator_s()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var replenishment = await OpenTask<OperatorTaskProductReplenishmentViewModel>(core, Id("308"), Id("407"));
+        Assert.NotNull(Assert.Single(await Tasks(core, Id("308"))).PerformerUserId);
+
+        await replenishment.OnBackPressed(() => { });
+
+        Assert.Null(Assert.Single(await Tasks(core, Id("308"))).PerformerUserId);
+    }
+
+    [Fact]
+    public async Task Tasks_to_assign_are_assigned_to_the_operator_once_some_are_checked()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var tasks = await OpenGroup(core, Id("309"));
+        var toAssign = core.Resolve<OperatorTaskGroupTasksToAssignListViewModel>();
+        toAssign.ParentViewModel = tasks.ParentViewModel;
+        await core.Show(toAssign);
+        await tasks.ParentViewModel.GetOperatorTasks(true, true);
+
+        await toAssign.AssignTasksCommand.ExecuteAsync();
+        Assert.Contains("! operator_task_gropu_tasks_to_assign_check_some_tasks", core.Printed);
+        toAssign.TasksToAssignList.First(t => t.IsTasksPartHeader).Checked = true;
+        await toAssign.AssignTasksCommand.ExecuteAsync();
+
+        Assert.Contains("! global_operation_succeeded", core.Printed);
+        Assert.All(await Tasks(core, Id("309")), t => Assert.Contains(core.Resolve<IGlobalStateService>().UserData.Id, t.AssignedUsersIds));
+    }
+
+    [Fact]
+    public async Task A_multi_pick_group_is_created_from_the_checked_sales()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var sales = core.Resolve<OperatorTaskCreateMultiPickGroupSalesListViewModel>();
+        sales.ParentViewModel = await core.Open<OperatorTaskCreateMultiGroupMainViewModel>();
+        await core.Show(sales);
+        await sales.GetSalesToGroup(true);
+        Assert.Equal(2, sales.Sales.Count);
+        foreach (var sale in sales.Sales) sale.IsChecked = true;
+        core.Typed.Enqueue("2");
+
+        await ((IMvxAsyncCommand)sales.Group).ExecuteAsync();
+
+        Assert.Contains("! operator_task_create_multi_group_success", core.Printed);
+        Assert.Empty(sales.Sales);
+        var groups = await core.Open<OperatorTasksGroupsViewModel>();
+        await groups.GetOperatorTasksGroups(true);
+        Assert.Equal(2, groups.OperatorTasksGroups.Single(g => g.IsMultiGroup).TaskCounter);
+    }
+
+    [Fact]
+    public async Task A_stocktake_task_counts_its_location_and_is_done()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var open = await OpenTask<StocktakeOpenViewModel>(core, Id("30a"), Id("40a"));
+        open.Location = await core.ScanStorage("S-03");
+        await open.ProcessStocktake();
+        var add = await StocktakeAdd(core);
+        add.Product = await core.ScanProduct("SKU-1");
+        add.Quantity = 2;
+
+        await add.SaveHandler();
+        await ((IMvxAsyncCommand)add.SaveAndClose).ExecuteAsync();
+
+        Assert.Equal(2, await core.Amount(Id("0d1"), Id("507")));
+        Assert.DoesNotContain(await Tasks(core, Id("30a")), t => t.Id == Id("40a"));
+    }
+
+    [Fact]
+    public async Task A_stocktake_task_skipped_with_a_reason_leaves_the_group_s_tasks()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var open = await OpenTask<StocktakeOpenViewModel>(core, Id("30a"), Id("40b"));
+        core.Typed.Enqueue("2");
+
+        await ((IMvxAsyncCommand)open.Skip).ExecuteAsync();
+
+        Assert.DoesNotContain(await Tasks(core, Id("30a")), t => t.Id == Id("40b"));
+        Assert.DoesNotContain(open, core.MvxNavigation.ShownViewModels);
+    }
+
+    [Fact]
+    public async Task A_stocktake_task_on_a_missing_container_takes_the_container_s_stock_off()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var open = await OpenTask<StocktakeOpenViewModel>(core, Id("30a"), Id("40c"));
+        open.Container = await core.ScanStorage("M-0001");
+        open.Location = await core.ScanStorage("A-08");
+        await open.ProcessStocktake();
+        var add = await StocktakeAdd(core);
+
+        await add.MissingContainerHandler();
+
+        Assert.Equal(0, await core.Amount(Id("0d2"), Id("604")));
+        Assert.DoesNotContain(await Tasks(core, Id("30a")), t => t.Id == Id("40c"));
+    }
+
+    [Fact]
+    public async Task A_stocktake_task_on_an_empty_location_takes_its_stock_off()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var open = await OpenTask<StocktakeOpenViewModel>(core, Id("30a"), Id("40d"));
+        open.Location = await core.ScanStorage("S-05");
+        await open.ProcessStocktake();
+        var add = await StocktakeAdd(core);
+        core.Typed.Enqueue("2");
+
+        await add.EmptyStorageHandler();
+
+        Assert.Equal(0, await core.Amount(Id("0d2"), Id("50a")));
+        Assert.DoesNotContain(await Tasks(core, Id("30a")), t => t.Id == Id("40d"));
+    }
+
+    [Fact]
+    public async Task A_delivery_container_is_locked_unlocked_and_deleted()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var (_, storage) = await OpenDeliveryContainer(core, "DEL-2", "R-0002");
+        core.Typed.Enqueue("damaged");
+        core.Typed.Enqueue("1");
+
+        await ((IMvxAsyncCommand)storage.LockCommand).ExecuteAsync();
+        Assert.True((await core.ScanStorage("R-0002")).IsLocked);
+        await ((IMvxAsyncCommand)storage.UnlockCommand).ExecuteAsync();
+        Assert.False((await core.ScanStorage("R-0002")).IsLocked);
+        core.Typed.Enqueue("2");
+        await ((IMvxAsyncCommand)storage.DeleteCommand).ExecuteAsync();
+
+        Assert.Contains("! delivery_process_delete_storage_confirmation", core.Printed);
+        Assert.Null(await core.ScanStorage("R-0002"));
+    }
+
+    [Fact]
+    public async Task A_delivery_is_finished_once_its_container_is_released_with_a_putaway_task()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var (delivery, storage) = await OpenDeliveryContainer(core, "DEL-3", "R-0003");
+        await storage.GetStorageDeliveryProducts();
+        core.Typed.Enqueue("2");
+
+        await ((IMvxAsyncCommand)storage.ReleaseCommand).ExecuteAsync();
+        var add = core.Resolve<DeliveryProcessAddViewModel>();
+        add.ParentViewModel = delivery;
+        await core.Show(add);
+        core.Typed.Enqueue("2");
+        await ((IMvxAsyncCommand)add.Complete).ExecuteAsync();
+
+        Assert.Contains("! delivery_process_realease_storage_for_transport_completed", core.Printed);
+        var putaway = (await core.Resolve<HttpApiClientFactory>().GetMobileApiAuthorizedClient().Execute(new GetOperatorTasksRequest { Skip = 0, Take = 50 })).ResponseData
+            .Single(g => g.GroupName == "DEL-3");
+        Assert.Equal(OperatorTaskType.Putaway, Assert.Single(await Tasks(core, putaway.Id)).OperatorTaskTypeId);
+        var deliveries = await core.Open<DeliveryViewModel>();
+        deliveries.Filter = "DEL-3";
+        await deliveries.GetDeliveries(true);
+        Assert.Empty(deliveries.Deliveries);
+    }
+
+    [Fact]
+    public async Task Quick_actions_finish_a_pick_container()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var quickActions = core.Resolve<QuickActionsViewModel>();
+        quickActions.Filter = "P-0003";
+        await quickActions.GetData();
+
+        await ((IMvxAsyncCommand)Assert.IsType<BasketItemViewModel>(quickActions.Items.First()).FinishContainerClick).ExecuteAsync();
+
+        Assert.Contains("! operator_task_pick_container_has_been_finished", core.Printed);
+        await quickActions.GetData();
+        Assert.False(Assert.IsType<BasketItemViewModel>(quickActions.Items.First()).ButtonFinishContainerIsVisible);
+    }
+
+    [Fact]
+    public async Task A_location_is_locked_with_a_reason_and_unlocked()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var locations = core.Resolve<StoragesLocationsViewModel>();
+        locations.ParentViewModel = await core.Open<StoragesMainViewModel>();
+        locations.Filter = "A-09";
+        await locations.GetLocations(true);
+        await ((IMvxAsyncCommand<LocationListRowModel>)locations.LocationSelected).ExecuteAsync(Assert.Single(locations.Locations));
+        var details = await core.Shown<StorageDetailsViewModel>();
+        core.Typed.Enqueue("broken shelf");
+        core.Typed.Enqueue("2");
+
+        details.LockCommand.Execute(null);
+        await MobileCore.Until(async () => (await core.ScanStorage("A-09")).IsLocked);
+        details.UnlockCommand.Execute(null);
+
+        await MobileCore.Until(async () => !(await core.ScanStorage("A-09")).IsLocked);
+    }
+
+    [Fact]
+    public async Task The_free_locations_of_a_warehouse_are_listed_by_their_kind()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var details = core.Resolve<StorageInputControlContainerDetailsViewModel>();
+        var counts = core.Resolve<StorageInputControlContainerDetailsFreeLocationCountsViewModel>();
+        counts.ParentViewModel = details;
+        await core.Show(counts);
+        var locations = core.Resolve<StorageInputControlContainerDetailsFreeLocationsViewModel>();
+        locations.ParentViewModel = details;
+        await core.Show(locations);
+
+        counts.FreeLocationCountsSelectedCommand.Execute(counts.FreeLocationCounts.First(c => c.WarehouseNameWithOwner == "Main, Owner" && c.LocationTypeId == (int)StorageTypeInZone.MultipleWithInternalBalance));
+
+        await MobileCore.Until(() => Task.FromResult(locations.FreeLocations.Any(l => l.Barcode == "A-10")));
+        Assert.DoesNotContain(locations.FreeLocations, l => l.Barcode == "A-01");
+    }
+
+    [Fact]
+    public async Task A_product_s_details_show_its_stock_levels_units_and_min_max()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var products = await core.Open<ProductsViewModel>();
+        products.Filter = "SKU-3";
+        await products.GetProducts(true);
+        await ((IMvxAsyncCommand<ProductRowModel>)products.ProductSelected).ExecuteAsync(Assert.Single(products.Products));
+        var main = await core.Shown<ProductsProductDetailsMainViewModel>();
+        var stockLevels = core.Resolve<ProductsProductDetailsStockLevelsViewModel>();
+        stockLevels.ParentViewModel = main;
+        var units = core.Resolve<ProductsProductDetailsUnitsViewModel>();
+        units.ParentViewModel = main;
+        var minMax = await core.Show(core.Resolve<ProductInventoryMinMaxConfigurationDetailsViewModel>());
+
+        await core.Show(stockLevels);
+        await core.Show(units);
+        minMax.Product = await core.ScanProduct("SKU-3");
+
+        Assert.Equal(("Main", 7), (Assert.Single(stockLevels.ProductStockLevels).WarehouseName, stockLevels.ProductStockLevels[0].StorageZonesQuantity));
+        Assert.Equal(["Piece (pcs)", "Box (box)"], units.ProductUnits.Select(u => u.UnitDescription));
+        await MobileCore.Until(() => Task.FromResult(minMax.InventoryDetails?.Count == 1));
+        Assert.Equal(("Shop", "7", "10/40"), (minMax.InventoryDetails[0].Label, minMax.InventoryDetails[0].LeftText, minMax.InventoryDetails[0].RightText));
+    }
+
+    private static Guid Id(string suffix) => Guid.Parse("10000000-0000-0000-0000-" + suffix.PadLeft(12, '0'));
+
+    /// <summary>A task group opened from the operator tasks screen, with its tasks tab shown.</summary>
+    private static async Task<OperatorTaskGroupTasksViewModel> OpenGroup(MobileCore core, Guid groupId)
+    {
+        var groups = await core.Open<OperatorTasksGroupsViewModel>();
+        await groups.GetOperatorTasksGroups(true);
+        await ((IMvxAsyncCommand<OperatorTaskGroupListRowModel>)groups.OperatorTaskGroupSelected).ExecuteAsync(groups.OperatorTasksGroups.Single(g => g.Id == groupId));
+        var tasks = core.Resolve<OperatorTaskGroupTasksViewModel>();
+        tasks.ParentViewModel = await core.Shown<OperatorTaskGroupMainViewModel>();
+        await core.Show(tasks);
+        await tasks.ParentViewModel.GetOperatorTasks(true);
+        return tasks;
+    }
+
+    /// <summary>A task chosen on its group's tasks tab, and the form it opens.</summary>
+    private static async Task<T> OpenTask<T>(MobileCore core, Guid groupId, Guid taskId) where T : BaseViewModel
+    {
+        var tasks = await OpenGroup(core, groupId);
+        await ((IMvxAsyncCommand<OperatorTaskListRowModel>)tasks.OperatorTaskSelected).ExecuteAsync(tasks.ParentViewModel.OperatorTasks.Single(t => t.Id == taskId));
+        return await core.Shown<T>();
+    }
+
+    /// <summary>The open tasks of a group, as the server answers them.</summary>
+    private static async Task<List<GetAllTasksFromGroupOperatorTaskModel>> Tasks(MobileCore core, Guid groupId) =>
+        (await core.Resolve<HttpApiClientFactory>().GetMobileApiAuthorizedClient().Execute(new GetTasksByGroupRequest { Filter = new() { TaskGroupId = groupId, Take = 50 } })).ResponseData.Tasks;
+
+    /// <summary>The stocktake form opened for the scanned storage, with its product tab shown.</summary>
+    private static async Task<StocktakeProductAddViewModel> StocktakeAdd(MobileCore core)
+    {
+        var add = core.Resolve<StocktakeProductAddViewModel>();
+        add.ParentViewModel = await core.Shown<StocktakeProcessViewModel>();
+        return await core.Show(add);
+    }
+
+    /// <summary>A delivery opened from the deliveries screen, and one of its containers chosen on its containers tab.</summary>
+    private static async Task<(DeliveryProcessViewModel, DeliveryProcessStorageProductsViewModel)> OpenDeliveryContainer(MobileCore core, string deliveryNumber, string container)
+    {
+        var deliveries = await core.Open<DeliveryViewModel>();
+        deliveries.Filter = deliveryNumber;
+        await deliveries.GetDeliveries(true);
+        await ((IMvxAsyncCommand<DeliveryListRowModel>)deliveries.DeliverySelected).ExecuteAsync(Assert.Single(deliveries.Deliveries));
+        var delivery = await core.Shown<DeliveryProcessViewModel>();
+        var containers = core.Resolve<DeliveryProcessContainerViewModel>();
+        containers.ParentViewModel = delivery;
+        await core.Show(containers);
+        await delivery.GetDeliveryContainers(delivery.DeliveryProcessModel.Delivery.Id);
+        await ((IMvxAsyncCommand<DeliveryStorageListRowModel>)containers.DeliveryContainerSelected).ExecuteAsync(containers.DeliveryContainers.Single(c => c.Name == container));
+        return (delivery, await core.Shown<DeliveryProcessStorageProductsViewModel>());
     }
 }
