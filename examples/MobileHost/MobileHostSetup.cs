@@ -38,13 +38,14 @@ public static class MobileHostSetup
     {
         var provider = MvxIoCProvider.Initialize();
 
-        // MvvmCross's own registrations: navigation, the messenger plugin, the UI thread (the console
-        // has one thread of lines) and the top activity, of which a console has none.
+        // MvvmCross's own registrations: navigation, the messenger plugin, the main thread and the top
+        // activity, of which a console has none.
         var navigation = new MvxNavigationService(provider);
         provider.RegisterSingleton<IMvxNavigationService>(navigation);
         provider.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
-        provider.RegisterSingleton<IMvxMainThreadAsyncDispatcher>(new MvxInlineMainThreadAsyncDispatcher());
+        provider.RegisterSingleton<IMvxMainThreadAsyncDispatcher>(MainThread.Instance);
         provider.RegisterSingleton<IMvxAndroidCurrentTopActivity>(new NoActivity());
+        MainThread.Instance.OnError = exception => output.WriteLine($"! {exception.GetBaseException().Message}");
 
         EasyStorageContainerConfiguration.Configure(provider);
 

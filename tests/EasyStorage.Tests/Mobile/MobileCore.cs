@@ -28,6 +28,8 @@ public sealed class MobileCore
     {
         _output = TextWriter.Synchronized(_printed);
         MobileHostSetup.Initialize(new TypedLines(Typed), _output);
+        // The test goes on on the app's main thread from its first wait on.
+        SynchronizationContext.SetSynchronizationContext(MainThread.Instance);
         CrossSettings.FilePath = Path.Combine(Directory.CreateTempSubdirectory("easystorage-mobile-").FullName, "settings.json");
         Resolve<IPersistentSettingsService>().SaveSettings(new PersistentSettingsModel { ApiUrl = apiUrl });
     }
