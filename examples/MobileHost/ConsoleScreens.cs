@@ -5,6 +5,7 @@
 // `<Command> [argument]`, `back`, `show`.
 using System.Collections;
 using System.Globalization;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Windows.Input;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
@@ -78,8 +79,8 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
     }
 
     /// <summary>
-    /// A view model shown as its fragment shows it: the view models of its controls, FragmentBase's OnStart
-    /// and OnResume, then the work of ViewAppeared, awaited.
+    /// A view model shown as its fragment shows it: the view models of its controls (and no views), FragmentBase's
+    /// OnStart and OnResume, then the work of ViewAppeared, awaited.
     /// </summary>
     public static async Task<T> Show<T>(T viewModel) where T : BaseViewModel
     {
@@ -88,6 +89,14 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
                      && p.Name != nameof(IChildBaseViewModel<BaseViewModel>.ParentViewModel) && p.GetValue(viewModel) is null))
         {
             property.SetValue(viewModel, Mvx.IoCProvider!.Resolve(property.PropertyType));
+        }
+
+        // The fragment's views that the view model makes through a factory (typed object) are none on the console.
+        foreach (var property in viewModel.GetType().GetProperties().Where(p => p.CanWrite && typeof(Delegate).IsAssignableFrom(p.PropertyType)
+                     && p.PropertyType.GetMethod("Invoke")!.ReturnType == typeof(object) && p.GetValue(viewModel) is null))
+        {
+            var parameters = property.PropertyType.GetMethod("Invoke")!.GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
+            property.SetValue(viewModel, Expression.Lambda(property.PropertyType, Expression.Constant(null), parameters).Compile());
         }
 
         var isAlreadyInitialized = viewModel.IsAlreadyInitialized;
@@ -149,7 +158,9 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
     {
         var tabs = new List<BaseViewModel>();
         var parentOf = typeof(IChildBaseViewModel<>).MakeGenericType(screen.GetType());
-        foreach (var type in typeof(BaseViewModel).Assembly.GetTypes().Where(t => !t.IsAbstract && parentOf.IsAssignableFrom(t)))
+        var types = typeof(BaseViewModel).Assembly.GetTypes().Where(t => !t.IsAbstract && parentOf.IsAssignableFrom(t)).ToList();
+        // A tab's view model derived from another tab's is its full view, a tablet's fragment instead of that tab.
+        foreach (var type in types.Where(t => !types.Any(other => other != t && other.IsAssignableFrom(t))))
         {
             var tab = (BaseViewModel)Mvx.IoCProvider!.Resolve(type);
             parentOf.GetProperty(nameof(IChildBaseViewModel<BaseViewModel>.ParentViewModel))!.SetValue(tab, screen);

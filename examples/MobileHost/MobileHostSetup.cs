@@ -8,6 +8,7 @@ using EasyStorage.Common.Infrastructure.Logger;
 using EasyStorage.Mobile.Android.Infrastructure.DependencyInjection;
 using EasyStorage.Mobile.Android.Infrastructure.Logger;
 using EasyStorage.Mobile.Core.Infrastructure;
+using EasyStorage.Mobile.Core.Infrastructure.AdminSso;
 using EasyStorage.Mobile.Core.Infrastructure.Dialogs.DialogService;
 using EasyStorage.Mobile.Core.Infrastructure.FormattedText;
 using EasyStorage.Mobile.Core.Infrastructure.History;
@@ -15,7 +16,9 @@ using EasyStorage.Mobile.Core.Infrastructure.Localization;
 using EasyStorage.Mobile.Core.Infrastructure.Navigation;
 using EasyStorage.Mobile.Core.Infrastructure.Notification;
 using EasyStorage.Mobile.Core.Infrastructure.Settings;
+using EasyStorage.Mobile.Core.Infrastructure.Version;
 using EasyStorage.Mobile.Core.Infrastructure.Views;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Services;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Options;
 using MvvmCross.Base;
@@ -58,6 +61,9 @@ public static class MobileHostSetup
         provider.RegisterSingleton<IViewService>(device);
         provider.RegisterSingleton<IFragmentStateService>(device);
         provider.RegisterSingleton<IViewHistoryService>(device);
+        provider.RegisterSingleton<ISingleSaleControlNotificationService>(new ConsoleSaleControlNotifications(output));
+        provider.RegisterSingleton<IAdminSsoIntentLoginLauncher>(new ConsoleAdminSignIn(input, output));
+        provider.RegisterSingleton<IUpdateToNewVersionService>(new ConsoleUpdate(output));
 
         var app = new App();
         provider.RegisterSingleton<IMvxApplication>(app);
