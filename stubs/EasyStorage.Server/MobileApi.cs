@@ -1,7 +1,8 @@
 // Part of the stand-in web server: the mobile app's API. Each route is POST /api/mobile/v1/ + the
 // route of a request type of the mobile API (004), answered in the envelope the app reads (success,
 // responseData, errorCode) from MobileData, which the requests change. A login hands out an
-// unsigned JWT with the claims the app reads; the other routes want it as the bearer token.
+// unsigned JWT with the claims the app reads; the other routes want it as the bearer token. The
+// requests that change a task group send their notifications on the MobileNotificationHub.
 using System.Collections.Concurrent;
 using System.Text.Json;
 using EasyStorage.Common.Infrastructure.Api;
@@ -9,6 +10,7 @@ using EasyStorage.Common.Infrastructure.Exceptions;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTaskGroup;
 using EasyStorage.Common.Modules.Purchase.Delivery;
+using EasyStorage.Common.Modules.Sale.MultiPick;
 using EasyStorage.Common.Modules.Sale.Sale;
 using EasyStorage.Common.Modules.Warehouse.Storage;
 using EasyStorage.Common.Modules.Warehouse.Zone;
@@ -42,7 +44,9 @@ using EasyStorage.Web.Client.Api.Mobile.Modules.Warehouse.Stocktake.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Warehouse.Stocktake.StocktakeProcessView;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Warehouse.Storage.StorageInputControlView;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Warehouse.Storage.StorageView;
+using Microsoft.AspNetCore.SignalR;
 using Microsoft.AspNetCore.WebUtilities;
+using static EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR.MobileNotificationHubConfiguration;
 using ConvertProductView = EasyStorage.Web.Client.Api.Mobile.Modules.Stock.Product.ConvertProductView;
 using MoveProductView = EasyStorage.Web.Client.Api.Mobile.Modules.Stock.Product.MoveProductView;
 using OperatorTaskGroupView = EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupView;
@@ -60,6 +64,10 @@ public static class MobileApi
     {
         var data = JsonSerializer.Deserialize<MobileData>(File.ReadAllText(dataPath), Json)!;
         var tokens = new ConcurrentDictionary<string, MobileData.UserData>();
+        var hub = app.Services.GetRequiredService<IHubContext<MobileNotificationHub>>();
+
+        void Notify<T>(T notification) => _ = hub.Clients.All.SendAsync(typeof(T).Name, notification);
+        AssignmentUserModel Assignment(MobileData.UserData user) => new() { Id = user.Id, UserName = user.UserName };
 
         void Map<TRequest>(Func<TRequest, MobileData.UserData?, object?> handler, bool anonymous = false) =>
             app.MapPost("/api/mobile/v1/" + EasyStorageApiRequestService.GenerateRequestUrls(typeof(TRequest))[0], async (HttpContext context) =>
@@ -81,16 +89,23 @@ public static class MobileApi
             return data.Shared;
         }, anonymous: true);
 
-        Map<GetTokenRequest>((request, _) =>
+        string Token(MobileData.UserData user)
         {
-            var user = data.Users.FirstOrDefault(u => u.UserName == request.UserName && u.Password == request.Password);
-            if (user is null) return new Error(null);
-
             var token = string.Join('.', WebEncoders.Base64UrlEncode(JsonSerializer.SerializeToUtf8Bytes(new { alg = "none", typ = "JWT" })),
                 WebEncoders.Base64UrlEncode(JsonSerializer.SerializeToUtf8Bytes(new { nameid = user.Id, unique_name = user.UserName, role = user.Roles, jti = Guid.NewGuid() })), "");
             tokens[token] = user;
-            return new GetTokenResponse { AccessToken = token, NotAcceptedLegalDocuments = [] };
-        }, anonymous: true);
+            return token;
+        }
+
+        Map<GetTokenRequest>((request, _) => data.Users.FirstOrDefault(u => u.UserName == request.UserName && u.Password == request.Password) is { } user
+            ? new GetTokenResponse { AccessToken = Token(user), NotAcceptedLegalDocuments = [] }
+            : new Error(null), anonymous: true);
+
+        // The admin's sign-in is the web admin's, which this project doesn't hold: its code is the name of the
+        // admin who signed in there, and the answer is the same kind of token as a login's.
+        Map<GetAdminSsoTokenRequest>((request, _) => data.Users.FirstOrDefault(u => u.UserName == request.Code && u.Roles.Contains("Admin")) is { } user
+            ? new GetAdminSsoTokenResponse { AccessToken = Token(user) }
+            : new Error(null), anonymous: true);
 
         Map<GetUserSettingsRequest>((request, _) => data.Users.Where(u => u.UserName == request.UserName)
             .Select(u => new GetUserMobileSettingsResponse { ReceiveZoneId = u.ReceiveZoneId, ControlZoneId = u.ControlZoneId }).FirstOrDefault(), anonymous: true);
@@ -264,33 +279,49 @@ public static class MobileApi
             return new DeliveryReceiveResponse { IsValid = true, AllProductsReceived = delivery.Lines.All(l => l.Quantity >= l.QuantityOrdered) };
         });
 
+        MobileData.SaleData Sale(Guid id) => data.Sales.First(s => s.Id == id);
+        var packages = new List<(Guid Id, string Number, Guid? SaleId, Guid? MultiPickId, Dictionary<Guid, int> Products)>();
+        // The multi-pick group of a sale, whose sales are controlled together (as multi-pick PS).
+        MobileData.TaskGroupData? MultiGroupOf(MobileData.SaleData sale) => data.TaskGroups.FirstOrDefault(g => g.Id == sale.OperatorTaskGroupId && g.IsMultiGroup);
+        List<MobileData.SaleData> SalesControlledWith(MobileData.SaleData sale) => MultiGroupOf(sale) is { } group ? data.Sales.Where(s => s.OperatorTaskGroupId == group.Id).ToList() : [sale];
+
         // A sale is found by its number, or by the barcode of its dispatch container.
         Map<GetSalesWithDispatchContainersRequest>((request, _) => new GetSalesWithDispatchContainersResponse
         {
             Sales = data.Sales.Where(s => string.IsNullOrEmpty(request.Filter) || s.SaleNumber == request.Filter || Storage(s.ContainerId).Barcode == request.Filter).Skip(request.Skip).Take(request.Take)
                 .Select(s => new GetSalesWithDispatchContainersResponse.SaleModel
                 {
-                    Id = s.Id, SaleNumber = s.SaleNumber, OwnerId = Storage(s.ContainerId).OwnerId, OperatorTaskPickGroupId = s.OperatorTaskGroupId ?? Guid.Empty, SaleTags = [], AdditionalFields = [],
-                    DispatchedContainerBarcodeMatchFilter = Storage(s.ContainerId).Barcode == request.Filter, ProductsOrderedCount = s.Lines.Sum(l => l.QuantityOrdered)
+                    Id = s.Id, SaleNumber = s.SaleNumber, SaleStateId = s.State, IsSaleVerified = s.State >= SaleState.Verified, OwnerId = Storage(s.ContainerId).OwnerId,
+                    OperatorTaskPickGroupId = s.OperatorTaskGroupId ?? Guid.Empty, SaleTags = [], AdditionalFields = [],
+                    DispatchedContainerBarcodeMatchFilter = Storage(s.ContainerId).Barcode == request.Filter, ProductsOrderedCount = s.Lines.Sum(l => l.QuantityOrdered),
+                    ProductsControlledCount = s.Lines.Sum(l => l.QuantityControlled), IsInMultiPickGroup = MultiGroupOf(s) is not null,
+                    AllSalesIdsInMultPickGroupList = SalesControlledWith(s).Select(x => x.Id).ToList(), MultiPickId = MultiGroupOf(s)?.Id, MultiPickGroupName = MultiGroupOf(s)?.Name,
+                    MultiPickTypeId = MultiGroupOf(s) is null ? null : MultiPickType.PS, DoNotAllowControlOnMultipleControlZones = MultiGroupOf(s) is not null
                 }).ToList()
         });
 
         Map<GetDispatchContainersForSaleRequest>((request, _) => new GetDispatchContainersForSaleResponse
         {
-            Containers = data.Sales.Where(s => request.SaleIds.Contains(s.Id)).Select(s => new GetDispatchContainersForSaleResponse.DispatchedContainer
+            Containers = data.Sales.Where(s => request.SaleIds.Contains(s.Id)).Select(s => Storage(s.ContainerId)).Distinct().Select(c => new GetDispatchContainersForSaleResponse.DispatchedContainer
             {
-                Id = s.ContainerId, Barcode = Storage(s.ContainerId).Barcode, LocationBarcode = Location(Storage(s.ContainerId))?.Barcode
+                Id = c.Id, Barcode = c.Barcode, LocationBarcode = Location(c)?.Barcode, IsFinished = c.IsFinished
             }).ToList()
         });
 
+        List<SaleProductStatsModel> SaleProductStats(IEnumerable<MobileData.SaleData> sales) => sales.SelectMany((s, i) => s.Lines.Select(l => new SaleProductStatsModel
+        {
+            SaleId = s.Id, SaleStateId = s.State, ProductId = l.ProductId, ProductDisplayName = Product(l.ProductId).Name, ProductCode = Product(l.ProductId).Code, ProductBarcode = Product(l.ProductId).Barcode,
+            QuantityOrdered = l.QuantityOrdered, QuantityPicked = l.Quantity, QuantityPickedOnAllContainers = l.Quantity, QuantityControlled = l.QuantityControlled,
+            MultiPickSaleSequenceNumber = MultiGroupOf(s) is null ? 0 : i + 1, PickedInfo = [], ProductBarcodes = []
+        })).ToList();
+
+        // A multi-pick control asks for the stats of all the sales controlled together.
         Map<GetSaleProductStatsRequest>((request, _) => new GetSaleProductStatsResponse
         {
-            SaleProductStats = data.Sales.First(s => s.Id == request.SaleId).Lines.Select(l => new SaleProductStatsModel
-            {
-                SaleId = request.SaleId, ProductId = l.ProductId, ProductDisplayName = Product(l.ProductId).Name, ProductCode = Product(l.ProductId).Code, ProductBarcode = Product(l.ProductId).Barcode,
-                QuantityOrdered = l.QuantityOrdered, QuantityPicked = l.Quantity, QuantityPickedOnAllContainers = l.Quantity, PickedInfo = [], ProductBarcodes = []
-            }).ToList()
+            SaleProductStats = SaleProductStats(request.IsMultiPick ? SalesControlledWith(Sale(request.SaleId)) : [Sale(request.SaleId)])
         });
+
+        Map<GetSaleProductContainerStatsRequest>((request, _) => new GetSaleProductContainerStatsResponse { SaleProductStats = SaleProductStats([Sale(request.SaleId)]) });
 
         MobileData.TaskData Task(Guid id) => data.TaskGroups.SelectMany(g => g.Tasks).First(t => t.Id == id);
         MobileData.TaskGroupData GroupOf(Guid taskId) => data.TaskGroups.First(g => g.Tasks.Any(t => t.Id == taskId));
@@ -408,10 +439,16 @@ public static class MobileApi
             return new GetTasksByGroupResponse { TotalCount = tasks.Count, Tasks = tasks.Select(t => TaskModel(group, t)).ToList() };
         });
 
+        void Start(MobileData.TaskData task, MobileData.UserData user)
+        {
+            task.PerformerUserId = user.Id;
+            Notify(new GroupStartedNotification { OperatorTaskGroupId = GroupOf(task.Id).Id, User = Assignment(user) });
+        }
+
         Map<StartTaskAndGetTaskDataRequest>((request, user) =>
         {
             var task = Task(request.OperatorTaskId);
-            task.PerformerUserId = user!.Id;
+            Start(task, user!);
             return new StartTaskAndGetTaskDataResponse
             {
                 Success = true, SalesRelatedToTask = [],
@@ -436,9 +473,9 @@ public static class MobileApi
         });
 
         // Starting a task makes the user its performer; leaving it lets it go.
-        Map<StartTaskRequest>((request, _) =>
+        Map<StartTaskRequest>((request, user) =>
         {
-            Task(request.OperatorTaskId).PerformerUserId = request.UserId;
+            Start(Task(request.OperatorTaskId), data.Users.FirstOrDefault(u => u.Id == request.UserId) ?? user!);
             return new StartTaskResponse { Success = true };
         });
 
@@ -457,6 +494,7 @@ public static class MobileApi
         Map<LeaveOperatorTaskGroupRequest>((request, user) =>
         {
             foreach (var task in data.TaskGroups.First(g => g.Id == request.OperatorTaskGroupId).Tasks.Where(t => t.PerformerUserId == user!.Id)) task.PerformerUserId = null;
+            Notify(new GroupLeftNotification { OperatorTaskGroupId = request.OperatorTaskGroupId, User = Assignment(user!) });
             return new LeavePickOperatorTaskGroupResponse();
         });
 
@@ -572,6 +610,15 @@ public static class MobileApi
         Map<AssignTasksToUserRequest>((request, user) =>
         {
             foreach (var task in request.TaskIds.Select(Task).Where(t => !t.AssignedUserIds.Contains(user!.Id))) task.AssignedUserIds.Add(user!.Id);
+            foreach (var group in request.TaskIds.Select(GroupOf).Distinct())
+            {
+                Notify(new GroupAssignmentChangedNotification
+                {
+                    OperatorTaskGroupId = group.Id,
+                    AssignedToUsers = data.Users.Where(u => group.Tasks.Any(t => t.AssignedUserIds.Contains(u.Id))).Select(Assignment).ToList()
+                });
+            }
+
             return new AssignTasksToUserResponse();
         });
 
@@ -818,6 +865,134 @@ public static class MobileApi
                     TagName = m.TagName, WarehouseShortName = data.Shared.Warehouses.First(w => w.Id == m.WarehouseId).Name, MinQuantity = m.MinQuantity, MaxQuantity = m.MaxQuantity,
                     InventoryQuantity = data.Stocks.Where(s => s.ProductId == p.Id && Storage(s.StorageId).WarehouseId == m.WarehouseId).Sum(s => s.Quantity)
                 })).ToList()
+        });
+
+        // Sale control: amounts controlled per sale line, a container's control finished, a sale verified once
+        // its control is (with the differences it has), a multi-pick group controlled in one zone at a time.
+        object? Control(Guid saleId, Guid productId, int change, Guid? dispatchPackageId)
+        {
+            var line = Sale(saleId).Lines.FirstOrDefault(l => l.ProductId == productId);
+            if (line is null) return new Error(BusinessLogicErrorCode.CannotControlProductBecauseProductIsNotOnSale);
+
+            line.QuantityControlled = Math.Max(0, line.QuantityControlled + change);
+            if (dispatchPackageId is { } packageId) packages.First(p => p.Id == packageId).Products[productId] = packages.First(p => p.Id == packageId).Products.GetValueOrDefault(productId) + change;
+            return null;
+        }
+
+        Map<ConfirmProductAmountRequest>((request, _) =>
+            Control(request.SaleId, request.ProductId, request.AmountControlledChange, request.DispatchPackageId) ?? new ConfirmProductAmountResponse { Success = true });
+
+        Map<ConfirmProductAmountOnContainerRequest>((request, _) =>
+            Control(request.SaleId, request.ProductId, request.AmountControlledChange, request.DispatchPackageId) ?? new ConfirmProductAmountOnContainerResponse { Success = true });
+
+        Map<ConfirmProductInMultiPickRequest>((request, _) =>
+            Control(request.SaleId, request.ProductId, request.AmountControlledChange, request.DispatchPackageId) ?? new ConfirmProductInMultiPickResponse { SaleId = request.SaleId, Success = true });
+
+        Map<ConfirmAllMultiPickSalesWithoutControlRequest>((request, _) =>
+        {
+            foreach (var product in request.SaleProductsToConfirm) Control(product.SaleId, product.ProductId, product.QuantityChange, null);
+            return new ConfirmAllMultiPickSalesWithoutControlResponse();
+        });
+
+        Map<ConfirmContainerWithoutControlRequest>((request, _) =>
+        {
+            foreach (var line in Sale(request.SaleId).Lines) line.QuantityControlled = line.Quantity;
+            return new ConfirmContainerWithoutControlResponse { IsConfirmed = true };
+        });
+
+        Map<FinishContainerControlRequest>((request, _) =>
+        {
+            Storage(request.ContainerId).IsFinished = true;
+            return new FinishContainerControlResponse();
+        });
+
+        Map<FinishWholeSaleControlRequest>((request, _) =>
+        {
+            var sale = Sale(request.SaleId);
+            foreach (var line in sale.Lines.Where(_ => request.AutomaticallyConfirmPickedProductQuantity)) line.QuantityControlled = line.Quantity;
+            sale.State = sale.Lines.All(l => l.QuantityControlled == l.QuantityOrdered) ? SaleState.Verified : SaleState.VerifiedDifferentQuantity;
+            return new FinishWholeSaleControlResponse { Success = true };
+        });
+
+        Map<GetContainerIdRequest>((request, _) => new GetContainerIdResponse { ContainerId = data.Storages.FirstOrDefault(s => s.Barcode == request.Barcode && s.LocationId is not null)?.Id });
+
+        Map<StartMultiPickControlRequest>((request, _) =>
+        {
+            var group = data.TaskGroups.First(g => g.Id == request.OperatorTaskGroupId);
+            if (group.ControlZoneId is { } zoneId && zoneId != request.ControlZoneId)
+            {
+                return new StartMultiPickControlResponse { Success = false, SingleControlZoneAssignedZoneName = data.Shared.Zones.First(z => z.Id == zoneId).Name };
+            }
+
+            group.ControlZoneId = request.ControlZoneId;
+            return new StartMultiPickControlResponse { Success = true };
+        });
+
+        Map<LeaveMultiPickControlRequest>((request, _) =>
+        {
+            data.TaskGroups.First(g => g.Id == request.OperatorTaskGroupId).ControlZoneId = null;
+            return new LeaveMultiPickControlResponse();
+        });
+
+        Map<GetControlMultiPickSalesListRequest>((request, _) => new GetControlMultiPickSalesListResponse
+        {
+            Sales = request.SaleIds.Select(Sale).Select((s, i) => new GetControlMultiPickSalesListResponse.SaleModel
+            {
+                Id = s.Id, SaleNumber = s.SaleNumber, Reference = s.SaleNumber, SaleStateId = s.State, MultiPickSaleSequenceNumber = i + 1, IsFinished = s.State >= SaleState.Verified,
+                SaleTags = [], AdditionalFields = []
+            }).ToList()
+        });
+
+        // The stand-in knows no carriers: no service types to choose from.
+        Map<GetSaleCarrierServiceTypesThatDoesntRequireServiceTypeChangeRequest>((_, _) =>
+            new GetSaleCarrierServiceTypesThatDoesntRequireServiceTypeChangeResponse { CarrierServiceTypeWithDimensions = [] });
+
+        // Dispatch packages of a sale or a multi-pick group, numbered in turn; the default is the latest one, the first made on demand.
+        GetAllRelatedDispatchPackagesResponse.DispatchPackageModel AddPackage(Guid? saleId, Guid? multiPickId)
+        {
+            var package = (Id: Guid.NewGuid(), Number: $"PKG-{packages.Count + 1}", SaleId: saleId, MultiPickId: multiPickId, Products: new Dictionary<Guid, int>());
+            packages.Add(package);
+            return new GetAllRelatedDispatchPackagesResponse.DispatchPackageModel { DispatchPackageId = package.Id, DispatchPackageNumber = package.Number, WeightUnitSymbol = "kg" };
+        }
+
+        List<GetAllRelatedDispatchPackagesResponse.DispatchPackageModel> Packages(Guid? saleId, Guid? multiPickId) => packages.Where(p => p.SaleId == saleId && p.MultiPickId == multiPickId)
+            .Select(p => new GetAllRelatedDispatchPackagesResponse.DispatchPackageModel { DispatchPackageId = p.Id, DispatchPackageNumber = p.Number, WeightUnitSymbol = "kg" }).ToList();
+
+        Map<AddDispatchPackageRequest>((request, _) =>
+        {
+            var package = AddPackage(request.SaleId, request.MultiPickId);
+            return new AddDispatchPackageResponse { DispatchPackageId = package.DispatchPackageId, DispatchPackageNumber = package.DispatchPackageNumber };
+        });
+
+        Map<GetDefaultDispatchPackageRequest>((request, _) =>
+        {
+            var package = Packages(request.SaleId, request.MultiPickId).LastOrDefault() ?? AddPackage(request.SaleId, request.MultiPickId);
+            return new GetDefaultDispatchPackageResponse { DispatchPackageId = package.DispatchPackageId, DispatchPackageNumber = package.DispatchPackageNumber };
+        });
+
+        Map<GetAllRelatedDispatchPackagesRequest>((request, _) => new GetAllRelatedDispatchPackagesResponse { RelatedDispatchPackages = Packages(request.SaleId, request.MultiPickId) });
+
+        Map<GetAllDispatchPackageProductsRequest>((request, _) => new GetAllDispatchPackageProductsResponse
+        {
+            WeightUnitSymbol = "kg",
+            DispatchPackageProducts = packages.First(p => p.Id == request.DispatchPackageId).Products.Where(p => p.Value > 0).Select(p => new GetAllDispatchPackageProductsResponse.DispatchPackageProductModel
+            {
+                ProductId = p.Key, ProductCode = Product(p.Key).Code, ProductBarcode = Product(p.Key).Barcode, ProductDisplayName = Product(p.Key).Name, Quantity = p.Value, WeightUnitSymbol = "kg"
+            }).ToList()
+        });
+
+        // The stand-in has no printer: the waybills asked for and the control comments are kept on the sales and written to the server's log.
+        Map<PrintSaleWaybillsRequest>((request, _) =>
+        {
+            app.Logger.LogInformation("Waybills of {Sales} printed on {Printer}", string.Join(", ", request.SaleIds.Select(id => Sale(id).SaleNumber)), request.PrinterId);
+            return new PrintSaleWaybillsResponse();
+        });
+
+        Map<UpdateSaleControlCommentRequest>((request, _) =>
+        {
+            Sale(request.SaleId).ControlComment = request.SaleControlComment;
+            app.Logger.LogInformation("Control comment of {Sale}: {Comment}", Sale(request.SaleId).SaleNumber, request.SaleControlComment);
+            return new UpdateSaleControlCommentResponse();
         });
     }
 }

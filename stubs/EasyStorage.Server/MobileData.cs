@@ -91,6 +91,7 @@ public class MobileData
         public SaleState State { get; set; }
         public Guid? OperatorTaskGroupId { get; set; }
         public Guid ContainerId { get; set; }
+        public string? ControlComment { get; set; }
         public List<LineData> Lines { get; set; } = [];
     }
 
@@ -99,8 +100,9 @@ public class MobileData
         public Guid Id { get; set; }
         public string Name { get; set; } = "";
         public OperatorTaskGroupType Type { get; set; } = OperatorTaskGroupType.OperatorTaskSaleGroup;
-        /// <summary>A group made of the tasks of several sales.</summary>
+        /// <summary>A group made of the tasks of several sales, controlled together in one control zone at a time.</summary>
         public bool IsMultiGroup { get; set; }
+        public int? ControlZoneId { get; set; }
         public List<TaskData> Tasks { get; set; } = [];
     }
 
@@ -131,11 +133,12 @@ public class MobileData
         public string Description { get; set; } = "";
     }
 
-    /// <summary>A product of a delivery or a sale: ordered, and received or picked.</summary>
+    /// <summary>A product of a delivery or a sale: ordered, and received or picked; a sale's also controlled.</summary>
     public class LineData
     {
         public Guid ProductId { get; set; }
         public int QuantityOrdered { get; set; }
         public int Quantity { get; set; }
+        public int QuantityControlled { get; set; }
     }
 }

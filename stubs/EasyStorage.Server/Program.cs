@@ -2,10 +2,12 @@
 // the two integration routes the driver posts to from its own settings file (server.settings.json,
 // or the file given with --settings), serves the versions on offer as zips of folders, and is the
 // JSON-RPC caller on the driver's two WebSockets. The /driver routes forward a call to the driver
-// connected for an integration and return the driver's answer. The mobile app's API is in MobileApi.
+// connected for an integration and return the driver's answer. The mobile app's API is in MobileApi,
+// its notification hub in MobileNotificationHub; its update check is answered here with the driver's.
 using System.IO.Compression;
 using System.Net.WebSockets;
 using System.Text.Json;
+using EasyStorage.Common.Infrastructure.Application;
 using EasyStorage.Common.Infrastructure.AppVersion;
 using EasyStorage.Common.Infrastructure.Update;
 using EasyStorage.Integration.Desktop.Driver.Messages.Messages;
@@ -20,8 +22,10 @@ builder.Configuration.AddJsonFile(settingsPath, optional: false);
 var settings = builder.Configuration.Get<ServerSettings>()!;
 var settingsDirectory = Path.GetDirectoryName(settingsPath)!;
 
+builder.Services.AddSignalR();
 var app = builder.Build();
 app.UseWebSockets();
+app.MapHub<MobileNotificationHub>("/mobile-notification-hub");
 app.MapMobileApi(Path.GetFullPath(builder.Configuration["mobile-data"] ?? Path.Combine(AppContext.BaseDirectory, "mobile.data.json")));
 
 var webAppConnections = new IntegrationDriverConnections();
@@ -47,11 +51,20 @@ app.MapPost("/api/integration/v1/Integration/Integration/GetIntegrationSettingsR
 });
 
 // A version is on offer for an application type when its informational version differs from the
-// caller's (or the caller has none).
+// caller's (or the caller has none). The driver names its type; the mobile app is MobileAndroid.
 app.MapPost("/api/integration/v1/Shared/Update/GetLatestVersionRequest", async (HttpContext context) =>
 {
     var request = await JsonDocument.ParseAsync(context.Request.Body);
-    var applicationType = request.RootElement.GetProperty("applicationType").GetInt32();
+    return LatestVersion(context, request.RootElement.GetProperty("applicationType").GetInt32(), request);
+});
+app.MapPost("/api/mobile/v1/Shared/Update/GetLatestVersionRequest", async (HttpContext context) =>
+{
+    var request = await JsonDocument.ParseAsync(context.Request.Body);
+    return LatestVersion(context, (int)ApplicationType.MobileAndroid, request);
+});
+
+IResult LatestVersion(HttpContext context, int applicationType, JsonDocument request)
+{
     var currentVersion = request.RootElement.TryGetProperty("currentVersion", out var version) && version.ValueKind == JsonValueKind.Object
         && version.TryGetProperty("informationalVersion", out var informationalVersion) ? informationalVersion.GetString() : null;
 
@@ -63,7 +76,7 @@ app.MapPost("/api/integration/v1/Shared/Update/GetLatestVersionRequest", async (
     };
 
     return Results.Json(Success(new { versionToUpdate }));
-});
+}
 
 app.MapGet("/updates/{applicationType:int}", (int applicationType) =>
 {

@@ -5,6 +5,7 @@ using EasyStorage.Mobile.Core.Infrastructure.Navigation;
 using EasyStorage.Mobile.Core.Infrastructure.Settings;
 using EasyStorage.Mobile.Core.Infrastructure.Shared;
 using EasyStorage.Mobile.Core.Models.Product;
+using EasyStorage.Mobile.Core.Models.Settings;
 using EasyStorage.Mobile.Core.Models.Storage;
 using EasyStorage.Mobile.Core.Modules.Account.Account.LoginView.Services;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Stock.Product.MoveProductView;
@@ -71,11 +72,17 @@ public sealed class MobileCore
     public async Task<int> Amount(Guid productId, Guid storageId) =>
         (await Resolve<HttpApiClientFactory>().GetMobileApiAuthorizedClient().Execute(new GetProductAmountOnStorageRequest(productId, storageId))).ResponseData.Amount;
 
-    /// <summary>Fetches the server's shared data and logs the stand-in's operator in, as the login screen does.</summary>
+    /// <summary>
+    /// Fetches the server's shared data and logs the stand-in's operator in with the receiving and control
+    /// zones of the data, as the login screen does.
+    /// </summary>
     public async Task LogIn()
     {
         await Resolve<SharedDataService>().InitializeAsync(true, false);
-        Assert.Equal(UserLoginService.LoginResult.UserLoggedIn, await Resolve<UserLoginService>().LogIn("operator", "secret"));
+        Resolve<IPersistentSettingsService>().SaveLoginSettings(new LoginSettingsModel { UserName = "operator", Password = "secret", ReceiveZoneId = 2, ControlZoneId = 3 });
+        var userLoginService = Resolve<UserLoginService>();
+        Assert.Equal(UserLoginService.LoginResult.UserLoggedIn, await userLoginService.LogIn("operator", "secret"));
+        await userLoginService.ConfigureUserProperties(3, 2);
     }
 
     /// <summary>Waits, a few seconds at most, for what the app goes on doing after a command has returned.</summary>

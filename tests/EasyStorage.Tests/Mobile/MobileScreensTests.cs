@@ -1,3 +1,5 @@
+using System.Net.Http.Json;
+using System.Text.Json;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
 using EasyStorage.Common.Modules.Warehouse.Storage;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
@@ -11,7 +13,12 @@ using EasyStorage.Mobile.Core.Models.OperatorTasks;
 using EasyStorage.Mobile.Core.Modules.Account.Account.LoginView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Configuration.SettingsView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlListView.ViewModels;
+using EasyStorage.Mobile.Core.Infrastructure.SignalR;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.Controls.DispatchPackagesControlView;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick.TabsView;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.SingleSale;
+using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.SingleSale.TabsView;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickMoveBasketView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickMoveWholeContainerView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickView.ViewModels;
@@ -40,6 +47,9 @@ using EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.M
 using EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StoragesView.ViewModels;
+using EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlListView;
+using EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.ControlView;
+using EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupView;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView;
@@ -270,12 +280,9 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     {
         var core = new MobileCore(server.Url);
         await core.LogIn();
-        var screen = await core.Open<ControlSalesListViewModel>();
-        screen.Filter = "K-0001";
 
-        await screen.GetSales(true);
+        var control = await OpenControl<ControlSingleSaleMainViewModel>(core, "K-0001");
 
-        var control = await core.Shown<ControlSingleSaleMainViewModel>();
         Assert.Equal("S-1001", control.Sale.SaleNumber);
         Assert.Equal("K-0001", Assert.Single(control.DataModel.Containers).Barcode);
         Assert.Equal(2, Assert.Single(control.DataModel.SaleProductsStats).QuantityOrdered);
@@ -649,6 +656,144 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         Assert.Equal(("Shop", "7", "10/40"), (minMax.InventoryDetails[0].Label, minMax.InventoryDetails[0].LeftText, minMax.InventoryDetails[0].RightText));
     }
 
+    [Fact]
+    public async Task A_single_sale_control_confirms_a_container_finishes_it_and_the_sale_and_asks_for_the_waybills()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var (control, form) = await ScanIntoControl(core, "K-0002", "SKU-1", 2);
+
+        await form.ConfirmProductAmount();
+        core.Typed.Enqueue("2");
+        await control.FinishContainerHandler();
+        await control.TryFinishControl(false);
+
+        Assert.Contains("! control_container_has_been_finished", core.Printed);
+        Assert.Contains("[NotifyControlScanDialog] S-3001: 2 x Blue mug", core.Printed);
+        Assert.True((await Sale(core, "S-3001")).IsSaleVerified);
+        await MobileCore.Until(() => Task.FromResult(server.Output.Contains("Waybills of S-3001 printed on printer-1")));
+    }
+
+    [Fact]
+    public async Task A_product_that_is_not_the_sale_s_is_not_confirmed_in_its_control()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var (_, form) = await ScanIntoControl(core, "K-0002", "SKU-2", 1);
+
+        await form.ConfirmProductAmount();
+
+        Assert.Contains("! 1 x SKU-2: control_pick_scanned_product_is_not_from_sales", core.Printed);
+    }
+
+    [Fact]
+    public async Task The_control_comment_typed_when_a_sale_s_control_is_finished_goes_to_the_sale()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var control = await OpenControl<ControlSingleSaleMainViewModel>(core, "K-0004");
+        core.Typed.Enqueue("fragile");
+        core.Typed.Enqueue("1");
+
+        await control.TryFinishControl(true);
+
+        await MobileCore.Until(() => Task.FromResult(server.Output.Contains("Control comment of S-3002: fragile")));
+    }
+
+    [Fact]
+    public async Task A_dispatch_package_added_to_a_sale_becomes_the_current_one_and_is_listed()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var packages = await core.Show(core.Resolve<DispatchPackagesControlViewModel>());
+        packages.PackageMetadata = new DispatchPackagesControlViewModel.DispatchPackageMetadata { SaleId = Id("204") };
+        await MobileCore.Until(() => Task.FromResult(packages.PackageModel is not null));
+        var first = packages.PackageModel.DispatchPackageNumber;
+
+        await packages.AddPackageCommand.ExecuteAsync();
+        Assert.NotEqual(first, packages.PackageModel.DispatchPackageNumber);
+        core.Typed.Enqueue("1");
+        await packages.DispatchPackageNumberClicked.ExecuteAsync();
+
+        Assert.Equal(first, packages.PackageModel.DispatchPackageNumber);
+    }
+
+    [Fact]
+    public async Task A_multi_pick_control_is_started_from_a_container_left_and_its_sales_confirmed()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var control = await OpenControl<ControlMultiPickMainViewModel>(core, "K-0003");
+        await control.OnBackPressed(() => { });
+        control = await OpenControl<ControlMultiPickMainViewModel>(core, "K-0003");
+        var form = core.Resolve<ControlMultiPickProductFormViewModel>();
+        form.ParentViewModel = control;
+        await core.Show(form);
+        var sales = core.Resolve<ControlMultiPickSalesListViewModel>();
+        sales.ParentViewModel = control;
+        await core.Show(sales);
+        await control.RefreshStatsAndSaleList();
+        control.DataModel.ProductToConfirm = await core.ScanProduct("SKU-1");
+        form.Amount = 1;
+
+        await form.ConfirmProductInMultiPickGroup();
+        Assert.Equal(1, (await Stats(core, Id("206"))).Single().QuantityControlled);
+        await sales.ConfirmAllWithoutControlCommand.ExecuteAsync();
+
+        Assert.All(await Stats(core, Id("206"), true), p => Assert.Equal(p.QuantityPicked, p.QuantityControlled));
+    }
+
+    [Fact]
+    public async Task The_admin_signs_in_with_the_code_of_the_sign_in_and_the_operator_tasks_open()
+    {
+        var core = new MobileCore(server.Url);
+        await core.Resolve<SharedDataService>().InitializeAsync();
+        var login = await core.Open<LoginViewModel>();
+        login.UserName = "admin@easystorage.io";
+        login.Password = "adminsso";
+        core.Typed.Enqueue("admin@easystorage.io");
+
+        await ((IMvxAsyncCommand)login.Login).ExecuteAsync();
+
+        Assert.Contains("[admin sign-in] admin@easystorage.io", core.Printed);
+        await MobileCore.Until(() => Task.FromResult(core.MvxNavigation.ShownViewModels.LastOrDefault() is OperatorTasksGroupsViewModel));
+        Assert.Equal("admin@easystorage.io", core.Resolve<IGlobalStateService>().UserData.UserName);
+    }
+
+    [Fact]
+    public async Task Settings_update_check_shows_the_version_on_offer_and_nothing_when_there_is_none()
+    {
+        var core = new MobileCore(server.Url);
+        await (await core.Open<SettingsViewModel>()).CheckForUpdate();
+        Assert.DoesNotContain("global_app_update_downloading_new_version", core.Printed);
+
+        var settings = Path.Combine(Directory.CreateTempSubdirectory("easystorage-server-").FullName, "server.settings.json");
+        File.WriteAllText(settings, """{ "Versions": [ { "ApplicationType": 0, "Folder": ".", "AppVersion": { "Major": 9, "Minor": 9, "Build": 9, "InformationalVersion": "9.9.9", "ShortVersion": "9.9.9" } } ] }""");
+        using var offering = MobileServer.WithSettings(settings);
+        core = new MobileCore(offering.Url);
+        await (await core.Open<SettingsViewModel>()).CheckForUpdate();
+
+        Assert.Contains($"! global_app_update_downloading_new_version 9.9.9 from {offering.Url}/updates/0", core.Printed);
+    }
+
+    [Fact]
+    public async Task A_group_assignment_changed_by_another_operator_reaches_the_task_groups_screen_through_the_hub()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        await core.Resolve<ISignalRService>().Initialize();
+        var groups = await core.Open<OperatorTasksGroupsViewModel>();
+        await groups.GetOperatorTasksGroups(true);
+        var group = groups.OperatorTasksGroups.Single(g => g.Id == Id("30d"));
+
+        using var other = new HttpClient { BaseAddress = new Uri(server.Url + "/api/mobile/v1/") };
+        var login = await other.PostAsJsonAsync("Account/Account/LoginView/GetTokenRequest", new { userName = "operator2", password = "secret" });
+        other.DefaultRequestHeaders.Authorization = new("Bearer", (await login.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("responseData").GetProperty("accessToken").GetString());
+        (await other.PostAsJsonAsync("OperatorTask/OperatorTaskGroup/OperatorTaskGroupView/AssignTasksToUserRequest", new { taskIds = new[] { Id("410") } })).EnsureSuccessStatusCode();
+
+        await MobileCore.Until(() => Task.FromResult(group.OtherUserTaskPerformers?.Contains("operator2") == true));
+    }
+
     private static Guid Id(string suffix) => Guid.Parse("10000000-0000-0000-0000-" + suffix.PadLeft(12, '0'));
 
     /// <summary>A task group opened from the operator tasks screen, with its tasks tab shown.</summary>
@@ -699,4 +844,35 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         await ((IMvxAsyncCommand<DeliveryStorageListRowModel>)containers.DeliveryContainerSelected).ExecuteAsync(containers.DeliveryContainers.Single(c => c.Name == container));
         return (delivery, await core.Shown<DeliveryProcessStorageProductsViewModel>());
     }
+
+    /// <summary>The control of the sale whose container is scanned on the sale control list.</summary>
+    private static async Task<T> OpenControl<T>(MobileCore core, string container) where T : BaseViewModel
+    {
+        var list = await core.Open<ControlSalesListViewModel>();
+        list.Filter = container;
+        await list.GetSales(true);
+        return await core.Shown<T>();
+    }
+
+    /// <summary>
+    /// A product scanned with an amount into the product tab of a single sale's control, whose question about
+    /// an amount other than the picked one is answered yes.
+    /// </summary>
+    private static async Task<(ControlSingleSaleMainViewModel, ControlSingleSaleProductFormViewModel)> ScanIntoControl(MobileCore core, string container, string product, int amount)
+    {
+        var control = await OpenControl<ControlSingleSaleMainViewModel>(core, container);
+        var form = core.Resolve<ControlSingleSaleProductFormViewModel>();
+        form.ParentViewModel = control;
+        await core.Show(form);
+        control.DataModel.ProductToConfirm = await core.ScanProduct(product);
+        form.Amount = amount;
+        core.Typed.Enqueue("2");
+        return (control, form);
+    }
+
+    private static async Task<GetSalesWithDispatchContainersResponse.SaleModel> Sale(MobileCore core, string saleNumber) =>
+        (await core.Resolve<HttpApiClientFactory>().GetMobileApiAuthorizedClient().Execute(new GetSalesWithDispatchContainersRequest(0, 10, saleNumber))).ResponseData.Sales.Single();
+
+    private static async Task<List<SaleProductStatsModel>> Stats(MobileCore core, Guid saleId, bool multiPick = false) =>
+        (await core.Resolve<HttpApiClientFactory>().GetMobileApiAuthorizedClient().Execute(new GetSaleProductStatsRequest(saleId, multiPick))).ResponseData.SaleProductStats;
 }

@@ -7,12 +7,19 @@ namespace EasyStorage.Tests.Mobile;
 /// The stand-in server started from its build output on a free port, serving the mobile API from
 /// the data file shipped beside it; the screens' tests share it. It listens on 127.0.0.2, a loopback
 /// address that the app's AndroidEmulatorUrlHelper leaves as it is (127.0.0.1 it turns into 10.0.2.2).
+/// What it logs is kept to be read.
 /// </summary>
 public sealed class MobileServer : IDisposable
 {
     private readonly Process _server;
+    private readonly List<string> _output = [];
 
-    public MobileServer()
+    public MobileServer() : this([])
+    {
+    }
+
+    /// <summary>A stand-in started with settings of its own, e.g. <c>--settings=path</c>.</summary>
+    private MobileServer(string[] arguments)
     {
         Url = $"http://127.0.0.2:{DriverProcesses.FreePort()}";
         var output = DriverProcesses.BuildOutput("stubs/EasyStorage.Server");
@@ -23,7 +30,12 @@ public sealed class MobileServer : IDisposable
         };
         startInfo.ArgumentList.Add("--urls");
         startInfo.ArgumentList.Add(Url);
+        foreach (var argument in arguments) startInfo.ArgumentList.Add(argument);
         _server = Process.Start(startInfo)!;
+        _server.OutputDataReceived += (_, line) =>
+        {
+            lock (_output) _output.Add(line.Data ?? "");
+        };
         _server.BeginOutputReadLine();
 
         using var client = new HttpClient();
@@ -44,6 +56,16 @@ public sealed class MobileServer : IDisposable
     }
 
     public string Url { get; }
+
+    public string Output
+    {
+        get
+        {
+            lock (_output) return string.Join('\n', _output);
+        }
+    }
+
+    public static MobileServer WithSettings(string settingsPath) => new([$"--settings={settingsPath}"]);
 
     public void Dispose()
     {
