@@ -1,7 +1,5 @@
-using Dapper;
 using EasyStorage.Common.Infrastructure.Application;
 using EasyStorage.Tests.Driver;
-using Microsoft.Data.SqlClient;
 using Newtonsoft.Json.Linq;
 
 namespace EasyStorage.Tests.Workers;
@@ -40,12 +38,7 @@ public class PcMarketWorkerTests(PcMarketWorkerTests.PcMarketDriver driver) : IC
         public void Dispose() => Processes.Dispose();
     }
 
-    private async Task<JToken> Data(string command, object settings)
-    {
-        var answer = await driver.Processes.ProcessMessage(command, settings);
-        Assert.True(answer["Success"]!.Value<bool>(), answer.ToString());
-        return JToken.Parse(answer["Data"]!.ToString());
-    }
+    private Task<JToken> Data(string command, object settings) => driver.Processes.Data(command, settings);
 
     private static object Export(SqlServerStandIn database) =>
         new { database.ConnectionString, SendToWmsText = SendToWms, ImportProductsGroupsToIgnore = new[] { "Opakowania" }, MaxResults = 10 };
@@ -99,8 +92,7 @@ public class PcMarketWorkerTests(PcMarketWorkerTests.PcMarketDriver driver) : IC
         Assert.True((await Data("UpdatePurchaseState", new { database.ConnectionString, PurchaseDocumentId = 1, EsPurchaseNumber = "D/7", EsPurchaseState = 0 })).Value<bool>());
         Assert.True((await Data("UpdatePurchaseState", new { database.ConnectionString, PurchaseDocumentId = 1, EsPurchaseNumber = "D/8", EsPurchaseState = 1 })).Value<bool>());
 
-        await using var connection = new SqlConnection(database.ConnectionString);
-        var fields = (await connection.QueryAsync<(int Znaczenie, string Tekst)>("SELECT Znaczenie, Tekst FROM dbo.TekstDok WHERE DokId = @id AND Znaczenie > 70", new { id = 1 }))
+        var fields = (await database.Query<(int Znaczenie, string Tekst)>("SELECT Znaczenie, Tekst FROM dbo.TekstDok WHERE DokId = @id AND Znaczenie > 70", new { id = 1 }))
             .ToDictionary(f => f.Znaczenie, f => f.Tekst);
         Assert.Equal(3, fields.Count);
         Assert.Equal("D/8", fields[73]);

@@ -1,4 +1,3 @@
-using Dapper;
 using EasyStorage.Common.Infrastructure.Application;
 using EasyStorage.Common.Infrastructure.Transactions;
 using EasyStorage.Common.Modules.Purchase.Purchase;
@@ -119,20 +118,13 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
         return settings;
     }
 
-    private async Task<JToken> Data(string command, SqlServerStandIn database, object job)
-    {
-        var answer = await driver.Send(command, XlSettings(job, database.ConnectionString));
-        Assert.True(answer["Success"]!.Value<bool>(), answer.ToString());
-        return JToken.Parse(answer["Data"]!.ToString());
-    }
+    private Task<JToken> Data(string command, SqlServerStandIn database, object job) =>
+        driver.Processes.Data(command, XlSettings(job, database.ConnectionString));
 
-    private static async Task<Dictionary<int, string>> Attributes(SqlServerStandIn database, int type, int id)
-    {
-        await using var connection = new SqlConnection(database.ConnectionString);
-        return (await connection.QueryAsync<(int AtkId, string Value)>(
+    private static async Task<Dictionary<int, string>> Attributes(SqlServerStandIn database, int type, int id) =>
+        (await database.Query<(int AtkId, string Value)>(
                 "SELECT Atr_AtkId, Atr_Wartosc FROM CDN.Atrybuty WHERE Atr_ObiTyp = @type AND Atr_ObiNumer = @id", new { type, id }))
             .ToDictionary(a => a.AtkId, a => a.Value);
-    }
 
     [Fact]
     public async Task CheckConnection_reports_the_unreachable_database_and_the_refused_XL_login()
@@ -249,10 +241,9 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
         })).Value<bool>());
 
         Assert.Equal(new Dictionary<int, string> { [1] = "wms-in", [2] = "D/1", [3] = "Zrealizowana" }, await Attributes(database, 1089, 31));
-        await using var connection = new SqlConnection(database.ConnectionString);
         // A Clarion date: days since 1800-12-28.
         Assert.Equal((new DateTime(2026, 12, 10) - new DateTime(1800, 12, 28)).Days,
-            await connection.QuerySingleAsync<int>("SELECT MaN_DataZatwierdzenia FROM CDN.MagNag WHERE MaN_GIDNumer = 31"));
+            Assert.Single(await database.Query<int>("SELECT MaN_DataZatwierdzenia FROM CDN.MagNag WHERE MaN_GIDNumer = 31")));
     }
 
     [Fact]
@@ -265,9 +256,8 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
         Assert.True((await Data("ProcessImportedParcels", database, Parcels("P1", "P2"))).Value<bool>());
         Assert.True((await Data("ProcessImportedParcels", database, Parcels("P3", "P4"))).Value<bool>());
 
-        await using var connection = new SqlConnection(database.ConnectionString);
-        var attribute = await connection.QuerySingleAsync<int>("SELECT Atr_Id FROM CDN.Atrybuty WHERE Atr_ObiTyp = 2001 AND Atr_ObiNumer = 1 AND Atr_AtkId = 5");
-        Assert.Equal(["P3", "P4"], await connection.QueryAsync<string>("SELECT AtH_Wartosc FROM CDN.AtrybutyHist WHERE AtH_Id = @attribute ORDER BY AtH_TimeStamp", new { attribute }));
+        var attribute = Assert.Single(await database.Query<int>("SELECT Atr_Id FROM CDN.Atrybuty WHERE Atr_ObiTyp = 2001 AND Atr_ObiNumer = 1 AND Atr_AtkId = 5"));
+        Assert.Equal(["P3", "P4"], await database.Query<string>("SELECT AtH_Wartosc FROM CDN.AtrybutyHist WHERE AtH_Id = @attribute ORDER BY AtH_TimeStamp", new { attribute }));
     }
 
     [Theory]
