@@ -103,7 +103,7 @@ public static class MobileApi
 
         // The admin's sign-in is the web admin's, which this project doesn't hold: its code is the name of the
         // admin who signed in there, and the answer is the same kind of token as a login's.
-        Map<GetAdminSsoTokenRequest>((request, _) => data.Users.FirstOrDefault(u => u.UserName == request.Code && u.Roles.Contains("Admin")) is { } user
+        Map<GetAdminSsoTokenRequest>((request, _) => data.Users.FirstOrDefault(u => u.UserName == request.Code && u.Roles.Contains("Administrator")) is { } user
             ? new GetAdminSsoTokenResponse { AccessToken = Token(user) }
             : new Error(null), anonymous: true);
 
@@ -193,6 +193,11 @@ public static class MobileApi
         });
 
         Map<MoveProductView.GetProductAmountOnStorageRequest>((request, _) => new MoveProductView.GetProductAmountOnStorageResponse
+        {
+            Amount = Quantity(request.ProductId, request.SourceStorageId)
+        });
+
+        Map<GetProductAmountOnStorageRequest>((request, _) => new GetProductAmountOnStorageResponse
         {
             Amount = Quantity(request.ProductId, request.SourceStorageId)
         });

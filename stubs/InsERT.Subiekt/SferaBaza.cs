@@ -115,8 +115,9 @@ internal sealed class SferaBaza
         }
 
         var rok = DateTime.Now.Year;
-        var numer = connection.ExecuteScalar<int>("SELECT COUNT(*) FROM dbo.dok__Dokument WHERE dok_NrPelny LIKE @wzorzec",
-            new { wzorzec = $"{dokument.Symbol} %/{rok}" }, transaction) + 1;
+        var numer = connection.Query<string>("SELECT dok_NrPelny FROM dbo.dok__Dokument WHERE dok_NrPelny LIKE @wzorzec",
+                new { wzorzec = $"{dokument.Symbol} %/{rok}" }, transaction)
+            .Select(n => int.TryParse(n[(dokument.Symbol.Length + 1)..^($"/{rok}".Length)], out var zajety) ? zajety : 0).DefaultIfEmpty().Max() + 1;
         var numerPelny = $"{dokument.Symbol} {numer}/{rok}";
         var id = connection.ExecuteScalar<int>("""
             INSERT INTO dbo.dok__Dokument (dok_Typ, dok_NrPelny, dok_DataMag, dok_MagId, dok_OdbiorcaId, dok_PlatnikId, dok_Uwagi, dok_Wystawil)

@@ -158,9 +158,12 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     {
         var core = new MobileCore(server.Url);
         await core.LogIn();
+        core.Resolve<IGlobalStateService>().ServerSideTenantSettings.MobileSettings.ProductSettings.AutoCompleteProductAmountOnMobileMoveProduct = true;
         var screen = await core.Open<MoveProductBetweenWarehousesViewModel>();
         screen.SourceStorage = await core.ScanStorage("A-01");
         screen.Product = await core.ScanProduct("SKU-1");
+        await screen.SetProductAmountIfProductOrSourceStorageChanged();
+        Assert.Equal(await core.Amount(screen.Product.Id, screen.SourceStorage.Id), screen.Amount);
         screen.DestinationStorage = await core.ScanStorage("B-01");
         screen.Amount = 1;
         var destination = await core.Amount(screen.Product.Id, screen.DestinationStorage.Id);
@@ -247,6 +250,21 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
 
         Assert.Equal(server.Url, core.Resolve<IPersistentSettingsService>().GetSettings().ApiUrl);
         Assert.True(core.Resolve<IGlobalStateService>().IsDataFromServerInitialized);
+    }
+
+    [Fact]
+    public async Task Settings_after_login_lists_the_login_s_receive_and_control_zones_and_saves_them()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var screen = await core.Open<SettingsViewModel>();
+        screen.LoadData();
+
+        Assert.Equal((2, 3), (Assert.Single(screen.ReceiveZones).Id, Assert.Single(screen.ControlZones).Id));
+        await ((IMvxAsyncCommand)screen.Save).ExecuteAsync();
+
+        var login = core.Resolve<IPersistentSettingsService>().GetLoginSettings();
+        Assert.Equal((2, 3), (login.ReceiveZoneId, login.ControlZoneId));
     }
 
     [Fact]

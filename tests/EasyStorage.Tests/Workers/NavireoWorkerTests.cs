@@ -34,11 +34,11 @@ public class NavireoWorkerTests(NavireoWorkerTests.NavireoDriver driver) : IClas
             (103, 'TRANSPORT', 'Transport', NULL, NULL, 0, 'szt', NULL, NULL, 2, 0), (104, 'STARY', 'Wycofany', '5900000000005', NULL, 0, 'szt', 1, NULL, 1, 1);
         INSERT INTO tw_KodKreskowy VALUES (100, '5900000000011');
         INSERT INTO tw_Stan VALUES (100, 1, 50), (101, 1, 3);
-        INSERT INTO dok__Dokument (dok_Id, dok_Typ, dok_NrPelny, dok_DataMag, dok_Uwagi, dok_MagId, dok_OdbiorcaId, dok_PlatnikId)
-            VALUES (1, 9, 'MM 1/2020', '2020-12-01 08:00:00', NULL, 1, 2, NULL), (2, 11, 'WZ 1/2020', '2020-12-01 09:00:00', 'Pilne', 1, 11, 10),
-            (3, 16, 'ZK 1/2020', '2020-12-01 10:00:00', NULL, 1, 11, 11), (4, 13, 'RW 1/2020', '2020-12-01 11:00:00', NULL, 1, NULL, NULL),
-            (5, 11, 'WZ 2/2020', '2020-12-01 12:00:00', NULL, 1, 11, 11), (6, 10, 'PZ 1/2020', '2020-12-02 08:00:00', 'Dostawa', 1, NULL, 10),
-            (7, 15, 'ZD 1/2020', '2020-12-02 09:00:00', NULL, 1, NULL, 10);
+        INSERT INTO dok__Dokument (dok_Id, dok_Typ, dok_NrPelny, dok_DataMag, dok_Uwagi, dok_MagId, dok_OdbiorcaId, dok_PlatnikId, dok_Wystawil)
+            VALUES (1, 9, 'MM 1/2020', '2020-12-01 08:00:00', NULL, 1, 2, NULL, NULL), (2, 11, 'WZ 1/2020', '2020-12-01 09:00:00', 'Pilne', 1, 11, 10, 'Jan Kowalski'),
+            (3, 16, 'ZK 1/2020', '2020-12-01 10:00:00', NULL, 1, 11, 11, NULL), (4, 13, 'RW 1/2020', '2020-12-01 11:00:00', NULL, 1, NULL, NULL, NULL),
+            (5, 11, 'WZ 2/2020', '2020-12-01 12:00:00', NULL, 1, 11, 11, NULL), (6, 10, 'PZ 1/2020', '2020-12-02 08:00:00', 'Dostawa', 1, NULL, 10, NULL),
+            (7, 15, 'ZD 1/2020', '2020-12-02 09:00:00', NULL, 1, NULL, 10, NULL);
         INSERT INTO dok_Pozycja VALUES (NULL, 1, 100, 5), (NULL, 2, 101, 2), (NULL, 2, 102, 1), (3, NULL, 100, 4), (NULL, 4, 100, 1), (NULL, 5, 100, 1),
             (NULL, 6, 100, 12), (7, NULL, 101, 24);
         INSERT INTO pw_Dane (pwd_IdObiektu, pwd_Liczba1) VALUES (1, 5), (2, 5), (3, 5), (4, 5), (5, 6), (6, 5), (7, 5);
@@ -112,6 +112,7 @@ public class NavireoWorkerTests(NavireoWorkerTests.NavireoDriver driver) : IClas
 
         Assert.Equal(["MM 1/2020", "WZ 1/2020", "ZK 1/2020", "RW 1/2020"], sales.Select(s => s["SaleNumber"]!.ToString()));
         var wz = sales[1];
+        Assert.Equal("Jan Kowalski", wz["ResponsiblePerson"]!.ToString());
         Assert.Equal(["Hurtownia Napojów", "PL", "Polna 5", "Sklep Berlin", "DE", "Hauptstraße 12"],
             new[] { wz["_invoiceCustomer"]!["InvoiceCompanyName"], wz["_invoiceCustomer"]!["InvoiceAddressCountryIsoCode"], wz["_invoiceCustomer"]!["InvoiceAddressStreet"],
                 wz["_shippingCustomer"]!["ShippingCompanyName"], wz["_shippingCustomer"]!["ShippingAddressCountryIsoCode"], wz["_shippingCustomer"]!["ShippingAddressStreet"] }

@@ -26,7 +26,7 @@ public class SaleWithProductDbModel
 
     public string dok_DoDokNrPelny { get; set; }
 
-    public string ResponsiblePerson { get; set; }
+    public string dok_Wystawil { get; set; }
 
     public string CustomerCode { get; set; }
 

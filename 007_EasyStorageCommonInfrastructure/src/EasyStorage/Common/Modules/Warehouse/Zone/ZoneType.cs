@@ -1,6 +1,7 @@
 /*
  * Kinds of warehouse zone. ZoneConsts uses Pick, Storage and Crossdocking; the rest are the kinds the
- * mobile client filters zones by.
+ * mobile client filters zones by. Receive and Control are the login screen's Receiving and QualityControl
+ * under the names the settings screen uses.
  */
 namespace EasyStorage.Common.Modules.Warehouse.Zone;
 
@@ -16,8 +17,8 @@ public enum ZoneType
     Stock = 7,
     Receiving = 8,
     Display = 9,
-    Receive = 10,
-    Control = 11,
+    Receive = Receiving,
+    Control = QualityControl,
     QualityControl = 12,
     Warehouse = 13,
     Recipient = 14,

@@ -34,7 +34,7 @@ namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Sale.Sale.Servi
                     p.dok_Id,
                     p.dok_NrPelny,
                     p.dok_DataMag,
-                    p.ResponsiblePerson,
+                    p.dok_Wystawil,
                     p.mag_Symbol,
                     p.mag_Nazwa,
                     p.CustomerCode,
@@ -111,7 +111,7 @@ namespace EasyStorage.Integration.Desktop.Worker.Navireo.Modules.Sale.Sale.Servi
                         (
                             ", "
                         ),
-                        p.Key.ResponsiblePerson,
+                        p.Key.dok_Wystawil,
                         SaleTypeImport.Normal,
                         [
                             new WarehouseImport(p.Key.mag_Symbol.ToString(), p.Key.mag_Nazwa)
