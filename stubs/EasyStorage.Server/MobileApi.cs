@@ -298,19 +298,23 @@ public static class MobileApi
                 {
                     Id = s.Id, SaleNumber = s.SaleNumber, SaleStateId = s.State, IsSaleVerified = s.State >= SaleState.Verified, OwnerId = Storage(s.ContainerId).OwnerId,
                     OperatorTaskPickGroupId = s.OperatorTaskGroupId ?? Guid.Empty, SaleTags = [], AdditionalFields = [],
-                    DispatchedContainerBarcodeMatchFilter = Storage(s.ContainerId).Barcode == request.Filter, ProductsOrderedCount = s.Lines.Sum(l => l.QuantityOrdered),
+                    DispatchedContainerBarcodeMatchFilter = Storage(s.ContainerId).Barcode == request.Filter, ProductsOrderedCount = s.Lines.Sum(l => l.QuantityOrdered), ProductsMovedToDispatchZoneCount = s.Lines.Sum(l => l.Quantity),
                     ProductsControlledCount = s.Lines.Sum(l => l.QuantityControlled), IsInMultiPickGroup = MultiGroupOf(s) is not null,
                     AllSalesIdsInMultPickGroupList = SalesControlledWith(s).Select(x => x.Id).ToList(), MultiPickId = MultiGroupOf(s)?.Id, MultiPickGroupName = MultiGroupOf(s)?.Name,
                     MultiPickTypeId = MultiGroupOf(s) is null ? null : MultiPickType.PS, DoNotAllowControlOnMultipleControlZones = MultiGroupOf(s) is not null
                 }).ToList()
         });
 
+        // A container's control differs while an amount controlled of its sales' lines is not the amount picked.
         Map<GetDispatchContainersForSaleRequest>((request, _) => new GetDispatchContainersForSaleResponse
         {
-            Containers = data.Sales.Where(s => request.SaleIds.Contains(s.Id)).Select(s => Storage(s.ContainerId)).Distinct().Select(c => new GetDispatchContainersForSaleResponse.DispatchedContainer
-            {
-                Id = c.Id, Barcode = c.Barcode, LocationBarcode = Location(c)?.Barcode, IsFinished = c.IsFinished
-            }).ToList()
+            Containers = data.Sales.Where(s => request.SaleIds.Contains(s.Id)).GroupBy(s => Storage(s.ContainerId)).Select(g => (Container: g.Key, Lines: g.SelectMany(s => s.Lines).ToList()))
+                .Select(c => new GetDispatchContainersForSaleResponse.DispatchedContainer
+                {
+                    Id = c.Container.Id, Barcode = c.Container.Barcode, LocationBarcode = Location(c.Container)?.Barcode, IsFinished = c.Container.IsFinished,
+                    LessQuantityAfterControl = c.Lines.Any(l => l.QuantityControlled < l.Quantity), GreaterQuantityAfterControl = c.Lines.Any(l => l.QuantityControlled > l.Quantity),
+                    DifferenceInQuantityAfterControl = c.Lines.Any(l => l.QuantityControlled != l.Quantity)
+                }).ToList()
         });
 
         List<SaleProductStatsModel> SaleProductStats(IEnumerable<MobileData.SaleData> sales) => sales.SelectMany((s, i) => s.Lines.Select(l => new SaleProductStatsModel
@@ -704,8 +708,9 @@ public static class MobileApi
             return new FinishPickContainerResponse();
         });
 
-        // Deliveries: a finished delivery is closed; a container released for transport gets a putaway task to
-        // the first location of the destination zone (or of a storage zone).
+        // Deliveries: a finished delivery is closed; a container released for transport gets a putaway task for
+        // each product of the delivery received on it (the app names the first), to the first location of the
+        // destination zone (or of a storage zone).
         Map<CompleteDeliveryRequest>((request, _) =>
         {
             Delivery(request.DeliveryId).Completed = true;
@@ -718,7 +723,10 @@ public static class MobileApi
             data.TaskGroups.Add(new MobileData.TaskGroupData
             {
                 Id = Guid.NewGuid(), Name = Delivery(request.DeliveryId).DeliveryNumber, Type = OperatorTaskGroupType.Putaway,
-                Tasks = [new MobileData.TaskData { Id = Guid.NewGuid(), Type = OperatorTaskType.Putaway, ProductId = request.ProductId, Quantity = request.Quantity, SourceStorageId = request.StorageId, DestinationStorageId = destination.Id }]
+                Tasks = Delivery(request.DeliveryId).Receipts.Where(r => r.StorageId == request.StorageId).GroupBy(r => r.ProductId).Select(r => new MobileData.TaskData
+                {
+                    Id = Guid.NewGuid(), Type = OperatorTaskType.Putaway, ProductId = r.Key, Quantity = r.Sum(x => x.Quantity), SourceStorageId = request.StorageId, DestinationStorageId = destination.Id
+                }).ToList()
             });
             return new CreatePutAwayTaskResponse();
         });

@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
+using EasyStorage.Common.Modules.Sale.Sale;
 using EasyStorage.Common.Modules.Warehouse.Storage;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
 using EasyStorage.Mobile.Core.Infrastructure.Http;
@@ -551,7 +552,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     {
         var core = new MobileCore(server.Url);
         await core.LogIn();
-        var (_, storage) = await OpenDeliveryContainer(core, "DEL-2", "R-0002");
+        var (_, _, storage) = await OpenDeliveryContainer(core, "DEL-2", "R-0002");
         core.Typed.Enqueue("damaged");
         core.Typed.Enqueue("1");
 
@@ -567,15 +568,17 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     }
 
     [Fact]
-    public async Task A_delivery_is_finished_once_its_container_is_released_with_a_putaway_task()
+    public async Task A_received_delivery_container_is_released_with_a_putaway_task_and_the_delivery_finished()
     {
         var core = new MobileCore(server.Url);
         await core.LogIn();
-        var (delivery, storage) = await OpenDeliveryContainer(core, "DEL-3", "R-0003");
+        var (delivery, containers, storage) = await OpenDeliveryContainer(core, "DEL-3", "R-0003");
         await storage.GetStorageDeliveryProducts();
+        Assert.True(storage.IsReleaseButtonVisible && storage.IsDeleteButtonVisible);
         core.Typed.Enqueue("2");
 
         await ((IMvxAsyncCommand)storage.ReleaseCommand).ExecuteAsync();
+        await MobileCore.Until(() => Task.FromResult(containers.DeliveryContainers.Select(c => c.IsHeader ? c.Header : c.Name).SequenceEqual(["delivery_process_container_released", "R-0003"])));
         var add = core.Resolve<DeliveryProcessAddViewModel>();
         add.ParentViewModel = delivery;
         await core.Show(add);
@@ -675,20 +678,23 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     }
 
     [Fact]
-    public async Task A_single_sale_control_confirms_a_container_finishes_it_and_the_sale_and_asks_for_the_waybills()
+    public async Task A_single_sale_control_finishes_the_container_once_its_products_are_controlled_then_verifies_the_sale_and_asks_for_the_waybills()
     {
         var core = new MobileCore(server.Url);
         await core.LogIn();
         var (control, form) = await ScanIntoControl(core, "K-0002", "SKU-1", 2);
+        var containers = core.Resolve<ControlSingleSaleContainersListViewModel>();
+        containers.ParentViewModel = control;
+        await core.Show(containers);
 
         await form.ConfirmProductAmount();
-        core.Typed.Enqueue("2");
-        await control.FinishContainerHandler();
+        await MobileCore.Until(() => Task.FromResult(core.Printed.Contains("! control_container_has_been_finished")));
         await control.TryFinishControl(false);
 
-        Assert.Contains("! control_container_has_been_finished", core.Printed);
+        // Finished once, when its products were controlled; not as soon as the sale opened.
+        Assert.Single(core.Printed.Split('\n'), line => line == "! control_container_has_been_finished");
         Assert.Contains("[NotifyControlScanDialog] S-3001: 2 x Blue mug", core.Printed);
-        Assert.True((await Sale(core, "S-3001")).IsSaleVerified);
+        Assert.Equal(SaleState.Verified, (await Sale(core, "S-3001")).SaleStateId);
         await MobileCore.Until(() => Task.FromResult(server.Output.Contains("Waybills of S-3001 printed on printer-1")));
     }
 
@@ -848,7 +854,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     }
 
     /// <summary>A delivery opened from the deliveries screen, and one of its containers chosen on its containers tab.</summary>
-    private static async Task<(DeliveryProcessViewModel, DeliveryProcessStorageProductsViewModel)> OpenDeliveryContainer(MobileCore core, string deliveryNumber, string container)
+    private static async Task<(DeliveryProcessViewModel, DeliveryProcessContainerViewModel, DeliveryProcessStorageProductsViewModel)> OpenDeliveryContainer(MobileCore core, string deliveryNumber, string container)
     {
         var deliveries = await core.Open<DeliveryViewModel>();
         deliveries.Filter = deliveryNumber;
@@ -860,7 +866,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         await core.Show(containers);
         await delivery.GetDeliveryContainers(delivery.DeliveryProcessModel.Delivery.Id);
         await ((IMvxAsyncCommand<DeliveryStorageListRowModel>)containers.DeliveryContainerSelected).ExecuteAsync(containers.DeliveryContainers.Single(c => c.Name == container));
-        return (delivery, await core.Shown<DeliveryProcessStorageProductsViewModel>());
+        return (delivery, containers, await core.Shown<DeliveryProcessStorageProductsViewModel>());
     }
 
     /// <summary>The control of the sale whose container is scanned on the sale control list.</summary>

@@ -1,13 +1,15 @@
 /*
- * Lifecycle of an operator task, from created through ready and in progress to completed.
+ * Lifecycle of an operator task, from created through in progress to completed. Ready is Created and
+ * Executing is InProgress under the names the delivery screens use: a container to release is a task
+ * not yet started, a released one a task under way.
  */
 namespace EasyStorage.Common.Modules.OperatorTask.OperatorTask;
 
 public enum TaskState
 {
     Created = 0,
-    Ready = 1,
+    Ready = Created,
     InProgress = 2,
-    Executing = 3,
+    Executing = InProgress,
     Completed = 4
 }
