@@ -473,12 +473,27 @@ public static class MobileApi
 
         Map<GetContainerWeightForecastRequest>((_, _) => new GetContainerWeightForecastResponse());
 
+        // A finished pick container is to be taken to the dispatch zone: a move-basket task in its group.
+        Guid FinishPicking(Guid containerId, Guid groupId)
+        {
+            Storage(containerId).IsFinished = true;
+            var dispatch = data.Storages.First(s => s.LocationId is null && data.Shared.Zones.First(z => z.Id == s.ZoneId).ZoneTypeId == ZoneType.Shipment);
+            var task = new MobileData.TaskData { Id = Guid.NewGuid(), Type = OperatorTaskType.PickMoveBasket, SourceStorageId = containerId, DestinationStorageId = dispatch.Id };
+            data.TaskGroups.First(g => g.Id == groupId).Tasks.Add(task);
+            return task.Id;
+        }
+
+        // A pick, and with pick-and-finish the container finished.
         Map<CompleteTaskPickCreateMoveBasketIfNeededAndReturnTasksFromGroup>((request, _) =>
         {
             if (Move(request.ProductId, request.QuantityPicked, request.SourceStorageId, request.ContainerId) is Error error) return error;
 
             (Task(request.OperatorTaskId).Done, Task(request.OperatorTaskId).DestinationStorageId) = (true, request.ContainerId);
-            return new CompleteTaskPickProductAndCreatePickMoveBasketIfNeededResponse { NextPickTaskCreated = true };
+            return new CompleteTaskPickProductAndCreatePickMoveBasketIfNeededResponse
+            {
+                NextPickTaskCreated = true,
+                CreatePickMoveBasketOperatorTaskId = request.FinishContainerEvenIfThereAreStillNotCompletedPickTasksLeft ? FinishPicking(request.ContainerId, request.OperatorTaskGroupId) : null
+            };
         });
 
         // Starting a task makes the user its performer; leaving it lets it go.
@@ -602,15 +617,10 @@ public static class MobileApi
             return new CompletePickMoveWholeContainerTaskResponse { Success = true };
         });
 
-        // A finished pick container is to be taken to the dispatch zone: a move-basket task in its group.
         Map<FinishPickingContainerAndLeaveOperatorTaskPickBatchRequest>((request, _) =>
         {
-            Storage(request.ContainerId).IsFinished = true;
             Leave(request.OperatorTaskId);
-            var dispatch = data.Storages.First(s => s.LocationId is null && data.Shared.Zones.First(z => z.Id == s.ZoneId).ZoneTypeId == ZoneType.Shipment);
-            var task = new MobileData.TaskData { Id = Guid.NewGuid(), Type = OperatorTaskType.PickMoveBasket, SourceStorageId = request.ContainerId, DestinationStorageId = dispatch.Id };
-            data.TaskGroups.First(g => g.Id == request.OperatorTaskGroupId).Tasks.Add(task);
-            return new FinishPickingContainerAndLeaveOperatorTaskPickBatchResponse { PickMoveBasketOperatorTaskId = task.Id };
+            return new FinishPickingContainerAndLeaveOperatorTaskPickBatchResponse { PickMoveBasketOperatorTaskId = FinishPicking(request.ContainerId, request.OperatorTaskGroupId) };
         });
 
         Map<GetSalesInMultiPickGroupRequest>((request, _) => new GetSalesInMultiPickGroupResponse(data.Sales.Where(s => s.OperatorTaskGroupId == request.OperatorTaskGroupId)

@@ -54,6 +54,7 @@ using EasyStorage.Web.Client.Api.Mobile.Modules.Control.Control.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTask.Models;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupView;
 using EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGroup.OperatorTaskGroupsView;
+using EasyStorage.Web.Client.Api.Mobile.Modules.Other.QuickActionsView;
 using MvvmCross.Commands;
 
 namespace EasyStorage.Tests.Mobile;
@@ -344,6 +345,27 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
 
         Assert.Equal(1, await core.Amount(pick.OperatorTaskRowModel.ProductId!.Value, pick.Container.Id));
         Assert.DoesNotContain(pick, core.MvxNavigation.ShownViewModels);
+    }
+
+    [Fact]
+    public async Task Pick_and_finish_container_picks_the_product_finishes_the_container_and_makes_its_move_basket_task()
+    {
+        var core = new MobileCore(server.Url);
+        await core.LogIn();
+        var pick = await OpenTask<OperatorTaskPickViewModel>(core, Id("30e"), Id("411"));
+        pick.InitModel();
+        pick.SourceStorage = await core.ScanStorage("A-01");
+        pick.Container = await pick.CustomStorageGet("P-0004", null!);
+        pick.ProductsSelected = [new ProductsAutocompleteViewModel.ProductSelectedExternalModel(pick.OperatorTaskRowModel.ProductId!.Value, "Blue mug", 1)];
+        core.Typed.Enqueue("2");
+
+        await ((IMvxAsyncCommand)pick.PickAndFinishContainerCommand).ExecuteAsync();
+
+        Assert.Contains("! operator_task_pick_container_has_been_finished", core.Printed);
+        Assert.Equal(1, await core.Amount(pick.OperatorTaskRowModel.ProductId!.Value, pick.Container.Id));
+        Assert.True((await core.Resolve<HttpApiClientFactory>().GetMobileApiAuthorizedClient().Execute(new GetQuickActionsRequest("P-0004"))).ResponseData.Basket.IsFinished);
+        var moveBasket = Assert.Single(await Tasks(core, Id("30e")));
+        Assert.Equal((OperatorTaskType.PickMoveBasket, "P-0004"), (moveBasket.OperatorTaskTypeId, moveBasket.SourceStorage.Barcode));
     }
 
     [Fact]
