@@ -60,9 +60,9 @@ public static class MobileApi
 
     private record Error(BusinessLogicErrorCode? Code);
 
-    public static void MapMobileApi(this WebApplication app, string dataPath)
+    public static void MapMobileApi(this WebApplication app)
     {
-        var data = JsonSerializer.Deserialize<MobileData>(File.ReadAllText(dataPath), Json)!;
+        var data = app.Services.GetRequiredService<MobileData>();
         var tokens = new ConcurrentDictionary<string, MobileData.UserData>();
         var hub = app.Services.GetRequiredService<IHubContext<MobileNotificationHub>>();
 
@@ -432,11 +432,15 @@ public static class MobileApi
                 : tasks.Count == 1 ? [source.LocationBarcode, source.StorageTypeId == StorageType.Container ? source.Barcode : null, tasks[0].ProductId is { } productId ? Product(productId).Name : null] : [group.Name];
         }
 
-        Map<GetOperatorTasksRequest>((request, _) => data.TaskGroups.Where(g => g.Tasks.Any(Open)).Skip(request.Skip).Take(request.Take)
+        // A group's performers are those who have it open or perform one of its tasks; its users are marked on it.
+        bool Performs(MobileData.TaskGroupData group, Guid userId) => group.OpenedByUserIds.Contains(userId) || group.Tasks.Any(t => Open(t) && t.PerformerUserId == userId);
+
+        Map<GetOperatorTasksRequest>((request, user) => data.TaskGroups.Where(g => g.Tasks.Any(Open)).Skip(request.Skip).Take(request.Take)
             .Select(g => new GetOperatorTasksRequest.GetOperatorTasksResponse
             {
                 Id = g.Id, GroupName = g.Name, OperatorTaskGroupTypeId = g.Type, IsMultiGroup = g.IsMultiGroup, NotFinishedTasksCounter = g.Tasks.Count(Open),
-                ConcernsProduct = g.Tasks.First(Open).ProductId is not null, CreationTime = DateTime.UtcNow, DescriptionElements = Description(g), SaleIds = SalesOf(g).Select(s => s.Id).ToList()
+                ConcernsProduct = g.Tasks.First(Open).ProductId is not null, CreationTime = DateTime.UtcNow, DescriptionElements = Description(g), SaleIds = SalesOf(g).Select(s => s.Id).ToList(),
+                AssignedUsers = data.UsersOf(g), IsUserPerformer = Performs(g, user!.Id), OtherUserTaskPerformerName = data.Users.FirstOrDefault(u => u.Id != user.Id && Performs(g, u.Id))?.UserName
             }).ToList());
 
         // A group's open tasks, or those whose storage or product the filter names.
@@ -631,11 +635,7 @@ public static class MobileApi
             foreach (var task in request.TaskIds.Select(Task).Where(t => !t.AssignedUserIds.Contains(user!.Id))) task.AssignedUserIds.Add(user!.Id);
             foreach (var group in request.TaskIds.Select(GroupOf).Distinct())
             {
-                Notify(new GroupAssignmentChangedNotification
-                {
-                    OperatorTaskGroupId = group.Id,
-                    AssignedToUsers = data.Users.Where(u => group.Tasks.Any(t => t.AssignedUserIds.Contains(u.Id))).Select(Assignment).ToList()
-                });
+                Notify(new GroupAssignmentChangedNotification { OperatorTaskGroupId = group.Id, AssignedToUsers = data.UsersOf(group) });
             }
 
             return new AssignTasksToUserResponse();

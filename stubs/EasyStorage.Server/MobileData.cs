@@ -1,10 +1,12 @@
 // Part of the stand-in web server: the shape of the data its mobile API serves (mobile.data.json,
 // or the file given with --mobile-data), kept in memory and changed by the requests.
+using System.Text.Json;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTask;
 using EasyStorage.Common.Modules.OperatorTask.OperatorTaskGroup;
 using EasyStorage.Common.Modules.Sale.Sale;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Shared.Shared;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Stock.Product.ProductsView;
+using static EasyStorage.Web.Client.Api.Mobile.Infrastructure.SignalR.MobileNotificationHubConfiguration;
 
 namespace EasyStorage.Server;
 
@@ -22,6 +24,12 @@ public class MobileData
     public List<TaskGroupData> TaskGroups { get; set; } = [];
     /// <summary>The reasons an operator chooses from to skip a task; the app asks for some by their code.</summary>
     public List<SkipReasonData> SkipReasons { get; set; } = [];
+
+    public static MobileData Load(string path) => JsonSerializer.Deserialize<MobileData>(File.ReadAllText(path), new JsonSerializerOptions(JsonSerializerDefaults.Web))!;
+
+    /// <summary>A group's users: those who have it open on their app and those assigned its tasks.</summary>
+    public List<AssignmentUserModel> UsersOf(TaskGroupData group) => Users.Where(u => group.OpenedByUserIds.Contains(u.Id) || group.Tasks.Any(t => t.AssignedUserIds.Contains(u.Id)))
+        .Select(u => new AssignmentUserModel { Id = u.Id, UserName = u.UserName }).ToList();
 
     public class UserData
     {
@@ -104,6 +112,8 @@ public class MobileData
         public bool IsMultiGroup { get; set; }
         public int? ControlZoneId { get; set; }
         public List<TaskData> Tasks { get; set; } = [];
+        /// <summary>The users whose app has the group open (from its GroupStartedNotification to its GroupLeftNotification).</summary>
+        public List<Guid> OpenedByUserIds { get; set; } = [];
     }
 
     /// <summary>

@@ -23,10 +23,11 @@ var settings = builder.Configuration.Get<ServerSettings>()!;
 var settingsDirectory = Path.GetDirectoryName(settingsPath)!;
 
 builder.Services.AddSignalR();
+builder.Services.AddSingleton(MobileData.Load(Path.GetFullPath(builder.Configuration["mobile-data"] ?? Path.Combine(AppContext.BaseDirectory, "mobile.data.json"))));
 var app = builder.Build();
 app.UseWebSockets();
 app.MapHub<MobileNotificationHub>("/mobile-notification-hub");
-app.MapMobileApi(Path.GetFullPath(builder.Configuration["mobile-data"] ?? Path.Combine(AppContext.BaseDirectory, "mobile.data.json")));
+app.MapMobileApi();
 
 var webAppConnections = new IntegrationDriverConnections();
 var adminAppConnections = new IntegrationDriverConnections();
