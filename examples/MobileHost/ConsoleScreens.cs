@@ -2,7 +2,8 @@
 // is shown as its fragment shows it (FragmentBase's calls when it starts and resumes, then what
 // ViewAppeared runs), with the tabs of its view pager, and printed: its view model's name, public
 // properties and commands, and its tabs'. Typed lines then work the shown screen: `<Property> = <value>`,
-// `<Command> [argument]`, `back`, `show`.
+// `<Command> [argument]`, the same on a row of its lists (`<List> <N>.<Property> = <value>`,
+// `<List> <N> <Command> [argument]`), `back`, `show`.
 using System.Collections;
 using System.Globalization;
 using System.Linq.Expressions;
@@ -27,6 +28,7 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
 {
     private BaseViewModel? _shown;
     private List<BaseViewModel> _tabs = [];
+    private readonly Dictionary<BaseViewModel, List<BaseViewModel>> _tabsOf = [];
 
     /// <summary>Starts 003's AppStart, as MvvmCross's Android layer does once the setup is done, and shows the first screen.</summary>
     public async Task StartApp()
@@ -53,7 +55,13 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         {
             if (line == "back")
             {
-                await Mvx.IoCProvider!.Resolve<INavigationService>().Close(_shown!);
+                // MainView's OnBackPressed: a fragment that takes the back press (a task form's, the task group's)
+                // hands it to its view model with the activity's own back, which closes the screen.
+                var screen = _shown!;
+                var close = () => { _ = Mvx.IoCProvider!.Resolve<INavigationService>().Close(screen); };
+                var onBackPressed = screen.GetType().GetMethod("OnBackPressed", [typeof(Action)]) ?? screen.GetType().GetMethod("OnOperatorTaskBackPressed", [typeof(Action)]);
+                if (onBackPressed is null) close();
+                else if (onBackPressed.Invoke(screen, [close]) is Task task) await task;
             }
             else if (line == "show")
             {
@@ -61,13 +69,21 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
             }
             else if (line.Split('=', 2) is [var name, var value])
             {
-                var screen = _tabs.Prepend(_shown!).FirstOrDefault(s => s.GetType().GetProperty(name.Trim())?.CanWrite == true) ?? throw new ArgumentException($"{name.Trim()} is no property of the screen");
-                var property = screen.GetType().GetProperty(name.Trim())!;
+                // `<List> <N>.<Property>` is a property of a row, else one of the screen, its tabs or their DataModel.
+                var (targets, propertyName) = name.Trim().Split(' ', 2) is [var list, var rowProperty] && rowProperty.Split('.', 2) is [var number, var ofRow]
+                    ? ([Row(list, number) ?? throw new ArgumentException($"{list} is no list of the screen")], ofRow) : (Screens, name.Trim());
+                var screen = targets.FirstOrDefault(s => s.GetType().GetProperty(propertyName)?.CanWrite == true) ?? throw new ArgumentException($"{propertyName} is no property of the screen");
+                var property = screen.GetType().GetProperty(propertyName)!;
                 property.SetValue(screen, await Value(value.Trim(), property.PropertyType));
+            }
+            else if (line.Split(' ', 3) is [var list, var number, var rest] && Row(list, number) is { } row)
+            {
+                await RunCommand([row], rest.Split(' ', 2));
             }
             else if (line.Length > 0)
             {
-                await RunCommand(line.Split(' ', 2));
+                // What is not on the screen is looked for on the main view.
+                await RunCommand(Screens.Append(navigation.ShownViewModels.OfType<MainViewModel>().FirstOrDefault()).OfType<object>().Distinct(), line.Split(' ', 2));
             }
         }
         catch (Exception exception)
@@ -84,6 +100,9 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
     /// </summary>
     public static async Task<T> Show<T>(T viewModel) where T : BaseViewModel
     {
+        // FragmentBase's OnCreate, once for the fragment of a view model not shown before.
+        if (!viewModel.IsAlreadyInitialized) viewModel.ConfigureGlobalSubscriptions();
+
         // The fragment's controls make their own view models.
         foreach (var property in viewModel.GetType().GetProperties().Where(p => p.CanWrite && typeof(BaseViewModel).IsAssignableFrom(p.PropertyType) && !p.PropertyType.IsAbstract
                      && p.Name != nameof(IChildBaseViewModel<BaseViewModel>.ParentViewModel) && p.GetValue(viewModel) is null))
@@ -113,12 +132,16 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         return viewModel;
     }
 
-    /// <summary>A storage code typed into a screen's storage input, as the input control looks it up.</summary>
-    public static async Task<StorageFullModel> Storage(string code)
+    /// <summary>
+    /// A storage code typed into a screen's storage input, as the input control looks it up; what the control
+    /// shows under the field (a code that finds no storage, say) is printed to <paramref name="output"/>.
+    /// </summary>
+    public static async Task<StorageFullModel> Storage(string code, TextWriter? output = null)
     {
         var input = Mvx.IoCProvider!.Resolve<StorageInputControlViewModel>();
         input.StorageCode = code;
         await input.GetAndValidateStorage();
+        if (!string.IsNullOrEmpty(input.StorageValidationErrorCode)) output?.WriteLine($"! {input.StorageValidationErrorCode}");
         return input.Storage;
     }
 
@@ -145,14 +168,29 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
             covered.RemoveWatchPropertyHandlers();
         }
 
+        // FragmentBase's OnDestroy for the screens closed, with their tabs; those on the back stack keep theirs.
+        foreach (var closed in _tabsOf.Keys.Where(s => !navigation.ShownViewModels.Contains(s)).ToList())
+        {
+            foreach (var destroyed in _tabsOf[closed].Prepend(closed)) destroyed.DisposeGlobalSubscriptions();
+            _tabsOf.Remove(closed);
+        }
+
         _shown = await Show(top);
-        _tabs = await ShowTabs(top);
+        _tabs = _tabsOf.TryGetValue(top, out var tabs) ? await ShowTabs(tabs) : _tabsOf[top] = await ShowTabs(top);
         Print();
+    }
+
+    /// <summary>The tabs of a screen shown again, as the fragments kept in its view pager start again.</summary>
+    private static async Task<List<BaseViewModel>> ShowTabs(List<BaseViewModel> tabs)
+    {
+        foreach (var tab in tabs) await Show(tab);
+        return tabs;
     }
 
     /// <summary>
     /// The tabs that the screen's fragment puts in its view pager: the core's view models that name the
-    /// screen's view model as their parent, each shown with its parent set.
+    /// screen's view model as their parent, each loaded as MvvmCross loads a view model (Prepare, then
+    /// Initialize) and shown with its parent set.
     /// </summary>
     private async Task<List<BaseViewModel>> ShowTabs(BaseViewModel screen)
     {
@@ -163,9 +201,11 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         foreach (var type in types.Where(t => !types.Any(other => other != t && other.IsAssignableFrom(t))))
         {
             var tab = (BaseViewModel)Mvx.IoCProvider!.Resolve(type);
-            parentOf.GetProperty(nameof(IChildBaseViewModel<BaseViewModel>.ParentViewModel))!.SetValue(tab, screen);
             try
             {
+                tab.Prepare();
+                await tab.Initialize();
+                parentOf.GetProperty(nameof(IChildBaseViewModel<BaseViewModel>.ParentViewModel))!.SetValue(tab, screen);
                 tabs.Add(await Show(tab));
             }
             catch (Exception exception)
@@ -177,15 +217,26 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         return tabs;
     }
 
+    /// <summary>The shown screen and its tabs, each with its DataModel if it keeps one (a sale control's), which 002's fragments bind as the screen's own.</summary>
+    private IEnumerable<object> Screens => _tabs.Prepend(_shown!).SelectMany(WithDataModel);
+
+    private static IEnumerable<object> WithDataModel(object screen) =>
+        screen.GetType().GetProperty("DataModel")?.GetValue(screen) is BaseViewModel dataModel ? [screen, dataModel] : [screen];
+
+    /// <summary>Row <paramref name="number"/> of the screen's list named <paramref name="list"/>, as 002's list item binds it; null when the screen has no such list.</summary>
+    private object? Row(string list, string number) =>
+        int.TryParse(number, out var index) && _tabs.Prepend(_shown!).SelectMany(Properties).FirstOrDefault(p => p.Name == list).Value is IEnumerable rows and not string
+            ? rows.Cast<object?>().ElementAt(index) : null;
+
     /// <summary>
-    /// A command of the shown screen, or a method that its fragment calls; what is not on the screen is
-    /// looked for on the main view, whose drawer menu stays over every screen (its items call
-    /// ShowViewModel with the screen's view model, e.g. `ShowViewModel SettingsViewModel`).
+    /// A command of the shown screen (or of a row of its lists), or a method that its fragment calls; what
+    /// is not on the screen is looked for on the main view, whose drawer menu stays over every screen (its
+    /// items call ShowViewModel with the screen's view model, e.g. `ShowViewModel SettingsViewModel`).
     /// </summary>
-    private async Task RunCommand(string[] words)
+    private async Task RunCommand(IEnumerable<object> targets, string[] words)
     {
         var (name, argument) = (words[0], words.ElementAtOrDefault(1));
-        foreach (var screen in _tabs.Prepend(_shown!).Append(navigation.ShownViewModels.OfType<MainViewModel>().FirstOrDefault()).OfType<BaseViewModel>().Distinct())
+        foreach (var screen in targets)
         {
             if (screen.GetType().GetProperty(name)?.GetValue(screen) is ICommand command)
             {
@@ -229,7 +280,7 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         if (type.IsEnum) return Enum.Parse(type, text, ignoreCase: true);
         if (type == typeof(Guid)) return Guid.Parse(text);
         if (typeof(IConvertible).IsAssignableFrom(type)) return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
-        if (type == typeof(StorageFullModel)) return await Storage(text);
+        if (type == typeof(StorageFullModel)) return await Storage(text, output);
         if (type == typeof(ProductAutocompleteItemModel)) return await Product(text);
 
         var index = int.Parse(text);
@@ -261,17 +312,20 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         output.WriteLine($"  commands: {string.Join(", ", commands)}");
     }
 
-    /// <summary>The screen's own public properties, those below BaseViewModel and other than its parent, with their values.</summary>
+    /// <summary>
+    /// The screen's own public properties, those below BaseViewModel and other than its parent, with their
+    /// values; its DataModel's are the screen's own.
+    /// </summary>
     private static IEnumerable<(string Name, object? Value)> Properties(object screen)
     {
-        foreach (var property in screen.GetType().GetProperties())
+        foreach (var (owner, property) in WithDataModel(screen).SelectMany(o => o.GetType().GetProperties().Select(p => (o, p))))
         {
             if (property.DeclaringType!.IsAssignableFrom(typeof(BaseViewModel)) || typeof(BaseViewModel).IsAssignableFrom(property.PropertyType) || property.GetIndexParameters().Length > 0) continue;
 
             object? value;
             try
             {
-                value = property.GetValue(screen);
+                value = property.GetValue(owner);
             }
             catch (TargetInvocationException)
             {

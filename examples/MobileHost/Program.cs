@@ -3,7 +3,8 @@
 // container with 002's own EasyStorageContainerConfiguration, puts console services in place of the few
 // whose work is Android's own (MobileHostSetup), starts 003's App and AppStart, and shows each screen the
 // app navigates to as a fragment shows it (ConsoleScreens), all on the app's main thread (MainThread).
-// Typed lines then work the shown screen: `<Property> = <value>`, `<Command> [argument]`, `back` and `show`.
+// Typed lines then work the shown screen: `<Property> = <value>`, `<Command> [argument]`, the same on a row of its
+// lists (`<List> <N>.<Property> = <value>`, `<List> <N> <Command> [argument]`), `back` and `show`.
 using EasyStorage.Examples.MobileHost;
 
 var screens = MobileHostSetup.Initialize(Console.In, Console.Out);
