@@ -432,15 +432,16 @@ public static class MobileApi
                 : tasks.Count == 1 ? [source.LocationBarcode, source.StorageTypeId == StorageType.Container ? source.Barcode : null, tasks[0].ProductId is { } productId ? Product(productId).Name : null] : [group.Name];
         }
 
-        // A group's performers are those who have it open or perform one of its tasks; its users are marked on it.
-        bool Performs(MobileData.TaskGroupData group, Guid userId) => group.OpenedByUserIds.Contains(userId) || group.Tasks.Any(t => Open(t) && t.PerformerUserId == userId);
+        // A group is marked with its users (those who have it open and those assigned) and with the performer of
+        // one of its tasks; the user's own group is one the user has open or performs a task of.
+        bool Performs(MobileData.TaskGroupData group, Guid userId) => group.Tasks.Any(t => Open(t) && t.PerformerUserId == userId);
 
         Map<GetOperatorTasksRequest>((request, user) => data.TaskGroups.Where(g => g.Tasks.Any(Open)).Skip(request.Skip).Take(request.Take)
             .Select(g => new GetOperatorTasksRequest.GetOperatorTasksResponse
             {
                 Id = g.Id, GroupName = g.Name, OperatorTaskGroupTypeId = g.Type, IsMultiGroup = g.IsMultiGroup, NotFinishedTasksCounter = g.Tasks.Count(Open),
                 ConcernsProduct = g.Tasks.First(Open).ProductId is not null, CreationTime = DateTime.UtcNow, DescriptionElements = Description(g), SaleIds = SalesOf(g).Select(s => s.Id).ToList(),
-                AssignedUsers = data.UsersOf(g), IsUserPerformer = Performs(g, user!.Id), OtherUserTaskPerformerName = data.Users.FirstOrDefault(u => u.Id != user.Id && Performs(g, u.Id))?.UserName
+                AssignedUsers = data.UsersOf(g), IsUserPerformer = g.OpenedByUserIds.Contains(user!.Id) || Performs(g, user.Id), OtherUserTaskPerformerName = data.Users.FirstOrDefault(u => u.Id != user.Id && Performs(g, u.Id))?.UserName
             }).ToList());
 
         // A group's open tasks, or those whose storage or product the filter names.
