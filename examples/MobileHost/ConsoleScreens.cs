@@ -15,8 +15,10 @@ using EasyStorage.Mobile.Core.Infrastructure.SignalR;
 using EasyStorage.Mobile.Core.Models.Product;
 using EasyStorage.Mobile.Core.Models.Storage;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Other.QuickActionsView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductAutocompleteControlView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StoragesView.ViewModels;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
@@ -175,9 +177,26 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
             _tabsOf.Remove(closed);
         }
 
+        // The quick actions fragment's storage info, which its rows call.
+        if (top is QuickActionsViewModel quickActions) quickActions.StorageInfoHandler = basket => _ = StorageInfo(quickActions, basket);
+
         _shown = await Show(top);
         _tabs = _tabsOf.TryGetValue(top, out var tabs) ? await ShowTabs(tabs) : _tabsOf[top] = await ShowTabs(top);
         Print();
+    }
+
+    /// <summary>A pick container's storage details, shown in a dialog as the quick actions fragment shows them, printed.</summary>
+    private async Task StorageInfo(QuickActionsViewModel quickActions, BasketItemViewModel basketItem)
+    {
+        var details = new StorageDetailsViewModel(quickActions.BaseClassAggregatedService);
+        details.Prepare(new()
+        {
+            Id = basketItem.Basket.ContainerId, StorageType = basketItem.Basket.StorageTypeId, ContainerBarcode = basketItem.Basket.Barcode,
+            LocationBarcode = basketItem.Basket.LocationBarcode, IsLocked = false
+        });
+        await Show(details);
+        await details.GetProductLocations();
+        Print(details, "[StorageInfoOnQuickActionDialog]");
     }
 
     /// <summary>The tabs of a screen shown again, as the fragments kept in its view pager start again.</summary>

@@ -300,6 +300,8 @@ public static class MobileApi
                     OperatorTaskPickGroupId = s.OperatorTaskGroupId ?? Guid.Empty, SaleTags = [], AdditionalFields = [],
                     DispatchedContainerBarcodeMatchFilter = Storage(s.ContainerId).Barcode == request.Filter, ProductsOrderedCount = s.Lines.Sum(l => l.QuantityOrdered), ProductsMovedToDispatchZoneCount = s.Lines.Sum(l => l.Quantity),
                     ProductsControlledCount = s.Lines.Sum(l => l.QuantityControlled), IsInMultiPickGroup = MultiGroupOf(s) is not null,
+                    ProductsOrderedInMultiPickCount = SalesControlledWith(s).Sum(x => x.Lines.Sum(l => l.QuantityOrdered)),
+                    ProductsControlledInMultiPickCount = SalesControlledWith(s).Sum(x => x.Lines.Sum(l => l.QuantityControlled)),
                     AllSalesIdsInMultPickGroupList = SalesControlledWith(s).Select(x => x.Id).ToList(), MultiPickId = MultiGroupOf(s)?.Id, MultiPickGroupName = MultiGroupOf(s)?.Name,
                     MultiPickTypeId = MultiGroupOf(s) is null ? null : MultiPickType.PS, DoNotAllowControlOnMultipleControlZones = MultiGroupOf(s) is not null
                 }).ToList()
