@@ -67,7 +67,6 @@ public static class MobileApi
         var hub = app.Services.GetRequiredService<IHubContext<MobileNotificationHub>>();
 
         void Notify<T>(T notification) => _ = hub.Clients.All.SendAsync(typeof(T).Name, notification);
-        AssignmentUserModel Assignment(MobileData.UserData user) => new() { Id = user.Id, UserName = user.UserName };
 
         void Map<TRequest>(Func<TRequest, MobileData.UserData?, object?> handler, bool anonymous = false) =>
             app.MapPost("/api/mobile/v1/" + EasyStorageApiRequestService.GenerateRequestUrls(typeof(TRequest))[0], async (HttpContext context) =>
@@ -458,7 +457,7 @@ public static class MobileApi
         void Start(MobileData.TaskData task, MobileData.UserData user)
         {
             task.PerformerUserId = user.Id;
-            Notify(new GroupStartedNotification { OperatorTaskGroupId = GroupOf(task.Id).Id, User = Assignment(user) });
+            Notify(new GroupStartedNotification { OperatorTaskGroupId = GroupOf(task.Id).Id, User = MobileData.Assignment(user) });
         }
 
         Map<StartTaskAndGetTaskDataRequest>((request, user) =>
@@ -525,7 +524,7 @@ public static class MobileApi
         Map<LeaveOperatorTaskGroupRequest>((request, user) =>
         {
             foreach (var task in data.TaskGroups.First(g => g.Id == request.OperatorTaskGroupId).Tasks.Where(t => t.PerformerUserId == user!.Id)) task.PerformerUserId = null;
-            Notify(new GroupLeftNotification { OperatorTaskGroupId = request.OperatorTaskGroupId, User = Assignment(user!) });
+            Notify(new GroupLeftNotification { OperatorTaskGroupId = request.OperatorTaskGroupId, User = MobileData.Assignment(user!) });
             return new LeavePickOperatorTaskGroupResponse();
         });
 

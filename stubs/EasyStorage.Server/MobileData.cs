@@ -29,7 +29,10 @@ public class MobileData
 
     /// <summary>A group's users: those who have it open on their app and those assigned its tasks.</summary>
     public List<AssignmentUserModel> UsersOf(TaskGroupData group) => Users.Where(u => group.OpenedByUserIds.Contains(u.Id) || group.Tasks.Any(t => t.AssignedUserIds.Contains(u.Id)))
-        .Select(u => new AssignmentUserModel { Id = u.Id, UserName = u.UserName }).ToList();
+        .Select(Assignment).ToList();
+
+    /// <summary>A user as the group notifications name one.</summary>
+    public static AssignmentUserModel Assignment(UserData user) => new() { Id = user.Id, UserName = user.UserName };
 
     public class UserData
     {
