@@ -336,11 +336,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         var core = new MobileCore(server.Url);
         await core.LogIn();
 
-        var pick = await OpenTask<OperatorTaskPickViewModel>(core, Id("302"), Id("401"));
-        pick.InitModel();
-        pick.SourceStorage = await core.ScanStorage("A-02");
-        pick.Container = await pick.CustomStorageGet("P-0001", null!);
-        pick.ProductsSelected = [new ProductsAutocompleteViewModel.ProductSelectedExternalModel(pick.OperatorTaskRowModel.ProductId!.Value, "Red mug", 1)];
+        var pick = await PickForm(core, Id("302"), Id("401"), "A-02", "P-0001", "Red mug");
         await pick.Pick.ExecuteAsync();
 
         Assert.Equal(1, await core.Amount(pick.OperatorTaskRowModel.ProductId!.Value, pick.Container.Id));
@@ -352,11 +348,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     {
         var core = new MobileCore(server.Url);
         await core.LogIn();
-        var pick = await OpenTask<OperatorTaskPickViewModel>(core, Id("30e"), Id("411"));
-        pick.InitModel();
-        pick.SourceStorage = await core.ScanStorage("A-01");
-        pick.Container = await pick.CustomStorageGet("P-0004", null!);
-        pick.ProductsSelected = [new ProductsAutocompleteViewModel.ProductSelectedExternalModel(pick.OperatorTaskRowModel.ProductId!.Value, "Blue mug", 1)];
+        var pick = await PickForm(core, Id("30e"), Id("411"), "A-01", "P-0004", "Blue mug");
         core.Typed.Enqueue("2");
 
         await ((IMvxAsyncCommand)pick.PickAndFinishContainerCommand).ExecuteAsync();
@@ -861,6 +853,17 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         var tasks = await OpenGroup(core, groupId);
         await ((IMvxAsyncCommand<OperatorTaskListRowModel>)tasks.OperatorTaskSelected).ExecuteAsync(tasks.ParentViewModel.OperatorTasks.Single(t => t.Id == taskId));
         return await core.Shown<T>();
+    }
+
+    /// <summary>A pick task's form with its source and pick container scanned and one piece of its product picked.</summary>
+    private static async Task<OperatorTaskPickViewModel> PickForm(MobileCore core, Guid groupId, Guid taskId, string source, string container, string productName)
+    {
+        var pick = await OpenTask<OperatorTaskPickViewModel>(core, groupId, taskId);
+        pick.InitModel();
+        pick.SourceStorage = await core.ScanStorage(source);
+        pick.Container = await pick.CustomStorageGet(container, null!);
+        pick.ProductsSelected = [new ProductsAutocompleteViewModel.ProductSelectedExternalModel(pick.OperatorTaskRowModel.ProductId!.Value, productName, 1)];
+        return pick;
     }
 
     /// <summary>The open tasks of a group, as the server answers them.</summary>
