@@ -15,6 +15,7 @@ using EasyStorage.Mobile.Core.Infrastructure.SignalR;
 using EasyStorage.Mobile.Core.Models.Product;
 using EasyStorage.Mobile.Core.Models.Storage;
 using EasyStorage.Mobile.Core.Modules.Other.MainView.ViewModels;
+using EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTaskPickView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Other.QuickActionsView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Stock.Products.ProductAutocompleteControlView.ViewModels;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlView.ViewModels;
@@ -23,6 +24,7 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using static EasyStorage.Mobile.Core.Modules.Stock.Products.ProductAutocompleteControlView.ViewModels.ProductsAutocompleteViewModel;
 
 namespace EasyStorage.Examples.MobileHost;
 
@@ -76,7 +78,8 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
                     ? ([Row(list, number) ?? throw new ArgumentException($"{list} is no list of the screen")], ofRow) : (Screens, name.Trim());
                 var screen = targets.FirstOrDefault(s => s.GetType().GetProperty(propertyName)?.CanWrite == true) ?? throw new ArgumentException($"{propertyName} is no property of the screen");
                 var property = screen.GetType().GetProperty(propertyName)!;
-                property.SetValue(screen, await Value(value.Trim(), property.PropertyType));
+                property.SetValue(screen, screen is OperatorTaskPickViewModel form && propertyName == nameof(form.ProductsSelected)
+                    ? await ProductsSelected(form, value.Trim()) : await Value(value.Trim(), property.PropertyType));
             }
             else if (line.Split(' ', 3) is [var list, var number, var rest] && Row(list, number) is { } row)
             {
@@ -147,13 +150,41 @@ public sealed class ConsoleScreens(MvxNavigationService navigation, TextWriter o
         return input.Storage;
     }
 
-    /// <summary>A product code typed into a screen's product input, once its search has chosen the product.</summary>
-    public static async Task<ProductAutocompleteItemModel> Product(string code)
+    /// <summary>A product code typed into a screen's product input, bound by <paramref name="bind"/>, once its search has chosen the product.</summary>
+    public static async Task<ProductAutocompleteItemModel> Product(string code, Action<ProductAutocompleteInputViewModel>? bind = null)
     {
         var input = Mvx.IoCProvider!.Resolve<ProductAutocompleteInputViewModel>();
+        bind?.Invoke(input);
         await input.GetAndSetProductSearchItems(code, exactMatch: true);
         for (var wait = 0; input.Product is null && wait < 100; wait++) await Task.Delay(50);
         return input.Product!;
+    }
+
+    /// <summary>
+    /// A product code scanned into the pick form's products control (002's ProductsAutocompleteControl), bound as
+    /// the form binds it: the form's allowed products, owner (its source storage's), products cache, per-item flag
+    /// and products selected go into the control's view model; the code goes through the control's product input,
+    /// whose product is the control's; the control's products selected come out as the form's.
+    /// </summary>
+    public static async Task<MvxObservableCollection<ProductSelectedExternalModel>> ProductsSelected(OperatorTaskPickViewModel form, string code)
+    {
+        var control = Mvx.IoCProvider!.Resolve<ProductsAutocompleteViewModel>();
+        control.AllowedProducts = form.AllowedProducts;
+        control.OwnerId = form.SourceStorage?.OwnerId ?? Guid.Empty;
+        control.ProductsCache = form.ProductsCache;
+        control.PerItemProductScanRequired = form.PerItemProductScanRequired;
+        control.DisableSounds(() => control.ProductsSelected = new(form.ProductsSelected.Select(p =>
+            new ProductSelectedInternalModel(p.Id, p.DisplayName, p.Quantity, control.DeleteProduct, control.ShowProductInfo, control.BaseClassAggregatedService))));
+        await Show(control);
+
+        var pickProductCode = control.ProductsAutocompleteControlPickProductCode;
+        pickProductCode.Product = await Product(code, input =>
+        {
+            input.AllowedProductsIds = pickProductCode.AllowedProductIds;
+            input.ProductsCache = pickProductCode.ProductsCache;
+            input.OwnerId = pickProductCode.OwnerId;
+        });
+        return new(control.ProductsSelected.Select(p => new ProductSelectedExternalModel(p.Id, p.DisplayName, p.Quantity)));
     }
 
     private async Task ShowNavigated()
