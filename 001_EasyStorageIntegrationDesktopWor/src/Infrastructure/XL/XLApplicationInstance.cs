@@ -117,10 +117,10 @@ public class XLApplicationInstance
         }
         finally
         {
-            // The mutex is released before logout, so another session may log in while this one is
+            // The mutex is released only after logout, so another session cannot log in while this one is
             // still logging out.
-            ConcurrencyMutex.ReleaseMutex();
-            Logout(optimaSession);
+            try { Logout(optimaSession); }
+            finally { ConcurrencyMutex.ReleaseMutex(); }
         }
     }
 
@@ -142,8 +142,8 @@ public class XLApplicationInstance
         }
         finally
         {
-            ConcurrencyMutex.ReleaseMutex();
-            Logout(optimaSession);
+            try { Logout(optimaSession); }
+            finally { ConcurrencyMutex.ReleaseMutex(); }
         }
     }
 
