@@ -21,7 +21,7 @@ public class XLESActionDictionaryService
     {
         using (var connection = new SqlConnection(connectionString))
             return connection.QueryFirstOrDefault<int>($@"
-                                            select AtK_ID
+                                            select AtW_ID
                                             from [CDN].[AtrybutyKlasy]
                                             join [CDN].[AtrybutyObiekty] on AtO_AtKId = AtK_ID
                                             join [CDN].[AtrybutyWartosci] on AtW_AtkId = AtK_ID
