@@ -209,6 +209,7 @@ public class OrderDocumentExportDbService
                                                     group by zv.ZaV_GIDNumer
                                                 ) ov on ov.ZaV_GIDNumer = N.ZaN_GIDNumer
                                                 left join [CDN].[ZamPlat] zp on zp.ZaP_GIDNumer = n.ZaN_GIDNumer
+                                                where T.Twr_Typ in @productTypes
 ");
 
         return builderTemplate;
