@@ -84,7 +84,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Sale.Sale.Services.D
                     var rowsAffected = await connection.ExecuteAsync(@$"
 
                     --CHECK IF SALE IS IN NEW STATE AND IS ALREADY MARKED AS IMPORTED TO WMS
-                    if @saleState = 'NEW' and exists (select 1 from [CDN].[Atrybuty] where [Atr_ObiNumer] = @docId and Atr_ObiTyp = @docType and [Atr_AtkId] = @wmsActionAttributeId and [Atr_Wartosc] = @inWms)
+                    if @saleStateName = 'NEW' and exists (select 1 from [CDN].[Atrybuty] where [Atr_ObiNumer] = @docId and Atr_ObiTyp = @docType and [Atr_AtkId] = @wmsActionAttributeId and [Atr_Wartosc] = @inWms)
                     begin
                         select 1
                         return
@@ -123,6 +123,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Sale.Sale.Services.D
                     wmsStateAttributeId,
                     saleNumber,
                     saleState = SaleStateResource.ResourceManager.GetLocalizedString(saleState),
+                    saleStateName = saleState.ToString().ToUpperInvariant(),
                     inWms = ImportConsts.GetInWmsTextDefault(),
                     
                 });
