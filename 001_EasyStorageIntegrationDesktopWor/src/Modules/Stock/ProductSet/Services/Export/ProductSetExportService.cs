@@ -16,6 +16,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.ProductSet.Ser
     {
         private readonly ProductExportService _productExportService;
         private readonly ProductSetDbService _productSetDbService;
+        private static readonly AsyncLocal<Dictionary<int, HashSet<int>>> _ancestorIds = new AsyncLocal<Dictionary<int, HashSet<int>>>();
 
         public ProductSetExportService(ProductExportService productExportService, ProductSetDbService productSetDbService)
         {
@@ -55,19 +56,33 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.ProductSet.Ser
             if (productSetsIds.Any())
             {
                 // Eksport komponentów podzestawów
-                productSetsInTheirOwnComponents = groupedProductSets.Where(p => p.Any(pc => pc.Component_ReE_TwrNumer == p.Key.Twr_GIDNumer)).Select(p => p.Key.Twr_GIDNumer).ToList();
-                // The nested call starts at offset zero with a page as large as the id list, so
-                // every requested nested bundle fits in one page.
-                var exportedPSComponents = await ExportInternal(connectionString, pageNumber: 0,
-                    pageSize: productSetsIds.Count,
-                    lastImportedProductSetId: 0,
-                    wmsProductSetAsProductAttributeName: wmsProductSetAsProductAttributeName,
-                    wmsProductSetAsProductAttributeValue: wmsProductSetAsProductAttributeValue,
-                    lastImportWithUpdateDateTime: lastImportWithUpdateDateTime,
-                    exactProductSetIds: productSetsIds.Except(productSetsInTheirOwnComponents).ToList()
-                    );
+                var ancestorIds = _ancestorIds.Value ?? new Dictionary<int, HashSet<int>>();
+                productSetsInTheirOwnComponents = groupedProductSets.Where(p => p.Any(pc => pc.Component_ReE_TwrNumer == p.Key.Twr_GIDNumer
+                    || (ancestorIds.TryGetValue(p.Key.Twr_GIDNumer, out var a) && a.Contains(pc.Component_ReE_TwrNumer)))).Select(p => p.Key.Twr_GIDNumer).ToList();
+                _ancestorIds.Value = groupedProductSets.SelectMany(p => p.Where(ps => ps.Component_Twr_Typ == StockItemTypeEnum.ProductSet)
+                    .Select(ps => new { Child = ps.Component_ReE_TwrNumer, Ancestors = (ancestorIds.TryGetValue(p.Key.Twr_GIDNumer, out var a) ? a : Enumerable.Empty<int>()).Append(p.Key.Twr_GIDNumer) }))
+                    .GroupBy(x => x.Child).ToDictionary(g => g.Key, g => g.SelectMany(x => x.Ancestors).ToHashSet());
+                // A component that closes a loop (the set itself or one of its ancestors) is not exported again;
+                // with none left there is no nested call, as an empty id list would read a plain page instead.
+                var nestedProductSetsIds = groupedProductSets.SelectMany(p => p.Where(ps => ps.Component_Twr_Typ == StockItemTypeEnum.ProductSet
+                        && ps.Component_ReE_TwrNumer != p.Key.Twr_GIDNumer
+                        && !(ancestorIds.TryGetValue(p.Key.Twr_GIDNumer, out var a) && a.Contains(ps.Component_ReE_TwrNumer)))
+                    .Select(ps => ps.Component_ReE_TwrNumer)).Except(productSetsInTheirOwnComponents).ToList();
+                if (nestedProductSetsIds.Any())
+                {
+                    // The nested call starts at offset zero with a page as large as the id list, so
+                    // every requested nested bundle fits in one page.
+                    var exportedPSComponents = await ExportInternal(connectionString, pageNumber: 0,
+                        pageSize: productSetsIds.Count,
+                        lastImportedProductSetId: 0,
+                        wmsProductSetAsProductAttributeName: wmsProductSetAsProductAttributeName,
+                        wmsProductSetAsProductAttributeValue: wmsProductSetAsProductAttributeValue,
+                        lastImportWithUpdateDateTime: lastImportWithUpdateDateTime,
+                        exactProductSetIds: nestedProductSetsIds
+                        );
 
-                productSetsComponents = exportedPSComponents.ToList();
+                    productSetsComponents = exportedPSComponents.ToList();
+                }
             }
 
             var productsIds = groupedProductSets.SelectMany(p => p.Where(ps => ps.Component_Twr_Typ == StockItemTypeEnum.Product).Select(ps => ps.Component_ReE_TwrNumer)).ToList();
