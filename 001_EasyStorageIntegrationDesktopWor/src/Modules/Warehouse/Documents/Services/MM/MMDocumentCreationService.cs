@@ -167,9 +167,11 @@ public class MMDocumentCreationService : IMMDocumentCreationService
                         var addPositionResult = cdn_api.cdn_api.XLDodajPozycje(documentHandle, docElemInfo);
                         if (addPositionResult != 0)
                         {
+                            CancelDocument(documentHandle);
                             throw new Exception(
                                 $"Document element cannot be added - {XLApplicationInstance.TryGetError(addPositionResult, "XLDodajPozycje")}");
                         }
+                        stockItem.Ilosc -= quantity;
                     }
                 }
 
@@ -182,10 +184,11 @@ public class MMDocumentCreationService : IMMDocumentCreationService
                 });
             }
 
-            // When nothing was moved, the document is neither closed nor numbered, and the result
+            // When nothing was moved, the document is cancelled and not numbered, and the result
             // comes back with DocumentNumber unset.
             if (createDocumentResult.CreateDocumentPositionsResult.All(p => p.ProductQuantityMoved == 0))
             {
+                CancelDocument(documentHandle);
                 return;
             }
 
@@ -235,5 +238,15 @@ public class MMDocumentCreationService : IMMDocumentCreationService
         });
 
         return createDocumentResult;
+    }
+
+    private static void CancelDocument(int documentHandle)
+    {
+        var cancelDocumentInfo = new XLZamkniecieDokumentuInfo_20220
+        {
+            Wersja = 20220,
+            Tryb = -1
+        };
+        cdn_api.cdn_api.XLZamknijDokument(documentHandle, cancelDocumentInfo);
     }
 }
