@@ -179,7 +179,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Warehouse.Documents.
                     var closeDocumentValueObject = new XLZamkniecieDokumentuInfo_20220()
                     {
                         Wersja = 20220,
-                        Tryb = documentData.CreateDocumentInBuffer ? 1 : 0 // 1 - zatwierdzenie do magazynu, 0 - zatwierdzenie do buffora
+                        Tryb = documentData.CreateDocumentInBuffer ? 1 : 0 // 1 - zatwierdzenie do buffora, 0 - zatwierdzenie do magazynu
                     };
 
                     // Positions must all be added before this call, because they are added through
@@ -276,8 +276,8 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Warehouse.Documents.
 
                 // tylko te produkty, ktore znajdujƒÖ sie w tym dokumencie i sa w magazynie wymienionym w dokumencie
                 // sortowanie po kolejno≈õci magazyn√≥w po kt√≥rej powinny zostaƒá u≈ºyte
-                var positionProductsStock = productsStock.Where(p => p.TwZ_TwrNumer == position.XLProductId && documentData.WarehousesSymbols.Contains(p.MAG_Kod))
-                    .OrderBy(p => documentData.WarehousesSymbols.IndexOf(p.MAG_Kod)).ToList();
+                var positionProductsStock = productsStock.Where(p => p.TwZ_TwrNumer == position.XLProductId && documentData.WarehousesSymbols.Any(s => s.ToLower() == p.MAG_Kod.ToLower()))
+                    .OrderBy(p => documentData.WarehousesSymbols.Select(s => s.ToLower()).ToList().IndexOf(p.MAG_Kod.ToLower())).ToList();
 
                 foreach (var productStock in positionProductsStock)
                 {
@@ -315,6 +315,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Warehouse.Documents.
                             WarehouseReference = productStock.MAG_Kod,
                             ProductCode = position.Code
                         });
+                        productStock.Ilosc -= quantityToAdjust;
                         quantityToAdjust = 0;
                     }
                     else
@@ -332,6 +333,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Warehouse.Documents.
                         // The cast drops any fractional stock, so with 3.7 on hand and 10 still
                         // needed the row issues 3 and the next warehouse is asked for 7.
                         quantityToAdjust -= (int)productStock.Ilosc;
+                        productStock.Ilosc -= (int)productStock.Ilosc;
                     }
                 }
             }
