@@ -95,6 +95,7 @@ public class ZsTargetDocumentService
 
             try
             {
+                var usedOrderItems = new HashSet<object>();
                 //Create document positions
                 foreach (var position in createDefaultTargetDopcumentSettings.SaleProducts)
                 {
@@ -109,8 +110,10 @@ public class ZsTargetDocumentService
                     if (orderItems.Any(i => i.ZaE_TwrKod == position.Code))
                     {
                         // When the same product code appears in several order items, the first
-                        // match is always used, so later lines of that code are never linked.
-                        var orderItem = orderItems.First(i => i.ZaE_TwrKod == position.Code);
+                        // not yet linked match is used; the first match when all are linked.
+                        var orderItem = orderItems.Where(i => i.ZaE_TwrKod == position.Code)
+                            .OrderBy(i => usedOrderItems.Contains(i)).First();
+                        usedOrderItems.Add(orderItem);
                         newDocumentPosition.ZamNumer = newDocument.ZamNumer;
                         newDocumentPosition.ZamTyp = newDocument.ZamTyp;
                         newDocumentPosition.ZamLp = orderItem.ZaE_GIDLp;
