@@ -205,7 +205,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.BaseFragments
 
         public sealed override void OnStop()
         {
-            if (!ViewModel.IsClosing)
+            if (ViewModel == null || !ViewModel.IsClosing)
             {
                 DisposeSubscriptions();
 
