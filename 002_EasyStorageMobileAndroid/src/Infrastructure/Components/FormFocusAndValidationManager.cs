@@ -58,7 +58,7 @@ public class FormFocusAndValidationManager<T> : BaseViewModel.IFormValidator whe
 
     public async Task Validate()
     {
-        await _lock.WaitAsync().ConfigureAwait(false);
+        await _lock.WaitAsync();
         try
         {
             // Check conditions
