@@ -37,12 +37,14 @@ public class RecyclerViewOnScrollListener(int loadWhenNItemsToTheEnd, Func<Task>
                     _loading = true;
                 }
                     
-                _ = _onFetchNext().ContinueWith(_ =>
+                _ = _onFetchNext().ContinueWith(t =>
                 {
                     lock (_lock)
                     {
                         _loading = false;
                     }
+
+                    t.GetAwaiter().GetResult();
                 }).LogExceptionIfAny(ServiceLocator.LoggerServiceFactory).ConfigureAwait(false); 
             }
         }     
