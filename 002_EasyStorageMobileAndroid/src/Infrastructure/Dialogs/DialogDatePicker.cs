@@ -167,12 +167,25 @@ public class DialogDatePicker : DialogBase
 
         SetDateConstraints();
 
+        var lastYear = _currentDate.Year;
+        var lastMonth = _currentDate.Month - 1;
+        var lastDay = _currentDate.Day;
+
         _datePicker.Init(
             _currentDate.Year,
             _currentDate.Month - 1,
             _currentDate.Day,
             new DateChangedListener((year, month, day) =>
             {
+                var isYearOnlyChange = year != lastYear && month == lastMonth && day == lastDay;
+                lastYear = year;
+                lastMonth = month;
+                lastDay = day;
+                if (isYearOnlyChange)
+                {
+                    return;
+                }
+
                 var selectedDateTime = new DateTime(year, month + 1, day, 0, 0, 0, DateTimeKind.Unspecified);
                 _onDateSelected?.Invoke(selectedDateTime);
                 _ = _mainThreadSafeDispatcher.RunOnUIThreadAsync(async () => await Hide());
