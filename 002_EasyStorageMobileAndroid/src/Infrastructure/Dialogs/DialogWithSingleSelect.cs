@@ -130,7 +130,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
                 LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent),
                 Orientation = Orientation.Vertical
             };
-            dialogPadding = _deviceDimensionService.GetDimensionInDp(Resource.Dimension.dialog_padding);
+            dialogPadding = dialog.Context.Resources.GetDimensionPixelSize(Resource.Dimension.dialog_padding);
             linearLayout.SetPadding(dialogPadding,dialogPadding,dialogPadding,dialogPadding);
 
             var dialog1 = await GetDialogInstance();

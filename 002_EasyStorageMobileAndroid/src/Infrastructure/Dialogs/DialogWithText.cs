@@ -80,7 +80,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
                 TextSize = _deviceDimensionService.GetDimensionInDp(Resource.Dimension.text_normal)
             };
 
-            var padding = _deviceDimensionService.GetDimensionInDp(Resource.Dimension.global_margin);
+            var padding = dialog.Context.Resources.GetDimensionPixelSize(Resource.Dimension.global_margin);
             textView.SetPadding(padding, padding, padding, padding);
 
             var dialogInstance = await GetDialogInstance();

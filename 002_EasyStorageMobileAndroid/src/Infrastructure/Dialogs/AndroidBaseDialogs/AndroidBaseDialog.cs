@@ -262,7 +262,7 @@ public sealed class AndroidBaseDialog : Dialog
         if (!string.IsNullOrWhiteSpace(_options?.Title))
         {
             var titleView = new TextView(Context) { LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent) };
-            var paddingPx = _deviceDimensionService.GetDimensionInDp(Resource.Dimension.d2);
+            var paddingPx = Context.Resources.GetDimensionPixelSize(Resource.Dimension.d2);
             titleView.SetPadding(paddingPx, paddingPx, paddingPx, paddingPx);
 
             titleView.Text = _options.Title;
