@@ -92,7 +92,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Dialogs
                 Orientation = Orientation.Vertical
             };
 
-            var padding = _deviceDimensionService.GetDimensionInDp(Resource.Dimension.global_margin);
+            var padding = dialog.Context.Resources.GetDimensionPixelSize(Resource.Dimension.global_margin);
             rootLayout.SetPadding(padding, padding, padding, padding);
 
             if (!string.IsNullOrWhiteSpace(_text))
