@@ -12,7 +12,7 @@ public static class ColorExtensions
 
     public static global::Android.Graphics.Color MakeLighter(this global::Android.Graphics.Color color, float value = 0.6f, float? saturation = null)
     {
-        return ChangeColor(color, value, saturation);
+        return ChangeColor(color, 1f / value, saturation);
     }
 
     public static global::Android.Graphics.Color MakeDarker(this global::Android.Graphics.Color color, float value = 0.6f, float? saturation = null)
