@@ -9,12 +9,15 @@ public static class ObservableExtensions
 {
     public static IDisposable SubscribeWhenChanged(this IObservable<EventPattern<TextChangedEventArgs>> source, Func<EventPattern<TextChangedEventArgs>, Task> onNext)
     {
+        string? lastText = null;
         return source.Subscribe(e =>
         {
-            if (e.EventArgs.BeforeCount != e.EventArgs.AfterCount)
+            var text = e.EventArgs.Text?.ToString();
+            if (e.EventArgs.BeforeCount != e.EventArgs.AfterCount || text != lastText)
             {
                 onNext(e).LogExceptionIfAny(ServiceLocator.LoggerServiceFactory);
             }
+            lastText = text;
         });
     }
     
