@@ -73,7 +73,7 @@ public class ImageLoading : IImageLoading
 
         public ISvgImage LoadInto(object view)
         {
-            SKSvg svg = new SKSvg();
+            using SKSvg svg = new SKSvg();
 
             using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(_decodedString)))
             {
@@ -85,7 +85,7 @@ public class ImageLoading : IImageLoading
                 float scaleX = _imageWidth / svg.Picture.CullRect.Width;
                 float scaleY = _imageHeight / svg.Picture.CullRect.Height;
 
-                var bitmap = svg.Picture.ToBitmap(SkiaSharp.SKColor.Empty, scaleX, scaleY, SkiaSharp.SKColorType.Rgba8888, SkiaSharp.SKAlphaType.Premul, SkiaSharp.SKColorSpace.CreateSrgb());
+                using var bitmap = svg.Picture.ToBitmap(SkiaSharp.SKColor.Empty, scaleX, scaleY, SkiaSharp.SKColorType.Rgba8888, SkiaSharp.SKAlphaType.Premul, SkiaSharp.SKColorSpace.CreateSrgb());
 
                 (view as ImageView)?.SetImageBitmap(bitmap.ToBitmap());
             }
