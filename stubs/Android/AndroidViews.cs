@@ -51,6 +51,7 @@ namespace Android.Views
     {
         public MotionEventActions Action => default;
         public float GetX() => default;
+        public float GetY() => default;
     }
 
     public interface IMenuItem

@@ -46,6 +46,42 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Listeners
                         return true;
                     }
                 }
+                else if ((int)_drawable == 1) // top drawable
+                {
+                    var posY = e.GetY() - v!.PaddingTop;
+                    if (drawables.Length > drawablePosition &&
+                            drawables[drawablePosition] != null &&
+                            posY <= drawables[drawablePosition].Bounds.Height() + _pixelTolerance)
+                    {
+                        _onClick();
+
+                        return true;
+                    }
+                }
+                else if ((int)_drawable == 2) // right drawable
+                {
+                    var posX = e.GetX();
+                    if (drawables.Length > drawablePosition &&
+                            drawables[drawablePosition] != null &&
+                            posX >= v!.Width - v.PaddingRight - drawables[drawablePosition].Bounds.Width() - _pixelTolerance)
+                    {
+                        _onClick();
+
+                        return true;
+                    }
+                }
+                else if ((int)_drawable == 3) // bottom drawable
+                {
+                    var posY = e.GetY();
+                    if (drawables.Length > drawablePosition &&
+                            drawables[drawablePosition] != null &&
+                            posY >= v!.Height - v.PaddingBottom - drawables[drawablePosition].Bounds.Height() - _pixelTolerance)
+                    {
+                        _onClick();
+
+                        return true;
+                    }
+                }
             }
 
             return false;
