@@ -74,6 +74,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Network
             public ConnectivityManagerNetworkCallback(ConnectivityManager connectivityManger)
             {
                 _connectivityManger = connectivityManger;
+                ConnectedNetworks.Clear();
             }
 
             public override void OnAvailable(global::Android.Net.Network network)
