@@ -56,7 +56,10 @@ namespace EasyStorage.Mobile.Android.Infrastructure.PageAdapters
                     frag.Request.ParameterValues = bundle.Data;
                 }
             }
-            catch { /* swallow */ }
+            catch (Exception ex)
+            {
+                Serilog.Log.Error(ex, "Failed to consume lazy parameter for page {Position}", position);
+            }
 
             var result = base.InstantiateItem(container, position);
             try
@@ -67,8 +70,9 @@ namespace EasyStorage.Mobile.Android.Infrastructure.PageAdapters
                     TryInitializeFragment(infoWithInitializer, result);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Serilog.Log.Error(ex, "Failed to initialize fragment for page {Position}", position);
             }
 
             TrySetParentViewModel(result);
