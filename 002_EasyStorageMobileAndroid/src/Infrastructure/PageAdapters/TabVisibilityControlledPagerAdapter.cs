@@ -49,7 +49,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.PageAdapters
         {
             try
             {
-                if (_fragmentToRemovePosition == _fragmentManager.Fragments.IndexOf(@object as Fragment))
+                if (_fragmentToRemovePosition.HasValue)
                 {
                     return PositionNone;
                 }
