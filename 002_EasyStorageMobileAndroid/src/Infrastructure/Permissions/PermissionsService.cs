@@ -3,6 +3,7 @@ using Android.Content.PM;
 using AndroidX.Core.App;
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace EasyStorage.Mobile.Android.Infrastructure.Permissions
@@ -16,23 +17,24 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Permissions
             Func<string[], Permission[], Task> onRequestFinished, params string[] permissions)
             where T : Activity
         {
+            var missingPermissions = new List<string>();
             foreach (var permission in permissions)
             {
                 if (OperatingSystem.IsAndroidVersionAtLeast(23))
                 {
                     if (activity.CheckSelfPermission(permission) != Permission.Granted)
                     {
-                        RequestPermission(activity, requestCode, onRequestFinished, permission);
-                    }
-                    else
-                    {
-                        onAlreadyGranted();
+                        missingPermissions.Add(permission);
                     }
                 }
-                else
-                {
-                    onAlreadyGranted();
-                }
+            }
+            if (missingPermissions.Count > 0)
+            {
+                RequestPermission(activity, requestCode, onRequestFinished, missingPermissions.ToArray());
+            }
+            else
+            {
+                onAlreadyGranted();
             }
         }
 
@@ -42,7 +44,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Permissions
             {
                 if (onRequestFinished != null)
                 {
-                    OnPermissionRequestFinishedCallbacks.TryAdd(requestCode, onRequestFinished);
+                    OnPermissionRequestFinishedCallbacks[requestCode] = onRequestFinished;
                 }
                 ActivityCompat.RequestPermissions(activity, permissions, requestCode);
             }
