@@ -30,6 +30,10 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Resources
             if (_mvxAndroidCurrentTopActivity?.Activity is { } activity)
             {
                 var drawableId = GetDrawableId(key);
+                if (drawableId == 0)
+                {
+                    return null;
+                }
                 return activity.GetDrawable(drawableId);
             }
             return null;
