@@ -8,7 +8,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.TargetBindings
     public class WebViewHtmlWithBaseUrlBinding : MvxAndroidTargetBinding
     {
         private readonly object _target;
-        public override Type TargetValueType => typeof(global::Android.Graphics.Color);
+        public override Type TargetValueType => typeof(string);
         public override MvvmCross.Binding.MvxBindingMode DefaultMode => MvvmCross.Binding.MvxBindingMode.TwoWay;
 
         public WebViewHtmlWithBaseUrlBinding(object target) : base(target)
