@@ -10,12 +10,12 @@ namespace EasyStorage.Mobile.Android.Infrastructure.ValueConverters
     {
         protected override PaintFlags Convert(bool value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value ? PaintFlags.StrikeThruText : default;
+            return value ? PaintFlags.StrikeThruText | PaintFlags.AntiAlias : PaintFlags.AntiAlias;
         }
 
         protected override bool ConvertBack(PaintFlags value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value == PaintFlags.StrikeThruText;
+            return (value & PaintFlags.StrikeThruText) != 0;
         }
     }
 }
