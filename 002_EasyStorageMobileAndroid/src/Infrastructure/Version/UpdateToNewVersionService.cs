@@ -152,6 +152,8 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Version
                 {
                     if (_updateInProgress)
                     {
+                        taskCompletionSource.SetResult(false);
+
                         return;
                     }
 
@@ -163,7 +165,7 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Version
                 // Check download directory
                 if (downloadDirectory == null || string.IsNullOrWhiteSpace(downloadDirectory.AbsolutePath))
                 {
-                    return;
+                    throw new InvalidOperationException("Download directory is not available.");
                 }
 
                 // Delete all previous downloads
@@ -255,6 +257,11 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Version
             catch (System.Exception e)
             {
                 _loggerService.CreateEvent($"UpdateToNewVersion").AddException(e).LogWarning();
+
+                lock (UpdateInProgressLock)
+                {
+                    _updateInProgress = false;
+                }
 
                 taskCompletionSource.SetResult(false);
 
