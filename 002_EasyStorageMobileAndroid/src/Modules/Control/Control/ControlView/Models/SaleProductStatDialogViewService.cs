@@ -85,7 +85,7 @@ namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Models
                 sb.Append(" ");
                 sb.Append(info.SourceStorageBarcode);
 
-                if (info.SourceStorageIsDeleted && !string.IsNullOrEmpty(info.SourceContainerLocationBarcode))
+                if (info.SourceStorageIsDeleted)
                 {
                     sb.Append("(");
                     sb.Append(_localizationService.GetString("control_product_stat_picked_info_removed_word"));
