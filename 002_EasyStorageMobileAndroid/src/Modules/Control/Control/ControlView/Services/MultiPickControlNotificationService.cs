@@ -125,7 +125,10 @@ namespace EasyStorage.Mobile.Android.Modules.Control.Control.ControlView.Service
                         }
                         else
                         {
-                            productNameTextView.Text = $"{model.ConfirmedAmount})";
+                            if (productNameTextView != null)
+                            {
+                                productNameTextView.Text = $"{model.ConfirmedAmount}";
+                            }
                         }
                     }
 
