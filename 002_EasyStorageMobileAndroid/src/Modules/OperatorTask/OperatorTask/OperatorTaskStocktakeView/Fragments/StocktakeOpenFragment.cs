@@ -64,10 +64,11 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTask.OperatorT
         {
             ViewModel.WatchProperty(nameof(ViewModel.Location), () =>
             {
-                if (ViewModel.IsBulkLocationSelected() && _pagerAdapter.FragmentsInfo.Count == 1)
+                if (ViewModel.IsBulkLocationSelected())
                 {
                     ViewModel.StocktakeOpenModel.StocktakeOpenProvidedLocationId = ViewModel.Location.Id;
-                    _pagerAdapter.AddFragmentAtTheEnd(new(GetString(Resource.String.containers), GetString(Resource.String.containers), typeof(StocktakeOpenContainersListFragment), new MvxViewModelRequest(typeof(StocktakeOpenContainersListViewModel))));
+                    if (_pagerAdapter.FragmentsInfo.Count == 1)
+                        _pagerAdapter.AddFragmentAtTheEnd(new(GetString(Resource.String.containers), GetString(Resource.String.containers), typeof(StocktakeOpenContainersListFragment), new MvxViewModelRequest(typeof(StocktakeOpenContainersListViewModel))));
                 }
                 else if(_pagerAdapter.FragmentsInfo.Count == 2)
                 {
