@@ -30,6 +30,7 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
         private MvxRecyclerView _recyclerView;
         private RecyclerViewOnScrollListener _scrollListener;
         private bool _fetchingTasks;
+        private bool _replacePending;
         private EasyStorageEditText _filterTextEdit;
 
         private IObservable<EventPattern<TextChangedEventArgs>> _filterTextChangedObservable;
@@ -128,8 +129,13 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
             {
                 // leave this method immediately, as the associated work
                 // is utilized by an already running task, thus no need
-                // for two tasks to do the same work
-                if (_fetchingTasks) return;
+                // for two tasks to do the same work; a replacing load
+                // is run again once the current task has finished
+                if (_fetchingTasks)
+                {
+                    if (replace) _replacePending = true;
+                    return;
+                }
 
                 _fetchingTasks = true;
             }
@@ -137,10 +143,16 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
             await ViewModel.ParentViewModel.GetOperatorTasks(replace);
             await ViewModel.HandleNextTaskAction();
 
+            bool runReplace;
+
             lock (Lock)
             {
                 _fetchingTasks = false;
+                runReplace = _replacePending;
+                _replacePending = false;
             }
+
+            if (runReplace) await GetOperatorTasks(true);
         }
     }
 }
