@@ -81,6 +81,8 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
             return new EasyStorageMenuConfiguration((menu, inflater) =>
                 {
                     // some sort of wierd replacement for the overloaded method
+                    inflater.Inflate(Resource.Menu.operator_task_group_menu, menu);
+
                     if (ViewModel!.BaseClassAggregatedService.GlobalStateService.ServerSideTenantSettings
                             .MultiPickSettings.MultiPickEnabled
                         && !ViewModel.BaseClassAggregatedService.GlobalStateService.UserData
@@ -89,8 +91,6 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
                         var postMenuItem = menu.FindItem(Resource.Id.actionMultiPick);
                         postMenuItem?.SetVisible(true);
                     }
-
-                    inflater.Inflate(Resource.Menu.operator_task_group_menu, menu);
                 },
                 item =>
                 {
@@ -231,21 +231,26 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
                 }
             }
 
-            await ViewModel!.GetOperatorTasksGroups(replace);
-
-            if (_isInsertingText)
+            try
             {
-                if (ViewModel!.OperatorTasksGroups?.Count == 1)
+                await ViewModel!.GetOperatorTasksGroups(replace);
+
+                if (_isInsertingText)
                 {
-                    ViewModel.HideKeyboard();
-                    ViewModel.OperatorTaskGroupSelected.Execute(ViewModel.OperatorTasksGroups.First());
-                    _isInsertingText = false;
+                    if (ViewModel!.OperatorTasksGroups?.Count == 1)
+                    {
+                        ViewModel.HideKeyboard();
+                        ViewModel.OperatorTaskGroupSelected.Execute(ViewModel.OperatorTasksGroups.First());
+                        _isInsertingText = false;
+                    }
                 }
             }
-
-            lock (Lock)
+            finally
             {
-                _fetchingLocations = false;
+                lock (Lock)
+                {
+                    _fetchingLocations = false;
+                }
             }
         }
 
@@ -256,6 +261,8 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
                 ClosePanelAndRefreshList();
                 return;
             }
+
+            backPressedActivityImpl();
         }
 
         private void ClosePanelAndRefreshList()
