@@ -37,6 +37,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView
         private MaterialButton _button;
 
         private ICommand _click;
+        private ICommand _subscribedCommand;
         private object _commandParameter;
 
         private string _text;
@@ -272,18 +273,41 @@ namespace EasyStorage.Mobile.Android.Modules.Other.ActionButtonControlView
 
         private void SetCommandEvents()
         {
+            if (ReferenceEquals(_subscribedCommand, Click))
+            {
+                return;
+            }
+
+            if (_subscribedCommand is NonParallelCommand oldCom)
+            {
+                oldCom.OnStart -= CommandOnStart;
+                oldCom.OnEnd -= CommandOnEnd;
+            }
+
+            if (_subscribedCommand is NonParallelCommandAsync oldComAsync)
+            {
+                oldComAsync.OnStart -= CommandOnStart;
+                oldComAsync.OnEnd -= CommandOnEnd;
+            }
+
+            _subscribedCommand = Click;
+
             if (Click is NonParallelCommand com)
             {
-                com.OnStart += (_, _) => InProgress = true;
-                com.OnEnd += (_, _) => InProgress = false;
+                com.OnStart += CommandOnStart;
+                com.OnEnd += CommandOnEnd;
             }
 
             if (_click is NonParallelCommandAsync comAsync)
             {
-                comAsync.OnStart += (_, _) => InProgress = true;
-                comAsync.OnEnd += (_, _) => InProgress = false;
+                comAsync.OnStart += CommandOnStart;
+                comAsync.OnEnd += CommandOnEnd;
             }
         }
+
+        private void CommandOnStart(object sender, object e) => InProgress = true;
+
+        private void CommandOnEnd(object sender, object e) => InProgress = false;
 
         #endregion
 
