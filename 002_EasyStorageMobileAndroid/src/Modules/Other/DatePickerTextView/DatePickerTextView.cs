@@ -234,6 +234,23 @@ namespace EasyStorage.Mobile.Android.Modules.Other.DatePickerTextView
             }
         }
         
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+
+            if (_clearButton != null)
+            {
+                _clearButton.Click -= ClearButton_Click;
+                _clearButton.Click += ClearButton_Click;
+            }
+
+            if (_dateText != null)
+            {
+                _dateText.Click -= DateText_Click;
+                _dateText.Click += DateText_Click;
+            }
+        }
+
         protected override void OnDetachedFromWindow()
         {
             base.OnDetachedFromWindow();
