@@ -274,6 +274,28 @@ namespace EasyStorage.Mobile.Android.Modules.Other.EasyStorageEditTextControlVie
         }
 
         /// <summary>
+        /// Subscribes the three handlers again after a detach, removing each first so none runs twice.
+        /// </summary>
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+
+            if (_editText != null)
+            {
+                _editText.TextChanged -= EditText_TextChanged;
+                _editText.TextChanged += EditText_TextChanged;
+                _editText.FocusChange -= EditText_FocusChange;
+                _editText.FocusChange += EditText_FocusChange;
+            }
+
+            if (_clearImage != null)
+            {
+                _clearImage.Click -= ClearImage_Click;
+                _clearImage.Click += ClearImage_Click;
+            }
+        }
+
+        /// <summary>
         /// Detaches the three handlers that Init subscribed.
         /// </summary>
         protected override void OnDetachedFromWindow()
