@@ -76,7 +76,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.MainView
     [Activity(
         Name = "easyStorage.Mobile.Android.MainView",
         LaunchMode = LaunchMode.SingleTop,
-        ConfigurationChanges = ConfigChanges.Orientation, // disable activity recreation when orientation is changed -> we want to handle request focus after all components are already visible and not reload form
+        ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize, // disable activity recreation when orientation is changed -> we want to handle request focus after all components are already visible and not reload form
         Theme = "@style/Theme.Base.NoActionBar",
         Exported = true)]
     public class MainView : MvxActivity<MainViewModel>, IPermissionServiceEnabledActivity
@@ -331,7 +331,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.MainView
 
             if (OperatingSystem.IsAndroidVersionAtLeast(33))
             {
-                RegisterReceiver(_barcodeScannerIntentBroadcastReceiver, intentFilter, ReceiverFlags.NotExported);
+                RegisterReceiver(_barcodeScannerIntentBroadcastReceiver, intentFilter, ReceiverFlags.Exported);
             }
             else
             {
@@ -348,8 +348,10 @@ namespace EasyStorage.Mobile.Android.Modules.Other.MainView
             CancelAppUpdate();
 
             _appUpdateIsAvailableSubscriptionToken.DisposeIfNotNull();
+            _appUpdateIsAvailableSubscriptionToken = null;
             _connectivityChangedSubscriptionToken.DisposeIfNotNull();
             _checkAppUpdateSubscriptionToken.DisposeIfNotNull();
+            _checkAppUpdateSubscriptionToken = null;
             
             _networkConnectionService.Cleanup();
 
@@ -752,7 +754,7 @@ namespace EasyStorage.Mobile.Android.Modules.Other.MainView
         {
             if (_checkAppUpdateSubscriptionToken == null)
             {
-                _checkAppUpdateSubscriptionToken = ServiceLocator.Messenger.Subscribe<SharedDataFromServerSetMessage>(_ =>
+                Action<SharedDataFromServerSetMessage> onSharedDataSet = _ =>
                                                                  {
                                                                      try
                                                                      {
@@ -804,7 +806,12 @@ namespace EasyStorage.Mobile.Android.Modules.Other.MainView
                                                                      {
                                                                          // ignored
                                                                      }
-                                                                 });
+                                                                 };
+
+                _checkAppUpdateSubscriptionToken = ServiceLocator.Messenger.Subscribe(onSharedDataSet);
+
+                // OnStop cancelled the alarm and the shared data is usually set already: schedule from it again now
+                onSharedDataSet(null);
             }
         }
 
