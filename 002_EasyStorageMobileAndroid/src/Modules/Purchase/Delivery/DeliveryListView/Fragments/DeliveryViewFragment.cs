@@ -31,6 +31,7 @@ namespace EasyStorage.Mobile.Android.Modules.Purchase.Delivery.DeliveryListView.
         private MvxRecyclerView _recyclerView;
         private RecyclerViewOnScrollListener _scrollListener;
         private bool _fetchingDeliveries;
+        private bool _replacePending;
         private EasyStorageEditText _filterTextEdit;
         private IObservable<global::System.Reactive.EventPattern<global::Android.Text.TextChangedEventArgs>> _filterTextChangedObservable;
         private IDisposable _filterTextChangedSubscription;
@@ -108,16 +109,30 @@ namespace EasyStorage.Mobile.Android.Modules.Purchase.Delivery.DeliveryListView.
         {
             lock (Lock)
             {
-                if (_fetchingDeliveries) return;
+                if (_fetchingDeliveries)
+                {
+                    if (replace) _replacePending = true;
+                    return;
+                }
                 _fetchingDeliveries = true;
             }
 
-            await ViewModel.GetDeliveries(replace);
-
-            lock (Lock)
+            var rerunReplace = false;
+            try
             {
-                _fetchingDeliveries = false;
+                await ViewModel.GetDeliveries(replace);
             }
+            finally
+            {
+                lock (Lock)
+                {
+                    _fetchingDeliveries = false;
+                    rerunReplace = _replacePending;
+                    _replacePending = false;
+                }
+            }
+
+            if (rerunReplace) await GetDeliveries(true);
         }
     }
 }
