@@ -103,6 +103,10 @@ namespace EasyStorage.Mobile.Android.Modules.Purchase.Delivery.DeliveryProcessVi
             {
                 SetTitle(Resource.String.deliveryProductsTitle);
             }
+            else
+            {
+                SetTitle(Resource.String.attempt_container);
+            }
 
             ViewModel.PageScrolled(position);
         }
