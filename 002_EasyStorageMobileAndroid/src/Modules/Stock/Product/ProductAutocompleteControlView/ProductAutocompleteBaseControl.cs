@@ -124,7 +124,7 @@ public abstract class ProductAutocompleteBaseControl<T> : BaseBindableControl<T>
 
                     if (_lastProductText?.TrimAndEmptyIfNull() != newText.TrimAndEmptyIfNull())
                     {
-                        if (Product == null || _lastProductText != Product.DisplayName)
+                        if (Product == null || newText != Product.DisplayName)
                         {
                             _lastProductText = newText;
 
@@ -258,7 +258,7 @@ public abstract class ProductAutocompleteBaseControl<T> : BaseBindableControl<T>
 
     public void EnableTextControl()
     {
-        _productAutoCompleteTextView.InputType = InputTypes.TextVariationPassword;
+        _productAutoCompleteTextView.InputType = InputTypes.TextVariationVisiblePassword;
     }
 
     public void DisableTextControl()
