@@ -128,18 +128,23 @@ namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Fragment
                 }
             }
 
-            await ViewModel.GetProducts(replace);
-
-            if (ViewModel.Products.Count == 1)
+            try
             {
-                ViewModel.HideKeyboard();
-                ViewModel.Filter = string.Empty;
-                await ViewModel.ShowProduct(ViewModel.Products.First());
+                await ViewModel.GetProducts(replace);
+
+                if (ViewModel.Products.Count == 1)
+                {
+                    ViewModel.HideKeyboard();
+                    ViewModel.Filter = string.Empty;
+                    await ViewModel.ShowProduct(ViewModel.Products.First());
+                }
             }
-
-            lock (Lock)
+            finally
             {
-                _fetchingProducts = false;
+                lock (Lock)
+                {
+                    _fetchingProducts = false;
+                }
             }
         }
     }
