@@ -49,6 +49,11 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Stocktake.StocktakeProces
         private bool _fetchingStocktakes;
 
         /// <summary>
+        /// Flag determining whether a replacing fetch was requested while another fetch was running.
+        /// </summary>
+        private bool _replaceFetchPending;
+
+        /// <summary>
         /// The filter text edit.
         /// </summary>
         private EasyStorageEditText _filterTextEdit;
@@ -132,15 +137,34 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Stocktake.StocktakeProces
                 if (!_fetchingStocktakes)
                     _fetchingStocktakes = true;
                 else
+                {
+                    if (replace)
+                        _replaceFetchPending = true;
                     return;
+                }
             }
 
-            await ViewModel.GetStocktakeProducts(replace);
+            try
+            {
+                await ViewModel.GetStocktakeProducts(replace);
+            }
+            finally
+            {
+                lock (Lock)
+                {
+                    _fetchingStocktakes = false;
+                }
+            }
 
+            bool fetchAgain;
             lock (Lock)
             {
-                _fetchingStocktakes = false;
+                fetchAgain = _replaceFetchPending;
+                _replaceFetchPending = false;
             }
+
+            if (fetchAgain)
+                await GetStocktakeProducts(true);
         }
 
         /// <summary>
