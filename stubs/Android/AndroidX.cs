@@ -263,6 +263,7 @@ namespace AndroidX.RecyclerView.Widget
         public virtual Adapter GetAdapter() => default;
         public virtual void AddItemDecoration(ItemDecoration decor) { }
         public virtual void AddOnScrollListener(OnScrollListener listener) { }
+        public virtual void RemoveOnScrollListener(OnScrollListener listener) { }
     }
 
     public class LinearLayoutManager : RecyclerView.LayoutManager

@@ -68,6 +68,7 @@ namespace EasyStorage.Mobile.Android.Modules.Purchase.Delivery.DeliveryListView.
         {
             if (View != null)
             {
+                if (_scrollListener != null) _recyclerView?.RemoveOnScrollListener(_scrollListener);
                 _recyclerView = View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerview);
                 _scrollListener = new RecyclerViewOnScrollListener(ViewModel.PageSize / 2, async () => { await GetDeliveries(replace: false); });
                 if (_recyclerView != null)

@@ -74,6 +74,7 @@ namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Fragment
 
         protected override void InitializeChildViewsObsoleteInFuture()
         {
+            if (_scrollListener != null) _recyclerView?.RemoveOnScrollListener(_scrollListener);
             _recyclerView = this.View.FindViewById<MvxRecyclerView>(Resource.Id.produtsListView);
             _scrollListener = new RecyclerViewOnScrollListener(ViewModel.PageSize / 2, async () => await GetProducts(false));
             _recyclerView?.AddOnScrollListener(_scrollListener);

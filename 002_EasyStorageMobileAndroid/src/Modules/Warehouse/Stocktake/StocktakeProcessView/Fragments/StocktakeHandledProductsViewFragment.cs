@@ -97,6 +97,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Stocktake.StocktakeProces
         /// <inheritdoc />
         protected override void InitializeChildViewsObsoleteInFuture()
         {
+            if (_scrollListener != null) _recyclerView?.RemoveOnScrollListener(_scrollListener);
             _recyclerView = View.FindViewById<MvxRecyclerView>(Resource.Id.rv_RecyclerView);
             _scrollListener = new RecyclerViewOnScrollListener(ViewModel.PageSize / 2, async () =>  await GetStocktakeProducts(false));
             _recyclerView?.AddOnScrollListener(_scrollListener);

@@ -30,6 +30,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StorageInputContr
         
         protected override void InitializeChildViewsObsoleteInFuture()
         {
+            if (_scrollListener != null) _recyclerView?.RemoveOnScrollListener(_scrollListener);
             _recyclerView = View?.FindViewById<MvxRecyclerView>(Resource.Id.StorageInputContainerDetailsFreeLocationsV_RecyclerView);
 
             if (_recyclerView != null)

@@ -27,6 +27,7 @@ public class StoragesContainersViewFragment : FragmentBase<StoragesContainersVie
     private MvxRecyclerView _recyclerView;
     private RecyclerViewOnScrollListener _scrollListener;
     private bool _fetchingContainers;
+    private bool _replacePending;
     private EasyStorageEditText _filterTextEdit;
 
     private IObservable<EventPattern<TextChangedEventArgs>> _filterTextChangedObservable;
@@ -44,6 +45,7 @@ public class StoragesContainersViewFragment : FragmentBase<StoragesContainersVie
     public override void OnStart()
     {
         base.OnStart();
+        if (_scrollListener != null) _recyclerView?.RemoveOnScrollListener(_scrollListener);
         _recyclerView = View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
         _scrollListener = new RecyclerViewOnScrollListener(ViewModel.PageSize / 2, async () =>
         {
@@ -83,7 +85,7 @@ public class StoragesContainersViewFragment : FragmentBase<StoragesContainersVie
         lock (Lock)
         {
             if (!_fetchingContainers) _fetchingContainers = true;
-            else return;
+            else { _replacePending |= replace; return; }
         }
 
         await ViewModel.GetContainers(replace);
@@ -96,9 +98,14 @@ public class StoragesContainersViewFragment : FragmentBase<StoragesContainersVie
         }
             
 
+        bool rerun;
         lock (Lock)
         {
             _fetchingContainers = false;
+            rerun = _replacePending;
+            _replacePending = false;
         }
+
+        if (rerun) await GetContainers(true);
     }
 }

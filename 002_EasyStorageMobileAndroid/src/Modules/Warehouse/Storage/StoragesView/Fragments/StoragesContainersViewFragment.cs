@@ -34,6 +34,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StoragesView.Frag
         private MvvmCross.DroidX.RecyclerView.MvxRecyclerView _recyclerView;
         private RecyclerViewOnScrollListener _scrollListener;
         private bool _fetchingContainers;
+        private bool _replacePending;
 
         private EasyStorageEditText _filterTextEdit;
         private IObservable<EventPattern<TextChangedEventArgs>> _filterTextChangedObservable;
@@ -48,6 +49,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StoragesView.Frag
 
         protected override void InitializeChildViewsObsoleteInFuture()
         {
+            if (_scrollListener != null) _recyclerView?.RemoveOnScrollListener(_scrollListener);
             _recyclerView = View.FindViewById<MvvmCross.DroidX.RecyclerView.MvxRecyclerView>(Resource.Id.recyclerView);
 
             _scrollListener = new RecyclerViewOnScrollListener(ViewModel.PageSize / 2, async () =>
@@ -90,6 +92,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StoragesView.Frag
             {
                 if (_fetchingContainers)
                 {
+                    _replacePending |= replace;
                     return;
                 }
 
@@ -105,10 +108,15 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StoragesView.Frag
                 await ViewModel.ShowContainer(ViewModel.Containers.First());
             }
 
+            bool rerun;
             lock (Lock)
             {
                 _fetchingContainers = false;
+                rerun = _replacePending;
+                _replacePending = false;
             }
+
+            if (rerun) await GetContainers(true);
         }
     }
 }
