@@ -25,6 +25,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StorageView.Fragm
 public class StoragesDetailsViewFragment : FragmentBase<StoragesStorageDetailsViewModel>, IFragmentWithBackButtonImplementationBase, ISupportDialogFragmentView
 {
     private bool _fetchingProducts;
+    private bool _reloadRequested;
     private EasyStorageEditText _filterTextEdit;
 
     private IObservable<EventPattern<TextChangedEventArgs>> _filterTextChangedObservable;
@@ -77,15 +78,25 @@ public class StoragesDetailsViewFragment : FragmentBase<StoragesStorageDetailsVi
         lock (Lock)
         {
             if (!_fetchingProducts) _fetchingProducts = true;
-            else return;
+            else
+            {
+                _reloadRequested = true;
+                return;
+            }
         }
 
-        await ViewModel.GetProductLocations();
-
-        lock (Lock)
+        bool again;
+        do
         {
-            _fetchingProducts = false;
-        }
+            await ViewModel.GetProductLocations();
+
+            lock (Lock)
+            {
+                again = _reloadRequested;
+                _reloadRequested = false;
+                if (!again) _fetchingProducts = false;
+            }
+        } while (again);
     }
 
     public void BackPressed(Action backPressedActivityImpl)

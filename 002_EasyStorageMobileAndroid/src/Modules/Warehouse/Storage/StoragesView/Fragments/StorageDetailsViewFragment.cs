@@ -30,6 +30,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StoragesView.Frag
         private static readonly object Lock = new object();
 
         private bool _fetchingProducts;
+        private bool _reloadRequested;
 
         private EasyStorageEditText _filterTextEdit;
         private IObservable<EventPattern<TextChangedEventArgs>> _filterTextChangedObservable;
@@ -88,18 +89,25 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StoragesView.Frag
             {
                 if (_fetchingProducts)
                 {
+                    _reloadRequested = true;
                     return;
                 }
 
                 _fetchingProducts = true;
             }
 
-            await ViewModel.GetProductLocations();
-
-            lock (Lock)
+            bool again;
+            do
             {
-                _fetchingProducts = false;
-            }
+                await ViewModel.GetProductLocations();
+
+                lock (Lock)
+                {
+                    again = _reloadRequested;
+                    _reloadRequested = false;
+                    if (!again) _fetchingProducts = false;
+                }
+            } while (again);
         }
 
         #region ISupportDialogFragmentView
