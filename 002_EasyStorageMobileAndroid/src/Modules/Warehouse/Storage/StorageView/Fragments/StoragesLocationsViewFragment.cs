@@ -27,6 +27,7 @@ public class StoragesLocationsViewFragment : FragmentBase<StoragesLocationsViewM
     private MvxRecyclerView _recyclerView;
     private RecyclerViewOnScrollListener _scrollListener;
     private bool _fetchingLocations;
+    private bool _reloadPending;
     private EasyStorageEditText _filterTextEdit;
 
     private IObservable<EventPattern<TextChangedEventArgs>> _filterTextChangedObservable;
@@ -48,6 +49,7 @@ public class StoragesLocationsViewFragment : FragmentBase<StoragesLocationsViewM
         if (View != null)
         {
             _recyclerView = View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+            if (_scrollListener != null) _recyclerView?.RemoveOnScrollListener(_scrollListener);
             _scrollListener = new RecyclerViewOnScrollListener(ViewModel.PageSize / 2, async () =>
             {
                 await GetLocations();
@@ -87,7 +89,7 @@ public class StoragesLocationsViewFragment : FragmentBase<StoragesLocationsViewM
         lock (Lock)
         {
             if (!_fetchingLocations) _fetchingLocations = true;
-            else return;
+            else { _reloadPending |= replace; return; }
         }
 
         await ViewModel.GetLocations(replace);
@@ -100,10 +102,15 @@ public class StoragesLocationsViewFragment : FragmentBase<StoragesLocationsViewM
         }
             
 
+        bool reload;
         lock (Lock)
         {
             _fetchingLocations = false;
+            reload = _reloadPending;
+            _reloadPending = false;
         }
+
+        if (reload) await GetLocations(true);
     }
 
    

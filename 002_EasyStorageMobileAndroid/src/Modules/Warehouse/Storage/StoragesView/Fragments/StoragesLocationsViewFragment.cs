@@ -33,6 +33,7 @@ public class StoragesLocationsViewFragment : FragmentBase<StoragesLocationsViewM
     private MvxRecyclerView               _recyclerView;
     private RecyclerViewOnScrollListener  _scrollListener;
     private bool                          _fetchingLocations;
+    private bool                          _reloadPending;
 
     private EasyStorageEditText                      _filterTextEdit;
     private IObservable<EventPattern<TextChangedEventArgs>> _filterTextChangedObservable;
@@ -47,6 +48,7 @@ public class StoragesLocationsViewFragment : FragmentBase<StoragesLocationsViewM
     {
         if (View is not null)
         {
+            if (_scrollListener != null) _recyclerView?.RemoveOnScrollListener(_scrollListener);
             _recyclerView = View.FindViewById<MvxRecyclerView>(Resource.Id.Locations_RecyclerView);
             _scrollListener = new RecyclerViewOnScrollListener(
                 ViewModel.PageSize / 2,
@@ -89,6 +91,7 @@ public class StoragesLocationsViewFragment : FragmentBase<StoragesLocationsViewM
         {
             if (_fetchingLocations)
             {
+                _reloadPending |= replace;
                 return;
             }
             _fetchingLocations = true;
@@ -103,9 +106,14 @@ public class StoragesLocationsViewFragment : FragmentBase<StoragesLocationsViewM
             ViewModel.Filter = string.Empty;
             await ViewModel.ShowLocation(ViewModel.Locations.First());
         }
+        bool reload;
         lock (Lock)
         {
             _fetchingLocations = false;
+            reload = _reloadPending;
+            _reloadPending = false;
         }
+
+        if (reload) await GetLocations(true);
     }
 }
