@@ -104,6 +104,13 @@ public class ProgressMessageService : IProgressMessageService
         }
     }
 
+    private static ProgressMessageInstanceModel RemoveProgressInstance(string progressId)
+    {
+        ProgressMessageInstanceModel target = _progressMessageInstances.First(p => p.ProgressId == progressId);
+        _progressMessageInstances = new Stack<ProgressMessageInstanceModel>(_progressMessageInstances.Where(p => p != target).Reverse());
+        return target;
+    }
+
     public void HideProgressMessage(string? progressId = null)
     {
         _loggerProgressVisibleService.AddAction($"Hiding progress invoke {progressId}");
@@ -114,7 +121,9 @@ public class ProgressMessageService : IProgressMessageService
             {
                 _loggerProgressVisibleService.AddAction($"Hiding progress has messages {progressId}", new { _progressMessageInstances.Count });
 
-                ProgressMessageInstanceModel progressInstance = _progressMessageInstances.Pop();
+                ProgressMessageInstanceModel progressInstance = progressId != null && _progressMessageInstances.Any(p => p.ProgressId == progressId)
+                    ? RemoveProgressInstance(progressId)
+                    : _progressMessageInstances.Pop();
 
                 _loggerProgressVisibleService.AddAction($"Hiding progress has messages {progressId}", new { progressInstance.ProgressId, _progressMessageInstances.Count });
 
