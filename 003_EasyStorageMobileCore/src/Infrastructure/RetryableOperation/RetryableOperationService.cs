@@ -64,7 +64,7 @@ namespace EasyStorage.Mobile.Core.Infrastructure.RetryableOperation
                 if (operationCanceledByUser)
                 {
                     LogInfoAboutCanceledRetryableOperation(operationName);
-                    return;
+                    throw;
                 }
 
                 await Process(() => operation(), operationName);
@@ -110,7 +110,7 @@ namespace EasyStorage.Mobile.Core.Infrastructure.RetryableOperation
                 if (operationCanceledByUser)
                 {
                     LogInfoAboutCanceledRetryableOperation(operationName);
-                    return;
+                    throw;
                 }
 
                 await Process(() => operation(), operationName);
