@@ -20,6 +20,7 @@ namespace EasyStorage.Mobile.Core.Infrastructure.Shared
         private readonly IPersistentSettingsService _persistentSettingsService;
         private static readonly object InitializationLock = new object();
         private static bool _initializationInProgress;
+        private static int _initializationVersion;
 
         public SharedDataService(
             HttpApiClientFactory httpApiClientFactory,
@@ -72,6 +73,7 @@ namespace EasyStorage.Mobile.Core.Infrastructure.Shared
 
         private async Task InitializeData(InitializeDataModel initializeDataModel)
         {
+            int initializationVersion;
             lock (InitializationLock)
             {
                 if (initializeDataModel.Force)
@@ -82,6 +84,8 @@ namespace EasyStorage.Mobile.Core.Infrastructure.Shared
 
                 if (!_initializationInProgress)
                     _initializationInProgress = true;
+
+                initializationVersion = ++_initializationVersion;
             }
 
             try
@@ -115,7 +119,11 @@ namespace EasyStorage.Mobile.Core.Infrastructure.Shared
             }
             finally
             {
-                _initializationInProgress = false;
+                lock (InitializationLock)
+                {
+                    if (initializationVersion == _initializationVersion)
+                        _initializationInProgress = false;
+                }
 
                 if (initializeDataModel.ShowProgressMessage)
                     _progressMessageService.HideProgressMessage();
