@@ -180,7 +180,7 @@ public class OperatorTaskListRowModel
             case OperatorTaskType.PickMoveBasket:
                 return
                     model._localizationService.GetString("operator_task_group_name_pick")
-                        .Replace("%saleNumber%", string.Join(";", model.SaleNumbers));
+                        .Replace("%saleNumber%", string.Join(";", model.SaleNumbers ?? Enumerable.Empty<string>()));
             default:
                 return default;
         }

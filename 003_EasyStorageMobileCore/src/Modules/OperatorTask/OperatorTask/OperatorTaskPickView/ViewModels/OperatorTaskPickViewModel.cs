@@ -587,7 +587,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
                 request.StocktakeCreationTime = stocktakeCreationTime;
                 request.StoctakeComment = BaseClassAggregatedService.LocalizationService.GetString("stocktake_comment_during_picking")
                     .Replace("%user%", BaseClassAggregatedService.GlobalStateService.UserData?.UserName)
-                    .Replace("%saleNo%", string.Join(";", OperatorTaskRowModel.SaleNumbers))
+                    .Replace("%saleNo%", string.Join(";", OperatorTaskRowModel.SaleNumbers ?? Enumerable.Empty<string>()))
                     .Replace("%taskDescription%", OperatorTaskRowModel.Description)
                     .Replace("%pickedQuantity%", request.QuantityPicked.ToString());
             }
