@@ -62,13 +62,13 @@ public class UserLoginService
                 tokenResult = await _clientTokenService.GetTokenAndAcceptLegalDocuments(userName, password,
                     notAcceptedLegalDocumentIds);
                 
-                if (tokenResult.ResponseData.NotAcceptedLegalDocuments?.Any() == true)
+                if (tokenResult.Success && tokenResult.ResponseData?.NotAcceptedLegalDocuments?.Any() == true)
                 {
                     return LoginResult.IsNotAllowed;
                 }
             }
             
-            if (!string.IsNullOrWhiteSpace(tokenResult.ResponseData.AccessToken))
+            if (tokenResult.Success && !string.IsNullOrWhiteSpace(tokenResult.ResponseData?.AccessToken))
             {
                 var handleResult = HandleAccessToken(tokenResult.ResponseData.AccessToken);
 
