@@ -198,8 +198,8 @@ public class SettingsViewModel : BaseViewModel
         BaseClassAggregatedService.GlobalStateService.LoggerContextGlobalScopeProvider.SetProperty(new LoggerContextProperty("MobileApiUrl", settings.ApiUrl));
 
         var loginSettings = BaseClassAggregatedService.PersistentSettingsService.GetLoginSettings();
-        loginSettings.ReceiveZoneId = ReceiveZone?.Id;
-        loginSettings.ControlZoneId = ControlZone?.Id;
+        loginSettings.ReceiveZoneId = ReferenceEquals(ReceiveZone, EmptyZone) ? loginSettings.ReceiveZoneId : ReceiveZone?.Id;
+        loginSettings.ControlZoneId = ReferenceEquals(ControlZone, EmptyZone) ? loginSettings.ControlZoneId : ControlZone?.Id;
         BaseClassAggregatedService.PersistentSettingsService.SaveLoginSettings(loginSettings);
 
         if (BaseClassAggregatedService.GlobalStateService.UserData.IsValid)
