@@ -258,6 +258,7 @@ public class CurrentControlledSaleDetailsControlViewModel :
         {
             HeaderText = null;
             HeaderTextComment = null;
+            ControlSaleHeaderHtml = null;
         }
 
         PrintWaybillInControlEnabled = HeaderModel?.PrintWaybillAction is not null;
