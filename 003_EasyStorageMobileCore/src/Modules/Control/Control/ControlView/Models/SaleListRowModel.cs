@@ -134,6 +134,9 @@ public class SaleListRowModel
 
     private static double GetCompletedPercentage(int productsControlledCount, int productsOrderedCount)
     {
+        if (productsOrderedCount == 0)
+            return 0;
+
         var precentageValueRaw = (productsControlledCount * 100.0) / productsOrderedCount;
 
         return precentageValueRaw > 100 ? (Math.Round(precentageValueRaw, 2, System.MidpointRounding.AwayFromZero)) : (Math.Round(precentageValueRaw, 2, System.MidpointRounding.ToEven));
