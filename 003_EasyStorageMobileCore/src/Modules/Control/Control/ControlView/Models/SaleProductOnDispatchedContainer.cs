@@ -12,7 +12,7 @@ public class SaleProductOnDispatchedContainer : ControlSaleItemRowModel
 
     public int QuantityPicked { get; set; }
     public int QuantityControlled { get; set; }
-    public string ControlledAndToControlQuantity => $"{QuantityPicked}/{QuantityControlled}";
+    public string ControlledAndToControlQuantity => $"{QuantityControlled}/{QuantityPicked}";
 
     public bool IsNotFromSale { get; set; }
 
