@@ -82,7 +82,7 @@ public class SaleProductsPresentationService : ISaleProductsPresentationService
                 {
                     return 1;
                 }
-                if (p.QuantityControlled > 0 && ((!productsAreOnContainer && p.QuantityControlled < p.QuantityOrdered) || (productsAreOnContainer && p.QuantityControlled < p.QuantityPicked)))
+                if (p.QuantityControlled > 0 && p.QuantityPicked == p.QuantityOrdered && ((!productsAreOnContainer && p.QuantityControlled < p.QuantityOrdered) || (productsAreOnContainer && p.QuantityControlled < p.QuantityPicked)))
                 {
                     return 2;
                 }
