@@ -441,6 +441,7 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
                 if (matchedSale.SaleStateId < EasyStorage.Common.Modules.Sale.Sale.SaleState.Picked && !matchedSale.AllowDispatchWithMissingProducts)
                 {
                     HandleNotFullyPickedSaleProduct(matchedSale);
+                    success = false;
                 }
                 else
                 {
@@ -531,6 +532,15 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
                     )
                     .AddException(e)
                     .LogError();
+
+                await UnlockForm(
+                    new MultiPickSalesControlProductConfirmed(
+                        false,
+                        null,
+                        Amount,
+                        null
+                    )
+                );
             }
         }
 
@@ -636,7 +646,8 @@ public class ControlMultiPickProductFormViewModel : ChildBaseViewModel<ControlMu
             }
             catch (Exception e)
             {
-                BaseClassAggregatedService.NotificationService.Notify("global_unknown_error");
+                BaseClassAggregatedService.NotificationService.Notify(
+                    BaseClassAggregatedService.LocalizationService.GetString("global_unknown_error"));
                 BaseClassAggregatedService.LoggerService
                     .CreateEvent(
                         $"Error while confirming product amount in control. SaleId: {matchedSale.SaleId}. ProductId: {matchedSale.ProductId}")
