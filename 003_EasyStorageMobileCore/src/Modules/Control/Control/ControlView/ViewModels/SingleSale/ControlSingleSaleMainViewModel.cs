@@ -457,6 +457,11 @@ public class ControlSingleSaleMainViewModel : ParentBaseViewModel<SaleListRowMod
     
     private async Task SendFinishContainerControlRequest()
     {
+        if (DataModel.SelectedContainerId == null)
+        {
+            return;
+        }
+
         if ((await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(
                 new FinishContainerControlRequest(
                     Sale.Id,
