@@ -374,9 +374,9 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
             set => SetProperty(ref _currentProductSearchItemText, value);
         }
 
-        public ICommand Save => _save = new NonParallelCommandAsync(async () => await SaveHandler());
+        public ICommand Save => _save ??= new NonParallelCommandAsync(async () => await SaveHandler());
         public ICommand Cancel => _cancel ??= new NonParallelCommandAsync(CancelHandler);
-        public ICommand SaveAndClose => _saveAndClose = new NonParallelCommandAsync(async () => await SaveAndCloseHandler());
+        public ICommand SaveAndClose => _saveAndClose ??= new NonParallelCommandAsync(async () => await SaveAndCloseHandler());
 
         public int? Quantity
         {

@@ -40,7 +40,7 @@ namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels
 			set => SetProperty(ref _confirmContainerButtonVisible, value);
 		}
 
-		public IMvxCommand ConfirmContainerWithoutControl => _confirmContainerWithoutControl = new NonParallelCommandAsync(ParentViewModel.ConfirmContainerWithoutControlHandler);
+		public IMvxCommand ConfirmContainerWithoutControl => _confirmContainerWithoutControl ?? (_confirmContainerWithoutControl = new NonParallelCommandAsync(ParentViewModel.ConfirmContainerWithoutControlHandler));
 
 		public bool ConfirmSaleWithoutControlButtonVisible {
 			get => _confirmSaleWithoutControlButtonVisible;
