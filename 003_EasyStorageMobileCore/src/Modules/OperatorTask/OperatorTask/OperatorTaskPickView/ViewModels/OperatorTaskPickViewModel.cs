@@ -505,6 +505,11 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
             if (OperatorTaskRowModel.IsSourceStorageDeleted)
             {
                 var getSkipReasonsResult = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(new GetPickTaskSkipReasonsRequest("330"));
+                if (!getSkipReasonsResult.Success || getSkipReasonsResult.ResponseData?.SkipReason == null)
+                {
+                    BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(getSkipReasonsResult.ErrorCode);
+                    return;
+                }
                 await SkipWithReason(getSkipReasonsResult.ResponseData.SkipReason.Id);
             }
             else
@@ -805,6 +810,11 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
                         {
                             await Close();
                         }
+                        else
+                        {
+                            TaskIsBeingConfirmed = false;
+                            BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(completePickResult.ErrorCode);
+                        }
                     },
                     dialogModel =>
                     {
@@ -819,6 +829,11 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
                     if (completePickResult.ResponseData == true)
                     {
                         await Close();
+                    }
+                    else
+                    {
+                        TaskIsBeingConfirmed = false;
+                        BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(completePickResult.ErrorCode);
                     }
 
                 }
