@@ -172,7 +172,7 @@ public class SettingsViewModel : BaseViewModel
         await Close();
     });
 
-    public ICommand Save => _save = new MvxAsyncCommand(async () =>
+    public ICommand Save => _save ??= new MvxAsyncCommand(async () =>
     {
         AppUrl = AppUrl.GetUrlWithSchemaIfValid();
         var settings = BaseClassAggregatedService.PersistentSettingsService.GetSettings();

@@ -190,5 +190,5 @@ public class OperatorTaskPutawayViewModel : OperatorTaskBaseViewModel
         set => SetProperty(ref _destinationLocationCode, value);
     }
 
-    public ICommand Move => _move = new MvxAsyncCommand(MoveHandler);
+    public ICommand Move => _move ??= new MvxAsyncCommand(MoveHandler);
 }
