@@ -45,7 +45,12 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTask.OperatorTask
 
             if (replace)
             {
-                await SetContainersOnLocation(new(), true);
+                await BaseClassAggregatedService.MainThreadSafeDispatcher.RunOnUIThreadAsync(() =>
+                {
+                    FetchedPages = 0;
+                    ContainersOnLocation = new();
+                    return Task.CompletedTask;
+                });
             }
 
             if (!ParentViewModel.StocktakeOpenModel.StocktakeOpenProvidedLocationId.HasValue)
