@@ -50,6 +50,10 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.CreateM
                     });
                 }
             }
+            else
+            {
+                _page--;
+            }
         }
 
         public void PublishShowSaleTasksEvent(SaleToMultiPickBasicModel sale)
