@@ -63,9 +63,10 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.CreateM
                     if (tasks.ResponseData?.Tasks != null)
                     {
                         var taskCount = 0;
+                        var rows = new List<OperatorTaskListRowModel>();
                         foreach (var task in tasks.ResponseData.Tasks)
                         {
-                            OperatorTasks.Add(new(task, sale.SaleStateId,
+                            rows.Add(new(task, sale.SaleStateId,
                                 BaseClassAggregatedService.GlobalStateService.UserData.Id,
                                 BaseClassAggregatedService.LocalizationService,
                                 BaseClassAggregatedService.ResourceService,
@@ -75,7 +76,18 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.CreateM
                             ++taskCount;
                         }
 
-                        _taskDict.Add(sale.Id, OperatorTasks.ToList());
+                        _taskDict[sale.Id] = rows;
+
+                        if (SelectedSale?.Id != sale.Id)
+                        {
+                            return;
+                        }
+
+                        OperatorTasks.Clear();
+                        foreach (var t in rows)
+                        {
+                            OperatorTasks.Add(t);
+                        }
                     }
                 }
             }
