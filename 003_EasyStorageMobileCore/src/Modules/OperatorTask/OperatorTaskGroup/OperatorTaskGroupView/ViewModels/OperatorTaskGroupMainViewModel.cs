@@ -260,6 +260,10 @@ public class OperatorTaskGroupMainViewModel : ParentBaseViewModel<OperatorTaskGr
 
                     TaskGroupModel.CountOfOperatorTasks = tasksByGroup.TotalCount;
                 }
+                else if (replace)
+                {
+                    TaskGroupModel.CountOfOperatorTasks = tasksByGroup.TotalCount;
+                }
 
                 if (replace)
                 {
