@@ -48,6 +48,7 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
 
         private RecyclerViewOnScrollListener? _scrollListener;
         private bool _fetchingLocations;
+        private bool _replacePending;
         
         private EasyStorageEditText? _filterTextEdit;
         private bool _isInsertingText;
@@ -227,10 +228,12 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
                 }
                 else
                 {
+                    if (replace) _replacePending = true;
                     return;
                 }
             }
 
+            var rerunReplace = false;
             try
             {
                 await ViewModel!.GetOperatorTasksGroups(replace);
@@ -250,8 +253,12 @@ namespace EasyStorage.Mobile.Android.Modules.OperatorTask.OperatorTaskGroup.Oper
                 lock (Lock)
                 {
                     _fetchingLocations = false;
+                    rerunReplace = _replacePending;
+                    _replacePending = false;
                 }
             }
+
+            if (rerunReplace) await GetOperatorTasksGroups(true);
         }
 
         public void BackPressed(Action backPressedActivityImpl)

@@ -34,6 +34,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
         private readonly SaleIconService _saleIconService;
         private readonly TenantTimeService _tenantTimeService;
         private static bool _fetchingTasksGroups = false;
+        private static bool _replacePending = false;
         private OperatorTaskGroupHasBeenCreatedAndShouldBeStarted _operatorTaskGroupHasBeenCreatedAndShouldBeStartedEvent;
         private static readonly object Lock = new object();
         private MvvmCross.Plugin.Messenger.MvxSubscriptionToken _anyTaskGroupHasBeenCreatedSubscription;
@@ -105,6 +106,10 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
             {
                 if (_fetchingTasksGroups)
                 {
+                    if (replace)
+                    {
+                        _replacePending = true;
+                    }
                     return;
                 }
 
@@ -140,6 +145,18 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
                     _fetchingTasksGroups = false;
                 }
 
+            }
+
+            bool replacePending;
+            lock (Lock)
+            {
+                replacePending = _replacePending;
+                _replacePending = false;
+            }
+            if (replacePending)
+            {
+                await GetOperatorTasksGroups(true);
+                return;
             }
 
             await CheckIfAnyTaskGroupHasBeenCreatedAndStartIt();
