@@ -89,15 +89,20 @@ public class HorizontalNumberPickerViewModel : BaseViewModel
 
     public async Task IncreaseMultipleHandler()
     {
+        _longPressTaskIncrease = new CancellationTokenSource();
+        await RepeatIncrease(_longPressTaskIncrease.Token);
+    }
+
+    private async Task RepeatIncrease(CancellationToken token)
+    {
         AddStepToPickerValue(StepValue);
 
         InitializeTimer();
 
         try
         {
-            _longPressTaskIncrease = new CancellationTokenSource();
             await Task.Delay(_timerPeriod)
-                .ContinueWith(async t => { await IncreaseMultipleHandler(); }, _longPressTaskIncrease.Token);
+                .ContinueWith(async t => { await RepeatIncrease(token); }, token);
         }
         catch (TaskCanceledException)
         {
@@ -105,6 +110,12 @@ public class HorizontalNumberPickerViewModel : BaseViewModel
     }
 
     public async Task DecreaseMultipleHandler()
+    {
+        _longPressTaskDecrease = new CancellationTokenSource();
+        await RepeatDecrease(_longPressTaskDecrease.Token);
+    }
+
+    private async Task RepeatDecrease(CancellationToken token)
     {
         AddStepToPickerValue(-StepValue);
 
@@ -114,9 +125,8 @@ public class HorizontalNumberPickerViewModel : BaseViewModel
         {
             try
             {
-                _longPressTaskDecrease = new CancellationTokenSource();
                 await Task.Delay(_timerPeriod)
-                    .ContinueWith(async t => { await DecreaseMultipleHandler(); }, _longPressTaskDecrease.Token);
+                    .ContinueWith(async t => { await RepeatDecrease(token); }, token);
             }
             catch (TaskCanceledException)
             {
