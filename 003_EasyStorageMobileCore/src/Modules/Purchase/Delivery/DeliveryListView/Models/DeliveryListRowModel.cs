@@ -31,7 +31,7 @@ public class DeliveryListRowModel : MvxViewModel
                 {
                     new OptionalDisplay(dp.PurchaseNumber, dp.PurchaseReferenceNumber).Text,
                     dp.SupplierName.TruncateIfLonger(60, true),
-                }).ToList();
+                }).ToList() ?? [];
         description?.Add(delivery.Comment);
         
         DeliveryNumber = delivery.DeliveryNumber;
