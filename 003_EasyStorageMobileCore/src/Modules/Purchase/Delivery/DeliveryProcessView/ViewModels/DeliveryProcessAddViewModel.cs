@@ -829,6 +829,11 @@ namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.
 			{
 				deliveryProducts = result.ResponseData.Products;
 			}
+			else
+			{
+				ProcessError(result.ErrorCode);
+				return;
+			}
 			var productsWithDifference = deliveryProducts.Where(p => p.QuantityReceived != p.QuantityOrdered).ToList();
 
 			var question = string.Empty;
