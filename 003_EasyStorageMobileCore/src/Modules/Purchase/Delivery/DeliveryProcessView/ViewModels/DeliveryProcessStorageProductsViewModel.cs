@@ -143,13 +143,21 @@ namespace EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryProcessView.
         {
             using var dialog = await BaseClassAggregatedService.DialogService.CreateDialogWithTextYesNo("DeliveryProcessReleaseStorageForTransportDialog", BaseClassAggregatedService.LocalizationService.GetString("delivery_process_realease_storage_for_transport_question"), async (_) =>
             {
+                var product = DeliveryStorageProductsList?.FirstOrDefault();
+
+                if (product is null)
+                {
+                    BaseClassAggregatedService.NotificationService.Notify(BaseClassAggregatedService.LocalizationService.GetString("global_unknown_error"));
+                    return;
+                }
+
                 IsReleaseButtonVisible = false;
 
                 var response = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(
                     new CreatePutAwayTaskRequest(
                         SelectedDelivery.Id,
-                        DeliveryStorageProductsList.First().Id,
-                        DeliveryStorageProductsList.First().Quantity,
+                        product.Id,
+                        product.Quantity,
                         _deliveryContainer.Id,
                         _deliveryContainer.DestinationZoneId));
 
