@@ -90,6 +90,18 @@ namespace EasyStorage.Mobile.Core.Modules.Stock.Products.ChangeProductInventoryV
                 });
             }
 
+            var existingDeliveryNumber = GetValueOrEmpty(errorDataDictionary, "existingDeliveryNumber");
+            var newDeliveryNumber = GetValueOrEmpty(errorDataDictionary, "newDeliveryNumber");
+            if (!differences.Any() && existingDeliveryNumber != newDeliveryNumber)
+            {
+                differences.Add(new AttributeDifferenceInfo
+                {
+                    LocalizationKey = ResourceKeyDeliveryNumber,
+                    ExistingValue = existingDeliveryNumber,
+                    NewValue = newDeliveryNumber
+                });
+            }
+
             if (!differences.Any())
             {
                 return _localizationService.GetString(ResourceKeyCannotStoreDifferentAttributes);
