@@ -527,7 +527,7 @@ namespace EasyStorage.Mobile.Core.Modules.Stock.Products.ProductAutocompleteCont
             set
             {
                 SetProperty(ref _ownerId, value);
-                if (value != Guid.Empty && SelectedOwner == null && Owners.Any())
+                if (value != Guid.Empty && (SelectedOwner == null || SelectedOwner == EmptyOwner) && Owners.Any(o => o.Id == value))
                 {
                     SetSelectedOwner();
                 }
