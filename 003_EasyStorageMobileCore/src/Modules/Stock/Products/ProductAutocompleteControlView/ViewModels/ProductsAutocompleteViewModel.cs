@@ -30,6 +30,11 @@ public class ProductsAutocompleteViewModel : BaseViewModel
         return AllowedProducts == null ? null : AllowedProducts.Select(p => p.DesiredAmount).FirstOrDefault();
     }
 
+    private int? GetDesiredAmount(Guid? productId)
+    {
+        return AllowedProducts?.Where(p => p.ProductId == productId).Select(p => p.DesiredAmount).FirstOrDefault();
+    }
+
     public override Task InitializeViewObsoleteInFuture(bool isAlreadyInitialized)
     {
         WatchProductAutocompleteControlPickProductCodeProduct();
@@ -54,7 +59,7 @@ public class ProductsAutocompleteViewModel : BaseViewModel
                 return false;
             }) == true;
 
-            var maxAmount = GetMaxAmount();
+            var maxAmount = GetDesiredAmount(ProductsSelected.FirstOrDefault()?.Id);
             var amountSelected = ProductsSelected.FirstOrDefault()?.Quantity;
 
             if (maxAmount != null)
@@ -113,7 +118,7 @@ public class ProductsAutocompleteViewModel : BaseViewModel
                     if (ProductsSelected.All(p => p.Id != productToAdd.Id))
                     {
                         ProductsSelected.Add(new ProductSelectedInternalModel(productToAdd.Id, productToAdd.DisplayName,
-                            !PerItemProductScanRequired ? GetMaxAmount() ?? 1 : productToAdd.Quantity, DeleteProduct, ShowProductInfo, BaseClassAggregatedService));
+                            !PerItemProductScanRequired ? GetDesiredAmount(productToAdd.Id) ?? 1 : productToAdd.Quantity, DeleteProduct, ShowProductInfo, BaseClassAggregatedService));
                         HasProductSelected = true;
                         DisplayNameProductsSelected = productToAdd.DisplayName;
                     }
@@ -130,7 +135,7 @@ public class ProductsAutocompleteViewModel : BaseViewModel
                             }
                             else
                             {
-                                productExisting.Quantity = GetMaxAmount() ?? 1;
+                                productExisting.Quantity = GetDesiredAmount(productToAdd.Id) ?? 1;
                             }
                         }
                     }
