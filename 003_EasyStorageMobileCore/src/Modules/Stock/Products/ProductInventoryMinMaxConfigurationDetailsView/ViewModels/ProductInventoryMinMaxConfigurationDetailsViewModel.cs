@@ -14,6 +14,7 @@ public class ProductInventoryMinMaxConfigurationDetailsViewModel : BaseViewModel
     private MvxObservableCollection<InventoryMinMaxConfigurationModel> _inventoryDetails = new();
     private ProductAutocompleteItemModel _product;
     private StorageFullModel _storage;
+    private int _requestVersion;
 
     public ProductInventoryMinMaxConfigurationDetailsViewModel
     (
@@ -43,10 +44,16 @@ public class ProductInventoryMinMaxConfigurationDetailsViewModel : BaseViewModel
 
     private async Task GetProductInventoryMinMaxConfigurationDetails()
     {
+        var requestVersion = Interlocked.Increment(ref _requestVersion);
         if (Product != null || Storage != null)
         {
             var getInventoryMinMaxResponse = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient()
                 .Execute(new GetInventoryMinMaxConfigurationDetailsRequest(Product?.Id, Storage?.Id));
+
+            if (requestVersion != Volatile.Read(ref _requestVersion))
+            {
+                return;
+            }
 
             if (getInventoryMinMaxResponse.Success)
             {
@@ -100,6 +107,11 @@ public class ProductInventoryMinMaxConfigurationDetailsViewModel : BaseViewModel
             }
         }
         
+        if (requestVersion != Volatile.Read(ref _requestVersion))
+        {
+            return;
+        }
+
         InventoryDetails = new MvxObservableCollection<InventoryMinMaxConfigurationModel>();
     }
 
