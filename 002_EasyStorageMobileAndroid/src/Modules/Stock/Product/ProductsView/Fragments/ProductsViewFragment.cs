@@ -39,6 +39,7 @@ namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Fragment
         private static readonly object Lock = new();
 
         private bool _fetchingProducts;
+        private bool _replacePending;
 
         private ProductAutocompleteControl _filterTextEdit;
 
@@ -125,10 +126,12 @@ namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Fragment
                 }
                 else
                 {
+                    if (replace) _replacePending = true;
                     return;
                 }
             }
 
+            var rerunReplace = false;
             try
             {
                 await ViewModel.GetProducts(replace);
@@ -145,8 +148,12 @@ namespace EasyStorage.Mobile.Android.Modules.Stock.Product.ProductsView.Fragment
                 lock (Lock)
                 {
                     _fetchingProducts = false;
+                    rerunReplace = _replacePending;
+                    _replacePending = false;
                 }
             }
+
+            if (rerunReplace) await GetProducts(true);
         }
     }
 }

@@ -11,6 +11,7 @@ namespace EasyStorage.Mobile.Core.Modules.Stock.Products.ProductsView.ViewModels
 public class ProductsViewModel : BaseViewModel
 {
     private static bool _fetchingProducts;
+    private bool _replacePending;
     private static readonly object Lock = new();
 
     private MvxObservableCollection<ProductRowModel> _products = new();
@@ -29,6 +30,11 @@ public class ProductsViewModel : BaseViewModel
             {
                 if (_fetchingProducts)
                 {
+                    if (replace)
+                    {
+                        _replacePending = true;
+                    }
+
                     return;
                 }
             
@@ -44,6 +50,8 @@ public class ProductsViewModel : BaseViewModel
 
             var productResponse = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient()
                 .Execute(new GetProductsRequest(fetchPage * PageSize, PageSize, Filter, OwnerId));
+
+            bool rerunReplace;
 
             lock (Lock)
             {
@@ -83,6 +91,13 @@ public class ProductsViewModel : BaseViewModel
                 }
 
                 _fetchingProducts = false;
+                rerunReplace = _replacePending;
+                _replacePending = false;
+            }
+
+            if (rerunReplace)
+            {
+                await GetProducts(true);
             }
     }
 
