@@ -100,6 +100,12 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
             var apiData = await BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute(
                 new GetProductsOnStorageRequest(ParentViewModel.StocktakeProcessModel.StorageId));
 
+            if (!apiData.Success)
+            {
+                BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(apiData.ErrorCode);
+                return;
+            }
+
             var dialogDescriptionText = string.Empty;
             dialogDescriptionText += BaseClassAggregatedService.LocalizationService.GetString("stocktake_empty_location_product_info")
                 .Replace("%Products%", string.Join("\n", apiData.ResponseData.Products.Select(p => p.Quantity.ToString() + " x " + p.Code.TruncateIfLonger(20, false)).ToList()));
@@ -277,6 +283,8 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
                 return apiResult.ResponseData.StocktakeId;
             }
 
+            BaseClassAggregatedService.AudioService.PlayDangerAlarmShort();
+            BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(apiResult.ErrorCode);
             return null;
         }
 
@@ -296,6 +304,7 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessVi
                 {
                     BaseClassAggregatedService.AudioService.PlayDangerAlarmShort();
                     BaseClassAggregatedService.NotificationService.Notify(BaseClassAggregatedService.LocalizationService.GetString("global_unknown_error"));
+                    return FinishStocktakeResult.Failure;
                 }
 
                 if (apiResult.ResponseData?.ProductsRequestedButNotHandled == null || !apiResult.ResponseData.ProductsRequestedButNotHandled.Any())
