@@ -47,6 +47,7 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlV
         private static readonly object Lock = new object();
         private bool _fetchingLocations = false;
         private int _fetchedLocationsPage = 0;
+        private int _requestVersion = 0;
 
         public async Task GetFreeLocations(bool replace = false)
         {
@@ -55,14 +56,16 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlV
                 return;
             }
 
+            int version;
             lock (Lock)
             {
-                if (_fetchingLocations)
+                if (_fetchingLocations && !replace)
                 {
                     return;
                 }
 
                 _fetchingLocations = true;
+                version = replace ? ++_requestVersion : _requestVersion;
             }
 
             try
@@ -78,7 +81,7 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlV
                         offset,
                         PageSize));
 
-                if (result.Success && result.ResponseData != null)
+                if (version == _requestVersion && result.Success && result.ResponseData != null)
                 {
                     var locations = new MvxObservableCollection<FreeLocationsRowModel>();
 
@@ -105,7 +108,10 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlV
             {
                 lock (Lock)
                 {
-                    _fetchingLocations = false;
+                    if (version == _requestVersion)
+                    {
+                        _fetchingLocations = false;
+                    }
                 }
             }
         }
