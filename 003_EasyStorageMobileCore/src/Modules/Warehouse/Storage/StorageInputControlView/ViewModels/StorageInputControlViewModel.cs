@@ -328,7 +328,7 @@ namespace EasyStorage.Mobile.Core.Modules.Warehouse.Storage.StorageInputControlV
                         //Pri IsLocation a nastavení povoliť načítanie iba lokácií v Shelf zóne
                         if (storageToSet.IsLocation == true && AllowLocationsOnlyWhenInShelfZone)
                         {
-                            if (storageToSet.ZoneStorageTypeInZoneId is StorageTypeInZone.Shelf or StorageTypeInZone.ParallelShelf)
+                            if (storageToSet.ZoneStorageTypeInZoneId is not (StorageTypeInZone.Shelf or StorageTypeInZone.ParallelShelf))
                             {
                                 storageToSetValidated = null;
                                 StorageValidationErrorCode = BaseClassAggregatedService.LocalizationService.GetString("storage_input_error_location_not_in_shelf_zone_error");
