@@ -58,6 +58,7 @@ public class SubiektSferaApplication
 				.CreateEvent("Subiekt sfera mutex - acquired")
 				.LogInfo();
 
+			_subiektApp = null;
 			_subiektApp = (InsERT.Subiekt)_gt.Uruchom(0, 22);
 
 			if (_subiektApp == null)
