@@ -451,7 +451,7 @@ update dbo.dok__Dokument
 set dok_Uwagi =
     case
         when nullif(trim(dok_Uwagi), '') is null then substring(@commentTrimmed, 0 , @maxCommentTextLength)
-        else rtrim(substring(dok_Uwagi + ' ' + @commentTrimmed, 0, @maxCommentTextLength))
+        else rtrim(substring(dok_Uwagi + ' ' + isnull(@commentTrimmed, ''), 0, @maxCommentTextLength))
     end
 where dok_Id = @documentId
 ", new
