@@ -27,15 +27,16 @@ public class ProductDbService : IProductDbService
                                 ,LOWER(isnull(product.tw_JednMiary, '')) tw_JednMiary
                                 ,category.grt_Id
                                 ,category.grt_Nazwa
-                          from dbo.tw__Towar product
+                          from (select * from dbo.tw__Towar product
+                                /**where**/
+                                order by product.tw_Id
+                                offset @skip rows
+                                fetch next @take rows only) product
                           left join dbo.tw_KodKreskowy barcode on product.tw_Id = barcode.kk_IdTowar
                           left join dbo.kh__Kontrahent producer on product.tw_IdProducenta = producer.kh_Id
                           left join [dbo].[adr__Ewid] address on product.tw_IdProducenta = address.adr_IdObiektu and address.adr_TypAdresu = @addressType
                           left join dbo.sl_GrupaTw category on product.tw_IdGrupa = category.grt_Id
-                          /**where**/
                           order by product.tw_Id 
-                          offset @skip rows
-                          fetch next @take rows only
                     """;
 
         SqlBuilder builder = new();
