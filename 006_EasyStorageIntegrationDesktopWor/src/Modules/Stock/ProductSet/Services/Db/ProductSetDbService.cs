@@ -89,7 +89,7 @@ public class ProductSetDbService
 
         if (!string.IsNullOrEmpty(productSetAsProductOwnField))
         {
-            prodSetSqlTemplate.Where($"productSetCTE.{SqlHelper.QuoteName(productSetAsProductOwnField)} != @wmsProductSetAsProductOwnFieldValue", 
+            prodSetSqlTemplate.Where($"(productSetCTE.{SqlHelper.QuoteName(productSetAsProductOwnField)} IS NULL OR productSetCTE.{SqlHelper.QuoteName(productSetAsProductOwnField)} != @wmsProductSetAsProductOwnFieldValue)", 
                 new { wmsProductSetAsProductOwnFieldValue });
         }
 
