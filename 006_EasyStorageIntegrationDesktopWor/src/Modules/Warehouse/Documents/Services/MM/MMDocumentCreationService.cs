@@ -88,9 +88,11 @@ public class MMDocumentCreationService
                         subiektDocument.MagazynOdbiorczyId = subiektWarehouseDestination.mag_Id;
                         subiektDocument.KategoriaId = _subiektDocumentCategoryService.GetSubiektDocumentCategory(documentData.ConnectionString, documentData.DocumentCategoryName).kat_Id;
                         
+                        var addedPositions = new List<(CreateMmDocumentPositionResult Result, SuPozycja Position)>();
                         foreach (var documentPosition in documentData.Positions)
                         {
                             int quantityMoved = 0;
+                            SuPozycja? addedPosition = null;
                             // Search in Subiekt warehouse all available stock for given product
                             if (productStocksInSourceWarehouseDict.TryGetValue(documentPosition.ProductId, out var productStock))
                             {
@@ -100,16 +102,19 @@ public class MMDocumentCreationService
                                 {
                                     var position = (SuPozycja)subiektDocument.Pozycje.Dodaj(documentPosition.ProductId);
                                     position.IloscJm = quantityMoved;
+                                    addedPosition = position;
                                 }
                             }
 
-                            createDocumentResult.CreateDocumentPositionsResult.Add(new CreateMmDocumentPositionResult()
+                            var positionResult = new CreateMmDocumentPositionResult()
                             {
                                 ProductQuantityToMove = documentPosition.Quantity,
                                 ProductQuantityMoved = quantityMoved,
                                 ProductReference = documentPosition.ProductId.ToString(),
                                 SourceWarehouseReference = documentData.SourceWarehouseSymbol
-                            });
+                            };
+                            createDocumentResult.CreateDocumentPositionsResult.Add(positionResult);
+                            if (addedPosition != null) addedPositions.Add((positionResult, addedPosition));
                         }
 
                         subiektDocument.Uwagi = documentData.Comment;
@@ -128,6 +133,10 @@ public class MMDocumentCreationService
                             {
                                 missingPositions.PomijanieRezerwacji = true; 
                                 missingPositions.ZmniejszIlosciNaPozycjach();
+                                foreach (var (positionResult, position) in addedPositions)
+                                {
+                                    positionResult.ProductQuantityMoved = Convert.ToInt32(position.IloscJm);
+                                }
                                 subiektDocument.Zapisz();   
                             }
                             else

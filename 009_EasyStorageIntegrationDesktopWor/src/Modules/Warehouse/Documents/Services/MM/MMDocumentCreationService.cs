@@ -81,11 +81,13 @@ public class MMDocumentCreationService(
                 document.KategoriaId = navireoDocumentCategoryService
                     .GetNavireoDocumentCategory(documentData.ConnectionString, documentData.DocumentCategoryName).kat_Id;
 
+                var addedPositions = new List<(CreateMmDocumentPositionResult Result, SuPozycja Position)>();
                 foreach (var position in documentData.Positions)
                 {
                     // This stays 0 when the product has no stock row in the source warehouse, so
                     // it is still reported, with nothing moved.
                     var productQuantity = 0;
+                    SuPozycja? addedPosition = null;
                     if (productStocksInSourceWarehouseDict.TryGetValue(
                             position.ProductId, out var positionDto))
                     {
@@ -98,18 +100,21 @@ public class MMDocumentCreationService(
                             // IloscJm can be set.
                             var newPosition = scope.Track((SuPozycja)documentPositions.Dodaj(position.ProductId));
                             newPosition.IloscJm = productQuantity;
+                            addedPosition = newPosition;
                         }
                     }
 
                     // Exactly one row is added per input position, in input order, whether or not
                     // a document line was created.
-                    createDocumentResult.CreateDocumentPositionsResult.Add(new CreateMmDocumentPositionResult
+                    var positionResult = new CreateMmDocumentPositionResult
                     {
                         ProductQuantityToMove = position.Quantity,
                         ProductQuantityMoved = productQuantity,
                         ProductReference = position.ProductId.ToString(),
                         SourceWarehouseReference = documentData.SourceWarehouseSymbol
-                    });
+                    };
+                    createDocumentResult.CreateDocumentPositionsResult.Add(positionResult);
+                    if (addedPosition != null) addedPositions.Add((positionResult, addedPosition));
                 }
 
                 document.Uwagi = documentData.Comment;
@@ -134,6 +139,10 @@ public class MMDocumentCreationService(
                         // The per-position results keep the quantities set before trimming.
                         braki.PomijanieRezerwacji = true;
                         braki.ZmniejszIlosciNaPozycjach();
+                        foreach (var (movedResult, movedPosition) in addedPositions)
+                        {
+                            movedResult.ProductQuantityMoved = Convert.ToInt32(movedPosition.IloscJm);
+                        }
                         document.Zapisz();
                     }
                     else
