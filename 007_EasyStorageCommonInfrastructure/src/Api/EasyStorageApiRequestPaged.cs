@@ -19,5 +19,5 @@ public class EasyStorageApiRequestPaged<TResponse, TBaseRequestException> :
     
     [DefaultValue(100)]
     [Range(1, 1000)]
-    public int RowsPerPage { get; set; } = 1000;
+    public int RowsPerPage { get; set; } = 100;
 }
