@@ -6,7 +6,7 @@ namespace EasyStorage.Common.Infrastructure.Api.WebJob;
 
 public class WebJobResponse<T> where T : class
 {
-    public Guid Id { get; }
+    public Guid Id { get; set; }
     public JobState JobState { get; set; }
     public T Result { get; set; }
 }
