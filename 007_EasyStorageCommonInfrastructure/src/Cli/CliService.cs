@@ -229,8 +229,8 @@ public class CliService : IDisposable
 
     private void ThrowIfInvalidExitCode(int exitCode)
     {
-        // Negative exit codes never throw; only codes above zero do, and only when opted in.
-        if (_throwOnNonZeroExitCode && exitCode > 0)
+        // Any non-zero exit code throws, but only when opted in.
+        if (_throwOnNonZeroExitCode && exitCode != 0)
         {
             throw new CliServiceException(_userFriendlyCommandName, exitCode, _cli.TargetFilePath, _cli.Arguments);
         }
@@ -288,11 +288,11 @@ public class CliService : IDisposable
             }
 
             // The reverse test of the one in HandleRunInBackgroundPidFile: the process name must
-            // contain the command, ignoring case. With command "tool" and process name "Tool" it
-            // kills; with command "bin/tool" the name "tool" does not contain it, so the kill is
-            // skipped.
+            // contain the command's file name without directory or extension, ignoring case. With
+            // command "tool" and process name "Tool" it kills; with command "bin/tool.exe" the
+            // name "tool" still matches.
             if (!string.IsNullOrWhiteSpace(command) &&
-                process.ProcessName.IndexOf(command, StringComparison.OrdinalIgnoreCase) < 0)
+                process.ProcessName.IndexOf(Path.GetFileNameWithoutExtension(command), StringComparison.OrdinalIgnoreCase) < 0)
             {
                 outputAction?.Invoke(
                     $"{userFriendlyCommandName} skip kill for pid {pid} process '{process.ProcessName}'");
