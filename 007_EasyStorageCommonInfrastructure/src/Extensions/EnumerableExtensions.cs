@@ -80,7 +80,7 @@ namespace EasyStorage.Common.Infrastructure.Extensions
 			IEnumerable<T> second = collection1 as T[] ?? collection1.ToArray();
 			return !first.Any() && !second.Any()
 				? true
-				: first.Concat(second).GroupBy(x => x).Select(x => new { x.Key, Count = x.Count() }).Any(x => x.Count > 1);
+				: first.Distinct().Concat(second.Distinct()).GroupBy(x => x).Select(x => new { x.Key, Count = x.Count() }).Any(x => x.Count > 1);
 		}
 		
 		public static IEnumerable<T> SelectRecursively<T>(this T source, Func<T, IEnumerable<T>?> selector)
