@@ -21,7 +21,7 @@ namespace EasyStorage.Common.Infrastructure.Extensions
             }
 
             var directory = System.IO.Directory.CreateDirectory(destinationDirectoryName);
-            string destinationDirectoryFullPath = directory.FullName;
+            string destinationDirectoryFullPath = directory.FullName.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
 
             foreach (var file in archive.Entries)
             {
