@@ -20,6 +20,7 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
             (Method.Post, HttpMethod.Post),
             (Method.Put, HttpMethod.Put),
             (Method.Delete, HttpMethod.Delete),
+            (Method.Patch, HttpMethod.Patch),
         };
         /// <summary>
         /// Authorization stays on unless SetAuthorizeRequest(false) is called. Retry starts off,
