@@ -9,6 +9,7 @@ using RestSharp;
 using RestSharp.Interceptors;
 using RestSharp.Serializers.Json;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 
 namespace EasyStorage.Common.Infrastructure.HttpClient
@@ -96,7 +97,11 @@ namespace EasyStorage.Common.Infrastructure.HttpClient
         {
             lock (Lock)
             {
-                var key = HttpClientServiceFactoryCacheKey + ":" + apiBaseUrl;
+                var key = HttpClientServiceFactoryCacheKey + ":" + apiBaseUrl
+                    + ":" + clientOptions?.RequestTimeoutSeconds
+                    + ":" + RuntimeHelpers.GetHashCode(clientOptions?.Interceptors)
+                    + ":" + RuntimeHelpers.GetHashCode(clientOptions?.CookieContainer)
+                    + ":" + RuntimeHelpers.GetHashCode(configureJsonOptions);
                 var cachedClient = _easyStorageMemoryCache.TryGetValue<RestSharp.RestClient>(key);
                 if (cachedClient.Value != null)
                 {
