@@ -12,10 +12,10 @@ namespace EasyStorage.Common.Infrastructure.HttpClient;
 
 public class OnAfterRequestInterceptor(Func<HttpResponseMessage, ValueTask> func) : Interceptor
 {
-    public override ValueTask AfterHttpRequest(HttpResponseMessage response, CancellationToken cancellationToken)
+    public override async ValueTask AfterHttpRequest(HttpResponseMessage response, CancellationToken cancellationToken)
     {
-        func(response);
+        await func(response);
         // The callback runs first, so it sees the response before later processing.
-        return base.AfterHttpRequest(response, cancellationToken);
+        await base.AfterHttpRequest(response, cancellationToken);
     }
 }
