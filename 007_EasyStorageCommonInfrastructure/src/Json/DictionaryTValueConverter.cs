@@ -56,11 +56,11 @@ namespace EasyStorage.Common.Infrastructure.Json
 
             public override Dictionary<string, TValue> Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
             {
-                // Any token other than an object start yields an empty dictionary after one
-                // further Read.
+                // Any token other than an object start yields an empty dictionary after the
+                // value is skipped.
                 if (reader.TokenType != JsonTokenType.StartObject)
                 {
-                    reader.Read();
+                    reader.Skip();
 
                     return new Dictionary<string, TValue>();
                 }
