@@ -49,7 +49,7 @@ namespace EasyStorage.Common.Infrastructure.Json
 
                 if (reader.TokenType != JsonTokenType.StartObject)
                 {
-                    reader.Read();
+                    reader.Skip();
                     return result;
                 }
 
@@ -76,6 +76,10 @@ namespace EasyStorage.Common.Infrastructure.Json
                             var value = JsonSerializer.Deserialize(ref reader, property.PropertyType, options);
                             // SetValue throws for a property that has no setter.
                             property.SetValue(result, value);
+                        }
+                        else
+                        {
+                            reader.Skip();
                         }
                     }
                 };
