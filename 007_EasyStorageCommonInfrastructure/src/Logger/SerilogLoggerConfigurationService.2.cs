@@ -89,6 +89,9 @@ public class SerilogLoggerConfigurationService
     private Dictionary<string, Dictionary<string, LogEventLevel>>? _pendingOverrides;
     private Dictionary<string, string>? _pendingHostnameMapping;
 
+    // Overrides most recently applied; consulted by ChangeLogLevel so switches keep admitting override levels.
+    private Dictionary<string, Dictionary<string, LogEventLevel>>? _currentOverrides;
+
     /// <summary>
     /// Returns true when <paramref name="context"/> is blank, i.e. the caller refers to all contexts.
     /// </summary>
@@ -176,6 +179,7 @@ public class SerilogLoggerConfigurationService
         }
 
         RecomputeAllSinkSwitches(logLevelOverrides);
+        _currentOverrides = logLevelOverrides;
 
         _definedLogContexts = GetDefinedLogContexts();
     }
@@ -403,7 +407,7 @@ public class SerilogLoggerConfigurationService
         logger.WriteTo.Logger(sink =>
         {
             ConfigureSinkWithEnrichers(sink, levelSwitch.LogLevelSwitch, _fileSink.Filter, enrichers);
-            WriteToSinkWithWrapper(sink.WriteTo, sc => sc.File(logFile, outputTemplate: DefaultOutputTemplate, fileSizeLimitBytes: 1024 * 1024 * 1024, retainedFileCountLimit: 31));
+            WriteToSinkWithWrapper(sink.WriteTo, sc => sc.File(logFile, outputTemplate: DefaultOutputTemplate, fileSizeLimitBytes: 1024 * 1024 * 1024, rollOnFileSizeLimit: true, retainedFileCountLimit: 31));
         });
     }
 
@@ -622,7 +626,13 @@ public class SerilogLoggerConfigurationService
             var effectiveLevel = logLevel ?? lls.Value.LogLevel;
             if (effectiveLevel != null)
             {
-                lls.Value.LogLevelSwitch.MinimumLevel = ConvertToSerilogLogLevel(effectiveLevel.Value);
+                var computed = ConvertToSerilogLogLevel(effectiveLevel.Value);
+                var lowestOverride = FindLowestApplicableOverrideLevel(ExtractContextKey(lls.Key), _currentOverrides);
+                if (lowestOverride.HasValue && lowestOverride.Value < computed)
+                {
+                    computed = lowestOverride.Value;
+                }
+                lls.Value.LogLevelSwitch.MinimumLevel = computed;
             }
         }
     }
@@ -631,10 +641,12 @@ public class SerilogLoggerConfigurationService
     {
         if (string.IsNullOrWhiteSpace(context))
         {
-            return string.IsNullOrWhiteSpace(key);
+            return string.IsNullOrWhiteSpace(ExtractContextKey(key));
         }
 
-        return !string.IsNullOrWhiteSpace(key) && key.StartsWith(context);
+        var contextKey = ExtractContextKey(key);
+        return !string.IsNullOrWhiteSpace(contextKey)
+               && (contextKey == context || contextKey.StartsWith(context + ".", StringComparison.Ordinal));
     }
 
     /// <summary>
@@ -708,6 +720,7 @@ public class SerilogLoggerConfigurationService
         {
             // Empty-key (blank) entry is the catch-all — matches every event regardless of context.
             // Non-empty entries match SourceContext exactly or as a "." delimited prefix.
+            // The blank entry skips a source that a named entry covers.
             foreach (var rule in _globalRules)
             {
                 var prefix = rule.Key;
@@ -715,7 +728,7 @@ public class SerilogLoggerConfigurationService
 
                 if (string.IsNullOrEmpty(prefix))
                 {
-                    if (logEvent.Level >= requiredLevel)
+                    if (logEvent.Level >= requiredLevel && !IsCoveredByNamedRule(sourceContext))
                     {
                         return true;
                     }
@@ -732,6 +745,12 @@ public class SerilogLoggerConfigurationService
                 }
             }
             return false;
+        }
+
+        private bool IsCoveredByNamedRule(string? sourceContext)
+        {
+            return sourceContext != null && _globalRules.Keys.Any(c => !string.IsNullOrEmpty(c)
+                && (sourceContext == c || sourceContext.StartsWith(c + ".", StringComparison.Ordinal)));
         }
 
         private static string? GetSourceContext(LogEvent logEvent)
