@@ -84,6 +84,9 @@ public class SerilogLoggerConfigurationService
     /// </summary>
     private Dictionary<string, string>? _pendingHostnameMapping;
 
+    // Overrides most recently applied; ChangeLogLevel keeps switches low enough to admit them.
+    private Dictionary<string, Dictionary<string, LogEventLevel>>? _currentOverrides;
+
     // Property name used to scope log override rules by tenant.
     // Stamped by EasyStoragePortalService for multi-tenant areas, read by the file sink's nested
     // dynamic filter to select which set of per-tenant overrides applies to the current event.
@@ -210,6 +213,7 @@ public class SerilogLoggerConfigurationService
         }
 
         RecomputeAllSinkSwitches(logLevelOverrides);
+        _currentOverrides = logLevelOverrides;
         // Rebuilds the named-context set from the current options value.
         _definedLogContexts = GetDefinedLogContexts();
     }
@@ -494,7 +498,7 @@ public class SerilogLoggerConfigurationService
         {
             ConfigureSinkWithEnrichers(sink, levelSwitch.LogLevelSwitch, _fileSink.Filter, enrichers);
             WriteToSinkWithWrapper(sink.WriteTo, wt =>
-                wt.File(logFile, outputTemplate: DefaultOutputTemplate));
+                wt.File(logFile, outputTemplate: DefaultOutputTemplate, rollOnFileSizeLimit: true));
         });
     }
 
@@ -800,7 +804,13 @@ public class SerilogLoggerConfigurationService
                 var level = logLevel ?? kvp.Value.LogLevel;
                 if (level != null)
                 {
-                    kvp.Value.LogLevelSwitch.MinimumLevel = ConvertToSerilogLogLevel(level.Value);
+                    var newMinimum = ConvertToSerilogLogLevel(level.Value);
+                    var lowestOverride = FindLowestApplicableOverrideLevel(ExtractContextKey(kvp.Key), _currentOverrides);
+                    if (lowestOverride.HasValue && lowestOverride.Value < newMinimum)
+                    {
+                        newMinimum = lowestOverride.Value;
+                    }
+                    kvp.Value.LogLevelSwitch.MinimumLevel = newMinimum;
                 }
             }
 
@@ -813,15 +823,16 @@ public class SerilogLoggerConfigurationService
     }
 
     /// <summary>
-    /// A blank context selects only blank keys; otherwise any non-blank key that starts with the
-    /// context text is selected.
+    /// A blank context selects only blank keys; otherwise a non-blank key equal to the context, or
+    /// starting with the context followed by a dot, is selected.
     /// </summary>
     private static bool IsMatchingContext(string key, string? context)
     {
         if (string.IsNullOrWhiteSpace(context))
             return string.IsNullOrWhiteSpace(key);
 
-        return !string.IsNullOrWhiteSpace(key) && key.StartsWith(context);
+        return !string.IsNullOrWhiteSpace(key)
+               && (key == context || key.StartsWith(context + ".", StringComparison.Ordinal));
     }
 
     /// <summary>
@@ -953,12 +964,12 @@ public class SerilogLoggerConfigurationService
         private bool MatchesGlobalRules(LogEvent logEvent, string? sourceContext)
         {
             // Any single matching rule admits the event. The empty context matches any event at or
-            // above its level, even one with no source context.
+            // above its level whose source no named rule covers, even one with no source context.
             foreach (var (context, level) in _globalRules)
             {
                 if (string.IsNullOrEmpty(context))
                 {
-                    if (logEvent.Level < level) continue;
+                    if (logEvent.Level < level || IsCoveredByNamedRule(sourceContext)) continue;
                     return true;
                 }
 
@@ -974,6 +985,12 @@ public class SerilogLoggerConfigurationService
             }
 
             return false;
+        }
+
+        private bool IsCoveredByNamedRule(string? sourceContext)
+        {
+            return sourceContext != null && _globalRules.Keys.Any(c => !string.IsNullOrEmpty(c)
+                && (sourceContext == c || sourceContext.StartsWith(c + ".", StringComparison.Ordinal)));
         }
 
         private static string? GetSourceContext(LogEvent logEvent)
