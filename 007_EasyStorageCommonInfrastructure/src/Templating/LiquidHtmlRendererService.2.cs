@@ -32,6 +32,7 @@ public class LiquidHtmlRendererService
 
     private string InjectStyles(string result)
     {
+        result ??= string.Empty;
         var styleTag = $"<link rel=\"stylesheet\" href=\"{_appUrl}/Printing/Styles/bootstrap.min.css\" />";
 
         var headCloseIndex = result.IndexOf("</head>", StringComparison.OrdinalIgnoreCase);

@@ -40,6 +40,7 @@ public class LiquidHtmlRendererService
     /// </summary>
     private string InjectStyles(string result)
     {
+        result ??= string.Empty;
         var link = $"<link rel=\"stylesheet\" href=\"{_appUrl}/Printing/Styles/bootstrap.min.css\" />";
 
         int headIndex = result.IndexOf("</head>", StringComparison.OrdinalIgnoreCase);
