@@ -76,8 +76,12 @@ public class WindowsServiceManagerService
         var result = await new CliService("sc", "sc", [
             "create",
             _serviceName,
-            "binpath=" + binPath,
-            "start=auto"
+            "binpath=",
+            binPath,
+            "start=",
+            "auto",
+            "displayname=",
+            name
         ]).Run();
 
         string r = result.StandardOutput;
@@ -97,8 +101,10 @@ public class WindowsServiceManagerService
         r += (await new CliService("sc", "sc", [
             "failure",
             _serviceName,
-            "reset=120",
-            "actions=restart/10000"
+            "reset=",
+            "120",
+            "actions=",
+            "restart/10000"
         ]).Run()).StandardOutput;
 
         return r;
