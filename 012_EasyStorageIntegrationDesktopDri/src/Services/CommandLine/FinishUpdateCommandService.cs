@@ -45,6 +45,7 @@ public class FinishUpdateCommandService
         // The suffix is appended to the directory string with no separator, so "C:\Driver" gives
         // "C:\DriverUpdateBackup", a sibling directory.
         var driverUpdateBackupDirectoryPath = installedDriverDirectoryPath + "UpdateBackup";
+        var backupCreated = false;
 
         try
         {
@@ -76,6 +77,7 @@ public class FinishUpdateCommandService
                     // The installed directory is moved aside whole, so the copy below lands in a
                     // directory that no longer exists and is created fresh.
                     Directory.Move(installedDriverDirectoryPath, driverUpdateBackupDirectoryPath);
+                    backupCreated = true;
                 }
 
                 _loggerService.CreateEvent($"Finish update - move directory {downloadDriverDirectoryPath} to {installedDriverDirectoryPath}").LogInfo();
@@ -98,6 +100,10 @@ public class FinishUpdateCommandService
                     _loggerService.CreateEvent($"Finish update - driver update error move back directory {driverUpdateBackupDirectoryPath} to {installedDriverDirectoryPath}").LogInfo();
                     // Rollback assumes the backup exists. If the failure came before the move,
                     // this throws and the inner catch logs it.
+                    if (backupCreated && Directory.Exists(installedDriverDirectoryPath))
+                    {
+                        Directory.Delete(installedDriverDirectoryPath, recursive: true);
+                    }
                     Directory.Move(driverUpdateBackupDirectoryPath, installedDriverDirectoryPath);
                 }
             }
