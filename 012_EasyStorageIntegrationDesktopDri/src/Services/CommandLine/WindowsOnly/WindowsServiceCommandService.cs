@@ -41,7 +41,7 @@ public class WindowsServiceCommandService
             // The registered command line re-runs this executable with the start command and the
             // windows-service flag.
             Console.Write(await _windowsServiceManagerService.Install(_instanceNameService.GetFullWindowsServiceName(), "EasyStorage.Integration.Desktop.Driver Instance",
-                Process.GetCurrentProcess().MainModule?.FileName + " start --running-as-windows-service"));
+                "\"" + Process.GetCurrentProcess().MainModule?.FileName + "\" start --running-as-windows-service"));
         }
         catch (WindowsServiceManagerService.EasyStorageRunAsAdminException)
         {
