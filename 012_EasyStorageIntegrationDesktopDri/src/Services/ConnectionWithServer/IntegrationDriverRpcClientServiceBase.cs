@@ -85,6 +85,7 @@ public abstract class IntegrationDriverRpcClientServiceBase<T> where T : class
             catch (Exception ex)
             {
                 _loggerService.CreateEvent($"Error while establishing connection to url: {url}").AddException(ex).LogError();
+                _webSocket?.Dispose();
                 await Task.Delay(FailureDelay);
             }
         }
