@@ -58,7 +58,9 @@ public class IntegrationDriverClientService : IIntegrationDriverClientContract
     public async Task<string> ProcessMessage(WorkerRequestMessage request)
     {
         var integration = _globalState.IntegrationsConfiguration
-            .IntegrationSettingsModels.First(i => i.Id == request.IntegrationId);
+            .IntegrationSettingsModels.FirstOrDefault(i => i.Id == request.IntegrationId);
+        if (integration == null)
+            return FormatErrorMessage(new Exception($"Integration {request.IntegrationId} not found"));
         var operationCorrelationId = $"{Guid.NewGuid()} {integration.Type}";
         _loggerConfigurationService.ChangeLogLevel(request.LogLevel, null);
 
