@@ -68,10 +68,12 @@ namespace EasyStorage.Integration.Desktop.Worker.PcMarket.Modules.Purchase.Purch
                     LEFT JOIN dbo.Kontrahent k ON k.KontrId = dk.KontrId
                     LEFT JOIN dbo.Kraj kkr ON k.KontrKrajId = kkr.KrajId
                     LEFT JOIN dbo.TekstDok tdo ON d.DokId = tdo.DokId AND tdo.Znaczenie = 17 -- Opis 
-                    LEFT JOIN dbo.Rozlicza r ON r.RozliczanyDokId = d.DokId
+                    LEFT JOIN dbo.Rozlicza r ON r.RozliczanyDokId = d.DokId AND r.DokId = (SELECT MIN(r2.DokId) FROM dbo.Rozlicza r2 WHERE r2.RozliczanyDokId = d.DokId)
                     LEFT JOIN dbo.Dok invoice ON r.DokId = invoice.DokId
                     INNER JOIN dbo.PozDok pd ON d.DokId = pd.DokId
-                    INNER JOIN dbo.Towar t ON pd.TowId = t.TowId AND t.TypTowaru = 0 and t.Aktywny = 1 --TODO change hardcoded value to some enum";
+                    INNER JOIN dbo.Towar t ON pd.TowId = t.TowId AND t.TypTowaru = 0 and t.Aktywny = 1 --TODO change hardcoded value to some enum
+                    LEFT JOIN dbo.Asort a ON a.AsId = t.AsId
+                    WHERE (a.Nazwa is null or a.Nazwa not in @importProductsGroupsToIgnore)";
 
             var mainQueryTemplate = new SqlBuilder().AddTemplate(query);
 
