@@ -81,9 +81,11 @@ public class SaleDbService
                     LEFT JOIN dbo.TekstDok tdo ON d.DokId = tdo.DokId AND tdo.Znaczenie = 17 -- Opis TODO change hardcoded value to some enum
                     INNER JOIN dbo.PozDok pd ON d.DokId = pd.DokId
                     INNER JOIN dbo.Towar t ON pd.TowId = t.TowId AND t.TypTowaru = 0 AND t.Aktywny = 1 --TODO change hardcoded value to some enum
+                    LEFT JOIN dbo.Asort a ON a.AsId = t.AsId
                     /**where**/";
 
         var mainBuilder = new SqlBuilder();
+        mainBuilder.Where("(a.Nazwa is null or a.Nazwa not in @importProductsGroupsToIgnore)");
         var mainPart = mainBuilder.AddTemplate(mainTemplate);
 
         var sql = $"{ctePart.RawSql}{Environment.NewLine}{mainPart.RawSql}";
