@@ -384,7 +384,17 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         replenishment.InitModel();
         replenishment.SourceStorage = await core.ScanStorage("A-05");
         replenishment.Product = await core.ScanProduct("SKU-2");
-        replenishment.DestinationStorage = await core.ScanStorage("S-02");
+        // The destination input takes shelf locations only, as the replenishment fragment sets it.
+        var notShelf = core.Resolve<StorageInputControlViewModel>();
+        notShelf.AllowLocationsOnlyWhenInShelfZone = true;
+        notShelf.StorageCode = "A-04";
+        Assert.False(await notShelf.GetAndValidateStorage());
+        Assert.Equal("storage_input_error_location_not_in_shelf_zone_error", notShelf.StorageValidationErrorCode);
+        var destination = core.Resolve<StorageInputControlViewModel>();
+        destination.AllowLocationsOnlyWhenInShelfZone = true;
+        destination.StorageCode = "S-02";
+        Assert.True(await destination.GetAndValidateStorage());
+        replenishment.DestinationStorage = destination.Storage;
 
         await ((IMvxAsyncCommand)replenishment.Replenish).ExecuteAsync();
 

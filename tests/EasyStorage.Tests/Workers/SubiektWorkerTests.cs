@@ -233,6 +233,21 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
     }
 
     [Fact]
+    public async Task GetStockItemsForExport_pages_by_product_when_a_product_has_several_barcodes()
+    {
+        using var database = new SqlServerStandIn("subiekt", Rows + "INSERT INTO tw_KodKreskowy VALUES (100, '5900000000012');");
+
+        var pages = new List<string>();
+        foreach (var pageNumber in new[] { 0, 1 })
+        {
+            var page = await Data("GetStockItemsForExport", new { database.ConnectionString, ExportProducts = true, PageNumber = pageNumber, PageSize = 1 });
+            pages.Add(string.Join(" ", page.Select(i => $"{i["Entity"]!["Reference"]}:{i["Entity"]!["_additionalBarcodes"]!.Count()}")));
+        }
+
+        Assert.Equal(["100:2", "101:0"], pages);
+    }
+
+    [Fact]
     public async Task CreateMMDocument_moves_what_the_source_warehouse_holds_through_Sfera_and_creates_the_category()
     {
         using var database = new SqlServerStandIn("subiekt", Rows);

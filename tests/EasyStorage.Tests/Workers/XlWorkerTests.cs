@@ -172,6 +172,26 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
     }
 
     [Fact]
+    public async Task GetStockItemsForExport_answers_two_sets_that_contain_each_other()
+    {
+        using var database = new SqlServerStandIn("xl", Rows + """
+            INSERT INTO TwrKarty VALUES (105, 2, 'ZESTAW-A', 'Zestaw A', '', 'szt', 0, 'Kg', 0, 0, 0), (106, 2, 'ZESTAW-B', 'Zestaw B', '', 'szt', 0, 'Kg', 0, 0, 0);
+            INSERT INTO RecNag VALUES (3, 105, 1), (4, 106, 1);
+            INSERT INTO RecElem VALUES (3, 106, 1), (4, 105, 1);
+            """);
+
+        var items = await Data("GetStockItemsForExport", database, new
+        {
+            ExportProducts = true, ExportProductsSets = true, PageSize = 10,
+            LastProductImportWithUpdateDateTime = new DateTime(2026, 1, 1), LastProductSetImportWithUpdateDateTime = new DateTime(2026, 1, 1)
+        });
+
+        Assert.Equal(["100", "101", "103", "102", "105", "106"], items.Select(i => i["Reference"]!["Reference"]!.ToString()));
+        Assert.Equal(["106 Track_Recursion_Loop", "105 Track_Recursion_Loop"], items.Skip(4).Select(i => i["Entity"]!["_productSetComponents"]![0]!["_productSetComponent"]!)
+            .Select(c => $"{c["Reference"]!["Reference"]} {c["Exception"]!["Message"]}"));
+    }
+
+    [Fact]
     public async Task GetSalesForExport_answers_each_document_kind_that_its_settings_switch_on()
     {
         using var database = new SqlServerStandIn("xl", Rows);
