@@ -13,7 +13,7 @@ namespace Android.Views
 
     public enum FocusSearchDirection { Backward = 1, Forward = 2, Left = 17, Up = 33, Right = 66, Down = 130 }
 
-    public enum Keycode { Unknown = 0, Back = 4, Enter = 66, Tab = 61, Del = 67, DpadDown = 20, DpadUp = 19, Escape = 111, NumpadEnter = 160 }
+    public enum Keycode { Unknown = 0, Back = 4, Enter = 66, Tab = 61, Del = 67, DpadDown = 20, DpadUp = 19, Escape = 111, NumpadEnter = 160, NavigateNext = 261 }
 
     public enum KeyEventActions { Down = 0, Up = 1, Multiple = 2 }
 

@@ -35,8 +35,8 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Scanner
             if (e.Action == KeyEventActions.Down)
             {
                 if (e.KeyCode == Keycode.Enter ||
-                    e.KeyCode == (Keycode)160 ||
-                    e.KeyCode == (Keycode)261)
+                    e.KeyCode == Keycode.NumpadEnter ||
+                    e.KeyCode == Keycode.NavigateNext)
                 {
                     var scannedPlate = _keysBeforeEnter;
                     _keysBeforeEnter = string.Empty;
