@@ -97,7 +97,7 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
     private static string UnreachableDatabase() =>
         $"Server=127.0.0.1,{DriverProcesses.FreePort()};Database=xl;User Id=sa;Password=none;Connect Timeout=1";
 
-    private static JObject XlSettings(object job, string? connectionString = null)
+    private static JObject XlSettings(object commandSettings, string? connectionString = null)
     {
         var settings = JObject.FromObject(new
         {
@@ -114,12 +114,12 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
             WmsProductSetAsProductAttributeValue = "Tak",
             MaxResults = 20
         });
-        settings.Merge(JObject.FromObject(job));
+        settings.Merge(JObject.FromObject(commandSettings));
         return settings;
     }
 
-    private Task<JToken> Data(string command, SqlServerStandIn database, object job) =>
-        driver.Processes.Data(command, XlSettings(job, database.ConnectionString));
+    private Task<JToken> Data(string command, SqlServerStandIn database, object commandSettings) =>
+        driver.Processes.Data(command, XlSettings(commandSettings, database.ConnectionString));
 
     private static async Task<Dictionary<int, string>> Attributes(SqlServerStandIn database, int type, int id) =>
         (await database.Query<(int AtkId, string Value)>(
@@ -285,12 +285,12 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
     [InlineData("ProcessVerifiedSale", "{\"DocumentId\":20,\"DocumentReferenceType\":\"Zs\",\"WarehouseSymbol\":\"MAG\",\"SaleProducts\":[{\"XLProductId\":100,\"Quantity\":2,\"Code\":\"WODA\"}]}")]
     [InlineData("CreateMMDocument", "{\"SourceWarehouseSymbol\":\"MAG\",\"DestinationWarehouseSymbol\":\"MAG2\",\"DocumentCategoryAttributeName\":\"Kategoria\",\"DocumentSerie\":\"A\",\"Positions\":[{\"XlProductId\":100,\"Quantity\":2,\"Code\":\"WODA\"}]}")]
     [InlineData("CreateRwPwDocument", "{\"DocumentType\":\"Expense\",\"DocumentCategoryAttributeName\":\"Kategoria\",\"DocumentSerie\":\"A\",\"WarehousesSymbols\":[\"MAG\"],\"Positions\":[{\"XLProductId\":101,\"Quantity\":1,\"Code\":\"SOK\"}]}")]
-    public async Task A_command_that_goes_on_to_the_XL_API_reads_the_database_then_stops_at_the_refused_login(string command, string job)
+    public async Task A_command_that_goes_on_to_the_XL_API_reads_the_database_then_stops_at_the_refused_login(string command, string commandSettings)
     {
         using var database = new SqlServerStandIn("xl", Rows);
         var outputBefore = driver.Processes.Output.Length;
 
-        var answer = await driver.Send(command, XlSettings(JObject.Parse(job), database.ConnectionString));
+        var answer = await driver.Send(command, XlSettings(JObject.Parse(commandSettings), database.ConnectionString));
 
         Assert.False(answer["Success"]!.Value<bool>(), answer.ToString());
         Assert.Equal("Worker exit code: 1", answer["Message"]!.ToString());
