@@ -107,9 +107,9 @@ public class FinishUpdateCommandService
                     Directory.Move(driverUpdateBackupDirectoryPath, installedDriverDirectoryPath);
                 }
             }
-            catch (Exception e1)
+            catch (Exception rollbackException)
             {
-                _loggerService.CreateEvent($"Finish update - driver update rollback error").AddException(e1).LogError();
+                _loggerService.CreateEvent($"Finish update - driver update rollback error").AddException(rollbackException).LogError();
             }
         }
         finally

@@ -115,30 +115,30 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Purchase.Services.Ex
                     // one line give a single stock item taken from the first row.
                     var purchaseStockItemImports = d.GroupBy(pr => new Tuple<int, int>(pr.ProductLineDocumentId, pr.ProductLineNo)).Select(pr =>
                     {
-                        var pr1 = pr.First();
+                        var firstRow = pr.First();
 
                         IPurchaseStockItemImport stockItemImport = null;
 
                         // Stock item types other than product and product set still become items,
                         // as unknown stock items, rather than being dropped.
-                        if (pr1.StockItemType == Infrastructure.Enum.StockItemTypeEnum.Product)
+                        if (firstRow.StockItemType == Infrastructure.Enum.StockItemTypeEnum.Product)
                             stockItemImport = new PurchaseProductImport(
-                                pr1.ProductGid,
-                                pr1.ProductBarcode,
-                                pr1.ProductCode,                                
-                                pr1.Quantity);
-                        else if (pr1.StockItemType == Infrastructure.Enum.StockItemTypeEnum.ProductSet)
+                                firstRow.ProductGid,
+                                firstRow.ProductBarcode,
+                                firstRow.ProductCode,                                
+                                firstRow.Quantity);
+                        else if (firstRow.StockItemType == Infrastructure.Enum.StockItemTypeEnum.ProductSet)
                             stockItemImport = new PurchaseProductSetImport(
-                                pr1.ProductGid,
-                                pr1.ProductBarcode,
-                                pr1.ProductCode,                                
-                                pr1.Quantity);
+                                firstRow.ProductGid,
+                                firstRow.ProductBarcode,
+                                firstRow.ProductCode,                                
+                                firstRow.Quantity);
                         else
                             stockItemImport = new PurchaseUnknownStockItemImport(
-                                pr1.ProductGid,
-                                pr1.ProductBarcode,
-                                pr1.ProductCode,                                
-                                pr1.Quantity);
+                                firstRow.ProductGid,
+                                firstRow.ProductBarcode,
+                                firstRow.ProductCode,                                
+                                firstRow.Quantity);
 
                         return stockItemImport;
                     }).ToList();

@@ -366,7 +366,7 @@ public class ControlSingleSaleMainViewModel : ParentBaseViewModel<SaleListRowMod
                 {
                     if (notAllProductsAreControlled)
                     {
-                        using var innerDialog2 = await BaseClassAggregatedService.DialogService.CreateDialogWithTextYesNo(
+                        using var notAllProductsControlledDialog = await BaseClassAggregatedService.DialogService.CreateDialogWithTextYesNo(
                             "ControlSingleSaleFinishContainerNotAllProductsAreControlledDialog",
                             BaseClassAggregatedService.LocalizationService.GetString("control_container_finish_container_not_all_products_are_controlled"),
                             async confirmDialog =>
@@ -379,7 +379,7 @@ public class ControlSingleSaleMainViewModel : ParentBaseViewModel<SaleListRowMod
                                     BaseClassAggregatedService.LocalizationService.GetString("global_operation_canceled"));
                                 return Task.CompletedTask;
                             });
-                        await await innerDialog2.Show();
+                        await await notAllProductsControlledDialog.Show();
                     }
                     else
                     {

@@ -393,7 +393,7 @@ public class ControlSingleSaleProductFormViewModel
                 IHttpClientService client = BaseClassAggregatedService.HttpApiClientFactory
                     .GetMobileApiAuthorizedClient();
 
-                HttpResult<ConfirmProductAmountOnContainerResponse> result2 = await client.Execute(
+                HttpResult<ConfirmProductAmountOnContainerResponse> confirmResponse = await client.Execute(
                     new ConfirmProductAmountOnContainerRequest(
                         ParentViewModel.DataModel.ProductToConfirm.Id,
                         ParentViewModel.Sale.Id,
@@ -406,14 +406,14 @@ public class ControlSingleSaleProductFormViewModel
                     )
                 );
 
-                result = result2.Success && result2.ResponseData.Success;
-                saleWasCancelled = result2.ResponseData?.SaleWasCancelled ?? false;
-                dispatchPackageTotalWeight = result2.ResponseData?.DispatchPackageTotalWeight;
+                result = confirmResponse.Success && confirmResponse.ResponseData.Success;
+                saleWasCancelled = confirmResponse.ResponseData?.SaleWasCancelled ?? false;
+                dispatchPackageTotalWeight = confirmResponse.ResponseData?.DispatchPackageTotalWeight;
 
                 if (!result)
                 {
                     BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(
-                        result2.ErrorCode
+                        confirmResponse.ErrorCode
                     );
 
                     BaseClassAggregatedService.AudioService.PlayDangerAlarmShort();
@@ -444,7 +444,7 @@ public class ControlSingleSaleProductFormViewModel
             IHttpClientService client = BaseClassAggregatedService.HttpApiClientFactory
                 .GetMobileApiAuthorizedClient();
 
-            HttpResult<ConfirmProductAmountResponse> result2 = await client.Execute(
+            HttpResult<ConfirmProductAmountResponse> confirmResponse = await client.Execute(
                 new ConfirmProductAmountRequest(
                     ParentViewModel.Sale.Id,
                     ParentViewModel.DataModel.ProductToConfirm.Id,
@@ -455,14 +455,14 @@ public class ControlSingleSaleProductFormViewModel
                 )
             );
 
-            result = result2.ResponseData?.Success ?? false;
-            saleWasCancelled = result2.ResponseData?.SaleWasCancelled ?? false;
-            dispatchPackageTotalWeight = result2.ResponseData?.DispatchPackageTotalWeight;
+            result = confirmResponse.ResponseData?.Success ?? false;
+            saleWasCancelled = confirmResponse.ResponseData?.SaleWasCancelled ?? false;
+            dispatchPackageTotalWeight = confirmResponse.ResponseData?.DispatchPackageTotalWeight;
 
             if (!result)
             {
                 BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(
-                    result2.ErrorCode
+                    confirmResponse.ErrorCode
                 );
 
                 BaseClassAggregatedService.AudioService.PlayDangerAlarmShort();
