@@ -1,80 +1,83 @@
+/*
+ * Runs a synchronous action only if the optional predicate allows it, no run of this command is
+ * under way, and the minimum interval since the last start has passed; other calls are dropped
+ * silently.
+ */
 using System;
+
 using MvvmCross.Commands;
 
 namespace EasyStorage.Mobile.Core.Infrastructure.Command
 {
-    public class NonParallelCommand<T> : MvxCommandBase, IMvxCommand<T>
+    public class NonParallelCommand : MvxCommandBase, IMvxCommand
     {
         private readonly int _invocationMinInterval;
-        private readonly object _lock = new();
-        
-        private readonly Func<T, bool> _canExecute;
-        private readonly Action<T> _execute;
-
+        private readonly object _lock = new object();
         private bool _inProgress;
+        /// <summary>
+        /// Starts as DateTime.MinValue, so the first call always passes the interval check.
+        /// </summary>
         private DateTime _lastInvocationDate;
 
-        public event EventHandler? OnStart;
+        private readonly Func<bool> _canExecute;
+        private readonly Action _execute;
 
-        public event EventHandler? OnEnd;
-
-        public NonParallelCommand(Action<T> execute, int invocationMinInterval = 0) : this(execute, null)
+        public NonParallelCommand(Action execute, int invocationMinInterval = 0)
+            : this(execute, null)
         {
             _invocationMinInterval = invocationMinInterval;
         }
 
-        public NonParallelCommand(Action<T> execute, Func<T, bool> canExecute, int invocationMinInterval = 0)
+        public NonParallelCommand(Action execute, Func<bool> canExecute, int invocationMinInterval = 0)
         {
             _execute = execute;
             _canExecute = canExecute;
             _invocationMinInterval = invocationMinInterval;
         }
-        
+
         public bool CanExecute(object parameter)
+            => _canExecute == null || _canExecute();
+
+        public void Execute()
         {
-            return _canExecute?.Invoke((T)parameter) ?? true;
+            Execute(null);
         }
 
-        public void Execute(T parameter)
+        public bool CanExecute()
         {
-            if (CanExecute(parameter))
-            {
-                ExecuteInternal(parameter);
-            }
-        }
-
-        public bool CanExecute(T parameter)
-        {
-            return CanExecute((object)parameter);
+            return CanExecute(null);
         }
 
         public void Execute(object parameter)
         {
             if (CanExecute(parameter))
-            {
-                ExecuteInternal(parameter);
-            }
+                ExecuteInternal();
         }
-        
-        private void ExecuteInternal(object parameter)
+
+        private void ExecuteInternal()
         {
+            // Checking and setting the flag under one lock stops two concurrent calls from both
+            // passing; calls made from within the action return here.
             lock (_lock)
             {
                 if (_inProgress)
                     return;
 
-                var now = DateTime.Now;
-                if (_lastInvocationDate.AddMilliseconds(_invocationMinInterval) > now)
+                var newInvocationDate = DateTime.Now;
+
+                // With a 500 ms interval, a call 300 ms after the last start is dropped.
+                if (_lastInvocationDate.AddMilliseconds(_invocationMinInterval) > newInvocationDate)
                     return;
 
                 _inProgress = true;
-                _lastInvocationDate = now;
+                _lastInvocationDate = newInvocationDate;
             }
 
+            // If the action throws, OnEnd is skipped but finally clears the busy flag.
             try
             {
                 OnStart?.Invoke(this, null);
-                _execute((T)parameter);
+                _execute();
                 OnEnd?.Invoke(this, null);
             }
             finally
@@ -85,5 +88,8 @@ namespace EasyStorage.Mobile.Core.Infrastructure.Command
                 }
             }
         }
+
+        public event EventHandler OnStart;
+        public event EventHandler OnEnd;
     }
 }
