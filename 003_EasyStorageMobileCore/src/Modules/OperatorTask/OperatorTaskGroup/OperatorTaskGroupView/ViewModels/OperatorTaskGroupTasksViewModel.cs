@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using EasyStorage.Common.Infrastructure.Api;
 using EasyStorage.Common.Infrastructure.Exceptions;
 using EasyStorage.Common.Infrastructure.HttpClient;
 using EasyStorage.Common.Infrastructure.Results;
@@ -35,12 +33,12 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
     private bool _movePickBasketToDispatchZoneAutomaticallyAfterFinish;
     private static readonly object OpeningTaskInProgressLock = new object();
     private static bool _openingTaskInProgress;
-    private OperatorTaskInGroupHasBeenCreatedAndShouldBeStarted _opearatorTaskInGroupHasBeenCreatedAndShouldBeStarted;
+    private OperatorTaskInGroupHasBeenCreatedAndShouldBeStarted _operatorTaskInGroupHasBeenCreatedAndShouldBeStarted;
     private BackToTasksGroupListRequest _backToTasksGroupListRequest;
-    private MvxSubscriptionToken _taskHasBeenCompletedSubsctiption;
+    private MvxSubscriptionToken _taskHasBeenCompletedSubscription;
     private MvxSubscriptionToken _anyTaskHasBeenCreatedSubscription;
     private MvxSubscriptionToken _backToTasksGroupListRequestSubscription;
-    private MvxSubscriptionToken _assignTasksOpeartionCompletedToken;
+    private MvxSubscriptionToken _assignTasksOperationCompletedToken;
     private ICommand _operatorTaskSelected;
     private ICommand _clearFilter;
 
@@ -59,26 +57,26 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
 
     public override void ConfigureGlobalSubscriptions()
     {
-      this._taskHasBeenCompletedSubsctiption = this.BaseClassAggregatedService.Messenger.Subscribe<OperatorTaskHasBeenCompleted>((Action<OperatorTaskHasBeenCompleted>) (e => this.LastCompletedTaskInTasksGroupEvent = e), MvxReference.Weak, (string) null, false);
-      this._anyTaskHasBeenCreatedSubscription = this.BaseClassAggregatedService.Messenger.Subscribe<OperatorTaskInGroupHasBeenCreatedAndShouldBeStarted>((Action<OperatorTaskInGroupHasBeenCreatedAndShouldBeStarted>) (e => this._opearatorTaskInGroupHasBeenCreatedAndShouldBeStarted = e), MvxReference.Weak, (string) null, false);
-      this._backToTasksGroupListRequestSubscription = this.BaseClassAggregatedService.Messenger.Subscribe<BackToTasksGroupListRequest>((Action<BackToTasksGroupListRequest>) (e => this._backToTasksGroupListRequest = e), MvxReference.Weak, (string) null, false);
+      this._taskHasBeenCompletedSubscription = this.BaseClassAggregatedService.Messenger.Subscribe<OperatorTaskHasBeenCompleted>(e => this.LastCompletedTaskInTasksGroupEvent = e, MvxReference.Weak, null, false);
+      this._anyTaskHasBeenCreatedSubscription = this.BaseClassAggregatedService.Messenger.Subscribe<OperatorTaskInGroupHasBeenCreatedAndShouldBeStarted>(e => this._operatorTaskInGroupHasBeenCreatedAndShouldBeStarted = e, MvxReference.Weak, null, false);
+      this._backToTasksGroupListRequestSubscription = this.BaseClassAggregatedService.Messenger.Subscribe<BackToTasksGroupListRequest>(e => this._backToTasksGroupListRequest = e, MvxReference.Weak, null, false);
     }
 
     public override void DisposeGlobalSubscriptions()
     {
-      this._taskHasBeenCompletedSubsctiption.DisposeIfNotNull();
+      this._taskHasBeenCompletedSubscription.DisposeIfNotNull();
       this._anyTaskHasBeenCreatedSubscription.DisposeIfNotNull();
       this._backToTasksGroupListRequestSubscription.DisposeIfNotNull();
     }
 
     public override void ConfigureSubscriptions()
     {
-      this._assignTasksOpeartionCompletedToken = this.BaseClassAggregatedService.Messenger.Subscribe<AssignTasksOperationCompletedRequest>((Action<AssignTasksOperationCompletedRequest>) (async _ => await this.ParentViewModel.GetOperatorTasks(true, true)), MvxReference.Weak, (string) null, false);
+      this._assignTasksOperationCompletedToken = this.BaseClassAggregatedService.Messenger.Subscribe<AssignTasksOperationCompletedRequest>(async _ => await this.ParentViewModel.GetOperatorTasks(true, true), MvxReference.Weak, null, false);
     }
 
     public override void DisposeSubscriptions()
     {
-      this._assignTasksOpeartionCompletedToken.DisposeIfNotNull();
+      this._assignTasksOperationCompletedToken.DisposeIfNotNull();
     }
 
     private async Task OpenOperatorTask(OperatorTaskListRowModel operatorTask)
@@ -92,7 +90,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
     {
       if (this._backToTasksGroupListRequest != null)
       {
-        this._backToTasksGroupListRequest = (BackToTasksGroupListRequest) null;
+        this._backToTasksGroupListRequest = null;
         return await Task.FromResult<bool>(true);
       }
       return await Task.FromResult<bool>(false);
@@ -115,7 +113,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
         task.IsPreviousProductTheSame = this.IsPreviousTaskTheSameProduct(task.ProductId);
         task.IsLastTaskFromGroup = this.ParentViewModel.TaskGroupModel.CountOfOperatorTasks == 1;
         task.CountOfOperatorTasks = this.ParentViewModel.TaskGroupModel.CountOfOperatorTasks;
-        task.IsLastPickTaskFromGroupForUser = this.ParentViewModel.OperatorTasks.Count<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.OperatorTaskTypeId == OperatorTaskType.Pick)) == 1;
+        task.IsLastPickTaskFromGroupForUser = this.ParentViewModel.OperatorTasks.Count(t => t.OperatorTaskTypeId == OperatorTaskType.Pick) == 1;
         task.IsLastTaskFromGroupForUser = this.ParentViewModel.OperatorTasks.Count == 1;
         switch (task.OperatorTaskTypeId)
         {
@@ -142,7 +140,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
             task.SaleStateColor = this.ParentViewModel.TaskGroupModel.SaleStateColor;
             task.OperatorTaskGroupMultiPickTypeId = this.ParentViewModel.TaskGroupModel.OperatorTaskGroupMultiPickTypeId;
             task.TasksFromGroupFilter = this.ParentViewModel.GetTasksByGroupRequest(true).Filter;
-            task.AllUserVisibleTasksFromCurrentOperatorTaskGroup = this.ParentViewModel.OperatorTasks.Select<OperatorTaskListRowModel, UserVisibleTask>((Func<OperatorTaskListRowModel, UserVisibleTask>) (t => new UserVisibleTask(t))).ToList<UserVisibleTask>();
+            task.AllUserVisibleTasksFromCurrentOperatorTaskGroup = this.ParentViewModel.OperatorTasks.Select(t => new UserVisibleTask(t)).ToList();
             await this.ShowViewModel<OperatorTaskPickViewModel, OperatorTaskListRowModel>(task);
             break;
           case OperatorTaskType.PickMoveBasket:
@@ -154,7 +152,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
             task.ShowOperatorTaskGroupState = this.ParentViewModel.TaskGroupModel.IsOperatorTaskGroupStatus;
             task.ShowSaleState = this.ParentViewModel.TaskGroupModel.IsOperatorTaskGroupIsPickType;
             task.OperatorTaskGroupDescription = this.ParentViewModel.TaskGroupModel.Description;
-            task.AllUserVisibleTasksFromCurrentOperatorTaskGroup = this.ParentViewModel.OperatorTasks.Select<OperatorTaskListRowModel, UserVisibleTask>((Func<OperatorTaskListRowModel, UserVisibleTask>) (t => new UserVisibleTask(t))).ToList<UserVisibleTask>();
+            task.AllUserVisibleTasksFromCurrentOperatorTaskGroup = this.ParentViewModel.OperatorTasks.Select(t => new UserVisibleTask(t)).ToList();
             task.OperatorTaskGroupMultiPickTypeId = this.ParentViewModel.TaskGroupModel.OperatorTaskGroupMultiPickTypeId;
             await this.ShowViewModel<OperatorTaskPickMoveBasketViewModel, OperatorTaskListRowModel>(task);
             break;
@@ -178,7 +176,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
       Guid operatorTaskGroupId,
       int taskIndex)
     {
-      OperatorTaskListRowModel listRowModel = this.ParentViewModel.OperatorTasks.Where<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (x => x.OperatorTaskGroupId == operatorTaskGroupId)).Skip<OperatorTaskListRowModel>(taskIndex + 1).FirstOrDefault<OperatorTaskListRowModel>();
+      OperatorTaskListRowModel listRowModel = this.ParentViewModel.OperatorTasks.Where(x => x.OperatorTaskGroupId == operatorTaskGroupId).Skip(taskIndex + 1).FirstOrDefault();
       return listRowModel?.SourceStorageBarcode == sourceStorageBarcode;
     }
 
@@ -196,11 +194,10 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
           taskHasBeenCompleted = this.LastCompletedTaskInTasksGroupEvent as OperatorTaskReplenishmentHasBeenCompleted;
           break;
         default:
-          taskHasBeenCompleted = (OperatorTaskHasBeenCompleted) null;
+          taskHasBeenCompleted = null;
           break;
       }
-      OperatorTaskHasBeenCompleted taskInTasksGroupEvent = taskHasBeenCompleted;
-      return taskInTasksGroupEvent?.SourceStorageBarcode == sourceStorageBarcode;
+      return taskHasBeenCompleted?.SourceStorageBarcode == sourceStorageBarcode;
     }
 
     private bool IsPreviousTaskTheSameProduct(Guid? productId)
@@ -212,14 +209,14 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
     {
       if (!task.StocktakeId.HasValue)
         return;
-      HttpResult<GetStocktakeModel> response = await this.BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute<GetStocktakeModel>((EasyStorageApiRequest<GetStocktakeModel>) new GetStocktakeByIdRequest()
+      HttpResult<GetStocktakeModel> response = await this.BaseClassAggregatedService.HttpApiClientFactory.GetMobileApiAuthorizedClient().Execute<GetStocktakeModel>(new GetStocktakeByIdRequest()
       {
         StocktakeId = task.StocktakeId.Value
-      }, new CancellationToken());
+      });
       if (response.Success && response.ResponseData?.StocktakeId.HasValue == true)
       {
         StocktakeProcessModel parameter = new StocktakeProcessModel();
-        parameter.StocktakeId = new Guid?(response.ResponseData.StocktakeId.Value);
+        parameter.StocktakeId = response.ResponseData.StocktakeId.Value;
         parameter.ContainerId = response.ResponseData.ContainerId;
         parameter.ContainerName = response.ResponseData.ContainerName;
         parameter.CreationTime = response.ResponseData.CreationTime;
@@ -227,13 +224,12 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
         parameter.LocationId = response.ResponseData.LocationId;
         parameter.OwnerId = response.ResponseData.OwnerId;
         parameter.StorageTypeInZoneId = response.ResponseData.StorageTypeInZoneId;
-        parameter.OperatorTaskId = new Guid?(task.Id);
-        parameter.ProductsRequested = response.ResponseData.ProductsRequested.Select<GetStocktakeModel.StocktakeProductRequested, StocktakeProcessModel.StocktakeProductRequested>((Func<GetStocktakeModel.StocktakeProductRequested, StocktakeProcessModel.StocktakeProductRequested>) (p => new StocktakeProcessModel.StocktakeProductRequested()
+        parameter.OperatorTaskId = task.Id;
+        parameter.ProductsRequested = response.ResponseData.ProductsRequested.Select(p => new StocktakeProcessModel.StocktakeProductRequested()
         {
           ProductId = p.ProductId
-        })).ToList<StocktakeProcessModel.StocktakeProductRequested>();
-        StocktakeProcessModel inputModel = parameter;
-        await this.ShowViewModel<StocktakeOpenViewModel, StocktakeProcessModel>(inputModel);
+        }).ToList();
+        await this.ShowViewModel<StocktakeOpenViewModel, StocktakeProcessModel>(parameter);
       }
       else
       {
@@ -246,14 +242,14 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
       await this.StartNextTaskThatIsWaitingToBeStarted();
       if (this.LastCompletedTaskInTasksGroupEvent != null && !this.LastCompletedTaskInTasksGroupEvent.NextTaskHasBeenStarted)
       {
-        if (this.ParentViewModel.OperatorTasks.Any<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.OperatorTaskTypeId == this.LastCompletedTaskInTasksGroupEvent.TaskType)))
+        if (this.ParentViewModel.OperatorTasks.Any(t => t.OperatorTaskTypeId == this.LastCompletedTaskInTasksGroupEvent.TaskType))
         {
-          OperatorTaskListRowModel operatorTaskListRowModel = (OperatorTaskListRowModel) null;
+          OperatorTaskListRowModel operatorTaskListRowModel = null;
           int? previousTaskIndex = this.LastCompletedTaskInTasksGroupEvent.PreviousTaskIndex;
           if (previousTaskIndex.HasValue)
-            operatorTaskListRowModel = this.ParentViewModel.OperatorTasks.Skip<OperatorTaskListRowModel>(this.LastCompletedTaskInTasksGroupEvent.PreviousTaskIndex.Value).FirstOrDefault<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.OperatorTaskTypeId == this.LastCompletedTaskInTasksGroupEvent.TaskType));
+            operatorTaskListRowModel = this.ParentViewModel.OperatorTasks.Skip(this.LastCompletedTaskInTasksGroupEvent.PreviousTaskIndex.Value).FirstOrDefault(t => t.OperatorTaskTypeId == this.LastCompletedTaskInTasksGroupEvent.TaskType);
           if (operatorTaskListRowModel == null)
-            operatorTaskListRowModel = this.ParentViewModel.OperatorTasks.First<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.OperatorTaskTypeId == this.LastCompletedTaskInTasksGroupEvent.TaskType));
+            operatorTaskListRowModel = this.ParentViewModel.OperatorTasks.First(t => t.OperatorTaskTypeId == this.LastCompletedTaskInTasksGroupEvent.TaskType);
           if (this.LastCompletedTaskInTasksGroupEvent is OperatorTaskPickHasBeenCompleted completedTaskInTasksGroupEvent && operatorTaskListRowModel.OperatorTaskTypeId == OperatorTaskType.Pick)
           {
             operatorTaskListRowModel.DestinationStorageId = completedTaskInTasksGroupEvent.DestinationStorageId;
@@ -263,19 +259,19 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
           this.LastCompletedTaskInTasksGroupEvent.NextTaskHasBeenStarted = true;
           await this.StartTaskAndShowTaskForm(operatorTaskListRowModel);
         }
-        else if (!this.ParentViewModel.OperatorTasks.Any<OperatorTaskListRowModel>() && string.IsNullOrWhiteSpace(this.ParentViewModel.Filter))
+        else if (!this.ParentViewModel.OperatorTasks.Any() && string.IsNullOrWhiteSpace(this.ParentViewModel.Filter))
           this.BaseClassAggregatedService.Messenger.Publish<OperatorTaskGroupCloseEvent>(new OperatorTaskGroupCloseEvent(this), false);
       }
       else if (this.ParentViewModel.OperatorTasks.Count == 1 && this.ParentViewModel.TaskGroupModel.Type != OperatorTaskGroupType.Pick)
       {
-        OperatorTaskListRowModel task = this.ParentViewModel.OperatorTasks.First<OperatorTaskListRowModel>();
+        OperatorTaskListRowModel task = this.ParentViewModel.OperatorTasks.First();
         task.IsFromBarcodeReader = task.SourceStorageBarcode == this.ParentViewModel.TaskGroupModel.Filter;
         if (this.ParentViewModel.TaskGroupModel.Type == OperatorTaskGroupType.Putaway)
         {
           DateTimeOffset? lastModificationTime = task.LastModificationTime;
           if (lastModificationTime.HasValue && this.ParentViewModel.TaskGroupModel.CreationInClientTime < lastModificationTime.Value.ToLocalTime())
           {
-            using (IDialogModel dialog = await this.BaseClassAggregatedService.DialogService.CreateDialogWithTextOk("PutAwayTaskHasBeenUpdatedInfoDialog", this.BaseClassAggregatedService.LocalizationService.GetString("put_away_task_has_been_updated_info"), (Func<IDialogModel, Task>) (async _ => await this.StartTaskAndShowTaskForm(task))))
+            using (IDialogModel dialog = await this.BaseClassAggregatedService.DialogService.CreateDialogWithTextOk("PutAwayTaskHasBeenUpdatedInfoDialog", this.BaseClassAggregatedService.LocalizationService.GetString("put_away_task_has_been_updated_info"), async _ => await this.StartTaskAndShowTaskForm(task)))
             {
               await await dialog.Show();
             }
@@ -286,10 +282,10 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
         else
           await this.StartTaskAndShowTaskForm(task);
       }
-      else if (this.ParentViewModel.OperatorTasks.Any<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.OperatorTaskTypeId == OperatorTaskType.PickMoveBasket && t.SourceStorageBarcode == this.ParentViewModel.TaskGroupModel.Filter)) && !this._movePickBasketToDispatchZoneAutomaticallyAfterFinish)
+      else if (this.ParentViewModel.OperatorTasks.Any(t => t.OperatorTaskTypeId == OperatorTaskType.PickMoveBasket && t.SourceStorageBarcode == this.ParentViewModel.TaskGroupModel.Filter) && !this._movePickBasketToDispatchZoneAutomaticallyAfterFinish)
       {
-        OperatorTaskListRowModel task = this.ParentViewModel.OperatorTasks.First<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.OperatorTaskTypeId == OperatorTaskType.PickMoveBasket && t.SourceStorageBarcode == this.ParentViewModel.TaskGroupModel.Filter));
-        this.ParentViewModel.TaskGroupModel.Filter = (string) null;
+        OperatorTaskListRowModel task = this.ParentViewModel.OperatorTasks.First(t => t.OperatorTaskTypeId == OperatorTaskType.PickMoveBasket && t.SourceStorageBarcode == this.ParentViewModel.TaskGroupModel.Filter);
+        this.ParentViewModel.TaskGroupModel.Filter = null;
         await this.StartTaskAndShowTaskForm(task);
       }
       else if (this.ParentViewModel.OperatorTasks.Count == 0 && string.IsNullOrWhiteSpace(this.ParentViewModel.Filter))
@@ -301,38 +297,38 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
 
     private async Task ProcessErrorResponse(int errorCode)
     {
-      this.BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse(new BusinessLogicErrorCode?((BusinessLogicErrorCode) errorCode));
+      this.BaseClassAggregatedService.ApiErrorProcessingService.ProcessErrorResponse((BusinessLogicErrorCode) errorCode);
       await this.ParentViewModel.GetOperatorTasks(true, false);
       await this.HandleNextTaskAction();
     }
 
     private async Task StartNextTaskThatIsWaitingToBeStarted()
     {
-      if (this._opearatorTaskInGroupHasBeenCreatedAndShouldBeStarted != null)
+      if (this._operatorTaskInGroupHasBeenCreatedAndShouldBeStarted != null)
       {
-        bool isPutaway = this.ParentViewModel.OperatorTasks.Any<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.OperatorTaskTypeId == OperatorTaskType.Pick || t.OperatorTaskTypeId == OperatorTaskType.PickMoveWholeContainer));
-        OperatorTaskListRowModel task = this.ParentViewModel.OperatorTasks.FirstOrDefault<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.Id == this._opearatorTaskInGroupHasBeenCreatedAndShouldBeStarted.TaskId));
+        bool isPutaway = this.ParentViewModel.OperatorTasks.Any(t => t.OperatorTaskTypeId == OperatorTaskType.Pick || t.OperatorTaskTypeId == OperatorTaskType.PickMoveWholeContainer);
+        OperatorTaskListRowModel task = this.ParentViewModel.OperatorTasks.FirstOrDefault(t => t.Id == this._operatorTaskInGroupHasBeenCreatedAndShouldBeStarted.TaskId);
         if (isPutaway && task != null && task.OperatorTaskTypeId == OperatorTaskType.PickMoveBasket && !this._movePickBasketToDispatchZoneAutomaticallyAfterFinish)
         {
-          this._opearatorTaskInGroupHasBeenCreatedAndShouldBeStarted = (OperatorTaskInGroupHasBeenCreatedAndShouldBeStarted) null;
-          OperatorTaskListRowModel pickTask = this.ParentViewModel.OperatorTasks.FirstOrDefault<OperatorTaskListRowModel>((Func<OperatorTaskListRowModel, bool>) (t => t.OperatorTaskTypeId == OperatorTaskType.Pick));
+          this._operatorTaskInGroupHasBeenCreatedAndShouldBeStarted = null;
+          OperatorTaskListRowModel pickTask = this.ParentViewModel.OperatorTasks.FirstOrDefault(t => t.OperatorTaskTypeId == OperatorTaskType.Pick);
           if (pickTask != null)
           {
             await this.StartTaskAndShowTaskForm(pickTask);
-            this._opearatorTaskInGroupHasBeenCreatedAndShouldBeStarted = (OperatorTaskInGroupHasBeenCreatedAndShouldBeStarted) null;
+            this._operatorTaskInGroupHasBeenCreatedAndShouldBeStarted = null;
           }
         }
         else
         {
           await this.StartTaskAndShowTaskForm(task);
-          this._opearatorTaskInGroupHasBeenCreatedAndShouldBeStarted = (OperatorTaskInGroupHasBeenCreatedAndShouldBeStarted) null;
+          this._operatorTaskInGroupHasBeenCreatedAndShouldBeStarted = null;
         }
       }
     }
 
     private void UnsubscribeEvents()
     {
-      this._assignTasksOpeartionCompletedToken.DisposeIfNotNull();
+      this._assignTasksOperationCompletedToken.DisposeIfNotNull();
     }
 
     public void Dispose()
@@ -345,7 +341,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
     {
       get
       {
-        return this._operatorTaskSelected ?? (this._operatorTaskSelected = (ICommand) new MvxAsyncCommand<OperatorTaskListRowModel>(new Func<OperatorTaskListRowModel, Task>(this.OpenOperatorTask), (Func<OperatorTaskListRowModel, bool>) null, false));
+        return this._operatorTaskSelected ?? (this._operatorTaskSelected = new MvxAsyncCommand<OperatorTaskListRowModel>(this.OpenOperatorTask, null, false));
       }
     }
 
@@ -353,7 +349,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.Operato
     {
       get
       {
-        this._clearFilter = (ICommand) new MvxCommand((Action) (() => this.ParentViewModel.Filter = string.Empty), (Func<bool>) null);
+        this._clearFilter = new MvxCommand(() => this.ParentViewModel.Filter = string.Empty, null);
         return this._clearFilter;
       }
     }
