@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using EasyStorage.Mobile.Core.Infrastructure.BaseViewModels;
@@ -21,7 +20,7 @@ namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels
 
         public override void SetupPropertyWatchers()
         {
-            base.WatchProperty((MvxViewModel)ParentViewModel.DataModel, "Containers", new Action(PrepareContainersToDisplay), false);
+            base.WatchProperty(ParentViewModel.DataModel, "Containers", PrepareContainersToDisplay, false);
         }
 
         public void PrepareContainersToDisplay()
@@ -29,8 +28,8 @@ namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels
             if (ParentViewModel.DataModel.Containers != null)
             {
                 MvxObservableCollection<DispatchContainerToDisplay> containersToDisplay = new MvxObservableCollection<DispatchContainerToDisplay>();
-                List<GetDispatchContainersForSaleResponse.DispatchedContainer> list = ParentViewModel.DataModel.Containers.Where(c => !c.IsFinished).ToList<GetDispatchContainersForSaleResponse.DispatchedContainer>();
-                if (list.Any<GetDispatchContainersForSaleResponse.DispatchedContainer>())
+                List<GetDispatchContainersForSaleResponse.DispatchedContainer> notFinishedContainers = ParentViewModel.DataModel.Containers.Where(c => !c.IsFinished).ToList();
+                if (notFinishedContainers.Any())
                 {
                     containersToDisplay.Add(new DispatchContainerToDisplay
                     {
@@ -38,13 +37,13 @@ namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels
                         HeaderType = ControlSaleHeaderItemTypes.ToControll,
                         HeaderText = base.BaseClassAggregatedService.LocalizationService.GetString("control_sale_items_to_control")
                     });
-                    list.ForEach(c =>
+                    notFinishedContainers.ForEach(c =>
                     {
                         containersToDisplay.Add(DispatchContainerToDisplay.CreateDisplayContainer(base.BaseClassAggregatedService.ColorService, c, null));
                     });
                 }
-                List<GetDispatchContainersForSaleResponse.DispatchedContainer> list2 = ParentViewModel.DataModel.Containers.Where(c => c.IsFinished).ToList<GetDispatchContainersForSaleResponse.DispatchedContainer>();
-                if (list2.Any<GetDispatchContainersForSaleResponse.DispatchedContainer>())
+                List<GetDispatchContainersForSaleResponse.DispatchedContainer> finishedContainers = ParentViewModel.DataModel.Containers.Where(c => c.IsFinished).ToList();
+                if (finishedContainers.Any())
                 {
                     containersToDisplay.Add(new DispatchContainerToDisplay
                     {
@@ -52,17 +51,14 @@ namespace EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels
                         HeaderType = ControlSaleHeaderItemTypes.Finished,
                         HeaderText = base.BaseClassAggregatedService.LocalizationService.GetString("control_sale_items_finished")
                     });
-                    list2.ForEach(delegate (GetDispatchContainersForSaleResponse.DispatchedContainer c)
+                    finishedContainers.ForEach(c =>
                     {
                         containersToDisplay.Add(DispatchContainerToDisplay.CreateDisplayContainer(base.BaseClassAggregatedService.ColorService, c, null));
                     });
                 }
                 ContainersToDisplay = containersToDisplay;
             }
-            ContainersListHeaderModel containersListHeaderModel = ContainersListHeaderModel;
-            MvxObservableCollection<DispatchContainerToDisplay> containersToDisplay2 = ContainersToDisplay;
-            int? allItemsCount = (containersToDisplay2 != null) ? new int?(containersToDisplay2.Where(c => !c.IsHeaderItem).Count<DispatchContainerToDisplay>()) : null;
-            containersListHeaderModel.SetHeaderColors(allItemsCount);
+            ContainersListHeaderModel.SetHeaderColors(ContainersToDisplay?.Where(c => !c.IsHeaderItem).Count());
         }
 
         public MvxObservableCollection<DispatchContainerToDisplay> ContainersToDisplay
