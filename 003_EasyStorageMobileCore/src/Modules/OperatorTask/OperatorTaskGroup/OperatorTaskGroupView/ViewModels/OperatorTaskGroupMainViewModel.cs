@@ -35,7 +35,7 @@ public class OperatorTaskGroupMainViewModel : ParentBaseViewModel<OperatorTaskGr
 
     private MvxSubscriptionToken _getOperatorTaskGroupHeaderToken;
     private MvxSubscriptionToken _operatorTaskGroupCloseToken;
-    private MvxSubscriptionToken _assignTasksOpeartionCompletedToken;
+    private MvxSubscriptionToken _assignTasksOperationCompletedToken;
     private MvxSubscriptionToken _groupAssignmentChangedNotification;
     private MvxSubscriptionToken _operatorTasksAlreadyFetchedToken;
 
@@ -143,7 +143,7 @@ public class OperatorTaskGroupMainViewModel : ParentBaseViewModel<OperatorTaskGr
         _operatorTaskGroupCloseToken = BaseClassAggregatedService
             .Messenger.Subscribe<OperatorTaskGroupCloseEvent>(async (m) => await Close());
 
-        _assignTasksOpeartionCompletedToken = BaseClassAggregatedService
+        _assignTasksOperationCompletedToken = BaseClassAggregatedService
             .Messenger.Subscribe<AssignTasksOperationCompletedRequest>((m) =>
             {
                 ScrollToTasksPageEvent?.Invoke(this, EventArgs.Empty);
@@ -176,7 +176,7 @@ public class OperatorTaskGroupMainViewModel : ParentBaseViewModel<OperatorTaskGr
     {
         _getOperatorTaskGroupHeaderToken.DisposeIfNotNull();
         _operatorTaskGroupCloseToken.DisposeIfNotNull();
-        _assignTasksOpeartionCompletedToken.DisposeIfNotNull();
+        _assignTasksOperationCompletedToken.DisposeIfNotNull();
         _groupAssignmentChangedNotification.DisposeIfNotNull();
         _operatorTasksAlreadyFetchedToken.DisposeIfNotNull();
     }
