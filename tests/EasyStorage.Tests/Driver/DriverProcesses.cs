@@ -25,7 +25,7 @@ public sealed class DriverProcesses : IDisposable
         IntegrationId = integrationId;
         Root = Directory.CreateTempSubdirectory("easystorage-driver-").FullName;
         DriverDirectory = Path.Combine(Root, "Driver");
-        CopyDirectory(BuildOutput("012_EasyStorageIntegrationDesktopDri"), DriverDirectory);
+        CopyDirectory(BuildOutput("EasyStorage.Integration.Desktop.Driver"), DriverDirectory);
 
         ServerUrl = $"http://127.0.0.1:{FreePort()}";
         var serverSettingsPath = Path.Combine(Root, "server.settings.json");

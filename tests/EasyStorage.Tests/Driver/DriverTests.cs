@@ -63,7 +63,7 @@ public class DriverTests
         var downloaded = Path.Combine(root, "Download");
         foreach (var (directory, marker) in new[] { (installed, "installed"), (downloaded, "downloaded") })
         {
-            DriverProcesses.CopyDirectory(DriverProcesses.BuildOutput("012_EasyStorageIntegrationDesktopDri"), directory);
+            DriverProcesses.CopyDirectory(DriverProcesses.BuildOutput("EasyStorage.Integration.Desktop.Driver"), directory);
             File.WriteAllText(Path.Combine(directory, "marker.txt"), marker);
             // The restarted driver finds no server here, so it ends by itself.
             File.WriteAllText(Path.Combine(directory, "instance.settings.integration.desktop.driver.json"), Newtonsoft.Json.JsonConvert.SerializeObject(new

@@ -47,7 +47,7 @@ public class NavireoWorkerTests(NavireoWorkerTests.NavireoDriver driver) : IClas
     public sealed class NavireoDriver : IDisposable
     {
         public DriverProcesses Processes { get; } =
-            WorkerDriver.Start("navireo", ApplicationType.IntegrationDesktopWorkerNavireo, "009_EasyStorageIntegrationDesktopWor");
+            WorkerDriver.Start("navireo", ApplicationType.IntegrationDesktopWorkerNavireo, "EasyStorage.Integration.Desktop.Worker.Navireo");
 
         public void Dispose() => Processes.Dispose();
     }
@@ -216,7 +216,7 @@ public class NavireoWorkerTests(NavireoWorkerTests.NavireoDriver driver) : IClas
     /// </summary>
     private static async Task<(int ExitCode, string? Answer, string Error)> RunWorker(string command, object settings)
     {
-        var program = Path.Combine(DriverProcesses.BuildOutput("009_EasyStorageIntegrationDesktopWor"), "easystorage.integration.desktop.worker.navireo");
+        var program = Path.Combine(DriverProcesses.BuildOutput("EasyStorage.Integration.Desktop.Worker.Navireo"), "easystorage.integration.desktop.worker.navireo");
         using var fromWorker = new AnonymousPipeServerStream(PipeDirection.In, HandleInheritability.Inheritable);
         using var toWorker = new AnonymousPipeServerStream(PipeDirection.Out, HandleInheritability.Inheritable);
         var startInfo = new ProcessStartInfo(OperatingSystem.IsWindows() ? program + ".exe" : program) { RedirectStandardError = true };

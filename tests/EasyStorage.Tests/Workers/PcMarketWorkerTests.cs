@@ -33,7 +33,7 @@ public class PcMarketWorkerTests(PcMarketWorkerTests.PcMarketDriver driver) : IC
     public sealed class PcMarketDriver : IDisposable
     {
         public DriverProcesses Processes { get; } =
-            WorkerDriver.Start("pcmarket", ApplicationType.IntegrationDesktopWorkerPcMarket, "013_EasyStorageIntegrationDesktopWor");
+            WorkerDriver.Start("pcmarket", ApplicationType.IntegrationDesktopWorkerPcMarket, "EasyStorage.Integration.Desktop.Worker.PcMarket");
 
         public void Dispose() => Processes.Dispose();
     }

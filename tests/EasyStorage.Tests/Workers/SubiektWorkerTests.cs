@@ -51,7 +51,7 @@ public class SubiektWorkerTests(SubiektWorkerTests.SubiektDriver driver) : IClas
     public sealed class SubiektDriver : IDisposable
     {
         public DriverProcesses Processes { get; } =
-            WorkerDriver.Start("subiekt", ApplicationType.IntegrationDesktopWorkerSubiekt, "006_EasyStorageIntegrationDesktopWor");
+            WorkerDriver.Start("subiekt", ApplicationType.IntegrationDesktopWorkerSubiekt, "EasyStorage.Integration.Desktop.Worker.Subiekt");
 
         public void Dispose() => Processes.Dispose();
     }

@@ -24,7 +24,7 @@ namespace EasyStorage.Tests.Workers;
 public sealed class XlDriver : IDisposable
 {
     public DriverProcesses Processes { get; } =
-        WorkerDriver.Start("xl", ApplicationType.IntegrationDesktopWorkerXl, "001_EasyStorageIntegrationDesktopWor");
+        WorkerDriver.Start("xl", ApplicationType.IntegrationDesktopWorkerXl, "EasyStorage.Integration.Desktop.Worker.XL");
 
     public Task<JObject> Send(string command, object settings) =>
         Processes.ProcessMessage(command, settings);
