@@ -136,7 +136,7 @@ public class MMDocumentCreationService(
                     if (braki != null && braki.Liczba > 0)
                     {
                         // Reservations are ignored while the quantities on positions are reduced.
-                        // The per-position results keep the quantities set before trimming.
+                        // The per-position results then take the trimmed quantities.
                         braki.PomijanieRezerwacji = true;
                         braki.ZmniejszIlosciNaPozycjach();
                         foreach (var (movedResult, movedPosition) in addedPositions)
