@@ -57,16 +57,18 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.ProductSet.Ser
             {
                 // Eksport komponentów podzestawów
                 var ancestorIds = _ancestorIds.Value ?? new Dictionary<int, HashSet<int>>();
-                productSetsInTheirOwnComponents = groupedProductSets.Where(p => p.Any(pc => pc.Component_ReE_TwrNumer == p.Key.Twr_GIDNumer
-                    || (ancestorIds.TryGetValue(p.Key.Twr_GIDNumer, out var a) && a.Contains(pc.Component_ReE_TwrNumer)))).Select(p => p.Key.Twr_GIDNumer).ToList();
+                // A component closes a loop when it is the set itself or one of the set's ancestors.
+                bool ClosesLoop(int productSetId, int componentId) =>
+                    componentId == productSetId || (ancestorIds.TryGetValue(productSetId, out var a) && a.Contains(componentId));
+                productSetsInTheirOwnComponents = groupedProductSets.Where(p => p.Any(pc => ClosesLoop(p.Key.Twr_GIDNumer, pc.Component_ReE_TwrNumer)))
+                    .Select(p => p.Key.Twr_GIDNumer).ToList();
                 _ancestorIds.Value = groupedProductSets.SelectMany(p => p.Where(ps => ps.Component_Twr_Typ == StockItemTypeEnum.ProductSet)
                     .Select(ps => new { Child = ps.Component_ReE_TwrNumer, Ancestors = (ancestorIds.TryGetValue(p.Key.Twr_GIDNumer, out var a) ? a : Enumerable.Empty<int>()).Append(p.Key.Twr_GIDNumer) }))
                     .GroupBy(x => x.Child).ToDictionary(g => g.Key, g => g.SelectMany(x => x.Ancestors).ToHashSet());
-                // A component that closes a loop (the set itself or one of its ancestors) is not exported again;
-                // with none left there is no nested call, as an empty id list would read a plain page instead.
+                // A component that closes a loop is not exported again; with none left there is no nested
+                // call, as an empty id list would read a plain page instead.
                 var nestedProductSetsIds = groupedProductSets.SelectMany(p => p.Where(ps => ps.Component_Twr_Typ == StockItemTypeEnum.ProductSet
-                        && ps.Component_ReE_TwrNumer != p.Key.Twr_GIDNumer
-                        && !(ancestorIds.TryGetValue(p.Key.Twr_GIDNumer, out var a) && a.Contains(ps.Component_ReE_TwrNumer)))
+                        && !ClosesLoop(p.Key.Twr_GIDNumer, ps.Component_ReE_TwrNumer))
                     .Select(ps => ps.Component_ReE_TwrNumer)).Except(productSetsInTheirOwnComponents).ToList();
                 if (nestedProductSetsIds.Any())
                 {
