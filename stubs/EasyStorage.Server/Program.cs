@@ -93,8 +93,9 @@ app.MapGet("/updates/{applicationType:int}", (int applicationType) =>
 app.Map(settings.WebAppApiRoute, context => AcceptDriver(context, webAppConnections));
 app.Map(settings.AdminAppApiRoute, context => AcceptDriver(context, adminAppConnections));
 
-// The driver serializes its RPC messages with Newtonsoft and TypeNameHandling.Auto; the forwarding
-// routes do the same with the bodies they take and the answers they give.
+// The driver serializes its RPC messages with Newtonsoft and reads them without type names (its
+// messages are concrete types); the forwarding routes use Newtonsoft for the bodies they take and
+// the answers they give.
 app.MapPost("/driver/{integrationId:guid}/ProcessMessage", async (Guid integrationId, HttpContext context) =>
 {
     var request = JsonConvert.DeserializeObject<WorkerRequestMessage>(await new StreamReader(context.Request.Body).ReadToEndAsync())!;

@@ -1,5 +1,6 @@
 using EasyStorage.Common.Infrastructure.Json;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace EasyStorage.Integration.Common.Infrastructure
 {
@@ -25,10 +26,20 @@ namespace EasyStorage.Integration.Common.Infrastructure
                 var settings = new JsonSerializerSettings
                 {
                     TypeNameHandling = TypeNameHandling.Auto,
+                    SerializationBinder = new EasyStorageTypesBinder(),
                 };
 
                 return settings;
             }
+        }
+
+        // The settings come from the server, so their type names may name only this product's own types.
+        private class EasyStorageTypesBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string? assemblyName, string typeName) =>
+                assemblyName?.StartsWith("EasyStorage.") == true
+                    ? base.BindToType(assemblyName, typeName)
+                    : throw new JsonSerializationException($"Type {typeName}, {assemblyName} is not allowed in a worker's input");
         }
     }
 }

@@ -58,7 +58,7 @@ public abstract class IntegrationDriverRpcClientServiceBase<T> where T : class
                 await _webSocket.ConnectAsync(new Uri(url), _gracefulExitService.GetCancellationToken());
 
                 var formatter = new JsonMessageFormatter();
-                formatter.JsonSerializer.TypeNameHandling = TypeNameHandling.Auto;
+                formatter.JsonSerializer.TypeNameHandling = TypeNameHandling.None;
 
                 // Create a message handler and a JsonRpc instance as usual
                 var messageHandler = new WebSocketMessageHandler(_webSocket, formatter);
