@@ -829,6 +829,13 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
     {
         var core = new MobileCore(server.Url);
         await core.LogIn();
+        var settings = core.Resolve<IPersistentSettingsService>();
+        var address = settings.GetSettings();
+        address.ApiUrl = $"http://127.0.0.1:{Driver.DriverProcesses.FreePort()}";
+        settings.SaveSettings(address);
+        await core.Resolve<ISignalRService>().Initialize();
+        address.ApiUrl = server.Url;
+        settings.SaveSettings(address);
         await core.Resolve<ISignalRService>().Initialize();
         var groups = await core.Open<OperatorTasksGroupsViewModel>();
         await groups.GetOperatorTasksGroups(true);

@@ -36,7 +36,7 @@ public class SignalRClient : IAsyncDisposable
         _hubName = hubName;
     }
 
-    public async Task Initialize()
+    public async Task<bool> Initialize()
     {
         try
         {
@@ -51,12 +51,14 @@ public class SignalRClient : IAsyncDisposable
             await SendClientInformation();
 
             RegisterHandlers();
+            return true;
         }
         catch (Exception ex)
         {
             _loggerService.CreateEvent($"{nameof(SignalRClient)}")
                 .AddException(ex)
                 .LogWarning();
+            return false;
         }
     }
 

@@ -41,9 +41,15 @@ public class SignalRService : ISignalRService
             }
         }
 
-        if (client is not null)
+        // A client whose start failed is let go, so that the next Initialize starts a new one.
+        if (client is not null && !await client.Initialize())
         {
-            await client.Initialize();
+            lock (Lock)
+            {
+                if (_mobileNotificationHub == client) _mobileNotificationHub = null;
+            }
+
+            await client.DisposeAsync();
         }
     }
 
