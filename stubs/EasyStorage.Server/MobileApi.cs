@@ -672,7 +672,7 @@ public static class MobileApi
 
         Map<GetMultiPickSalesToGroupRequest>((request, _) => new GetMultiPickSalesToGroupResponse
         {
-            Sales = SalesToGroup().Skip(request.Skip).Take(request.Take).Select(s => new SaleToGroup { Id = s.Id, Reference = s.SaleNumber, SaleStateId = s.State }).ToList()
+            Sales = SalesToGroup().Skip(request.Skip).Take(request.Take).Select(s => new SaleToGroup { Id = s.Id, Reference = s.SaleNumber, SaleNumber = s.SaleNumber, SaleStateId = s.State }).ToList()
         });
 
         Map<GetTasksRelatedToSaleRequest>((request, _) =>

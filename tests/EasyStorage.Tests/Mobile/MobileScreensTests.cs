@@ -491,7 +491,7 @@ public class MobileScreensTests(MobileServer server) : IClassFixture<MobileServe
         sales.ParentViewModel = await core.Open<OperatorTaskCreateMultiGroupMainViewModel>();
         await core.Show(sales);
         await sales.GetSalesToGroup(true);
-        Assert.Equal(2, sales.Sales.Count);
+        Assert.Equal(["S-2001 ( |  | 0 kg)", "S-2002 ( |  | 0 kg)"], sales.Sales.Select(s => s.SaleInfo));
         foreach (var sale in sales.Sales) sale.IsChecked = true;
         core.Typed.Enqueue("2");
 

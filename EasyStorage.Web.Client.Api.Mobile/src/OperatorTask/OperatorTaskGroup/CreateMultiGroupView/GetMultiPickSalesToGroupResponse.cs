@@ -17,6 +17,8 @@ namespace EasyStorage.Web.Client.Api.Mobile.Modules.OperatorTask.OperatorTaskGro
 
         public string ReferenceNumber { get; set; }
 
+        public string SaleNumber { get; set; }
+
         public SaleState SaleStateId { get; set; }
 
         public string InvoiceCustomerReference { get; set; }

@@ -43,6 +43,7 @@ namespace EasyStorage.Mobile.Core.Modules.OperatorTask.OperatorTaskGroup.CreateM
                         Id = saleToGroup.Id,
                         Reference = saleToGroup.Reference,
                         ReferenceNumber = saleToGroup.ReferenceNumber,
+                        SaleNumber = saleToGroup.SaleNumber,
                         SaleStateId = saleToGroup.SaleStateId,
                         InvoiceCustomerReference = saleToGroup.InvoiceCustomerReference,
                         Weight = saleToGroup.Weight,
