@@ -70,6 +70,25 @@ public class MobileCoreTests
     }
 
     [Fact]
+    public void A_watched_collection_property_runs_each_action_once_for_a_change_of_the_collection_that_it_holds_now()
+    {
+        var core = new MobileCore();
+        var data = core.Resolve<ControlMultiPickDataModel>();
+        data.Containers = null!;
+        int runs = 0, asyncRuns = 0;
+        data.WatchProperty(nameof(data.Containers), () => runs++, firstInvoke: false);
+        data.WatchProperty(nameof(data.Containers), () => { asyncRuns++; return Task.CompletedTask; }, firstInvoke: false);
+        data.Containers = [];
+        data.Containers = [];
+        data.Containers = [];
+        (runs, asyncRuns) = (0, 0);
+
+        data.Containers.Add(null);
+
+        Assert.Equal((1, 1), (runs, asyncRuns));
+    }
+
+    [Fact]
     public async Task An_error_answer_of_the_api_becomes_the_message_shown()
     {
         using var listener = new HttpListener();

@@ -19,14 +19,15 @@ public class Watcher
         _viewModel = viewModel;
     }
 
-    private void WatchCollection(MvxViewModel model, string propertyName, Action action, bool deep)
+    // Answers whether the action now watches a collection (false while the property holds none).
+    private bool WatchCollection(MvxViewModel model, string propertyName, Action action, bool deep)
     {
         var property = model.GetType().GetProperty(propertyName);
-        if (property == null) return;
+        if (property == null) return false;
 
         var collection = property.GetValue(model);
         var handler = CollectionHandlerFactory.Create(collection, deep);
-        if (handler == null) return;
+        if (handler == null) return false;
 
         ICollectionHandlerInfo? handlerInfo;
         if (_collectionEventHandlers.TryGetValue(propertyName, out var existingHandlerInfo))
@@ -40,11 +41,12 @@ public class Watcher
         }
         
         handlerInfo.AddAction(action);
+        return true;
     }
 
-    private void WatchCollectionAsync(MvxViewModel model, string propertyName, Func<Task> action, bool deep)
+    private bool WatchCollectionAsync(MvxViewModel model, string propertyName, Func<Task> action, bool deep)
     {
-        WatchCollection(model, propertyName, () =>
+        return WatchCollection(model, propertyName, () =>
         {
             action().LogExceptionIfAny(ServiceLocator.ServiceLocator.LoggerServiceFactory);
         }, deep);
@@ -79,11 +81,18 @@ public class Watcher
     public void WatchProperty(MvxViewModel model, string propertyName, Action action, bool deep,
         bool callOnAttachedIfSourceIsMvxViewModel = true, bool watchExactMvxObservableCollection = true)
     {
+        // A collection that the property gets only later is watched once it is there.
+        var collectionWatched = false;
+
         void PropertyChangeHandler(object? sender, PropertyChangedEventArgs args)
         {
             if (args.PropertyName != propertyName) return;
 
-            if (watchExactMvxObservableCollection) ReWatchCollection(model, propertyName, deep);
+            if (watchExactMvxObservableCollection)
+            {
+                ReWatchCollection(model, propertyName, deep);
+                if (!collectionWatched) collectionWatched = WatchCollection(model, propertyName, action, deep);
+            }
             action();
         }
 
@@ -91,7 +100,7 @@ public class Watcher
 
         _handlers.Add(new Tuple<PropertyChangedEventHandler, MvxViewModel>(PropertyChangeHandler, model));
         model.PropertyChanged += PropertyChangeHandler;
-        if (watchExactMvxObservableCollection) WatchCollection(model, propertyName, action, deep);
+        if (watchExactMvxObservableCollection) collectionWatched = WatchCollection(model, propertyName, action, deep);
     }
 
     public async Task WatchProperty(string propertyName, Func<Task> action, bool deep, bool firstInvoke = true)
@@ -102,6 +111,9 @@ public class Watcher
     public async Task WatchProperty(MvxViewModel model, string propertyName, Func<Task> action, bool deep,
         bool callOnAttachedIfSourceIsMvxViewModel = true, bool watchExactMvxObservableCollection = true)
     {
+        // ReWatchCollection carries the action over to a replaced collection, so it is added only once.
+        var collectionWatched = false;
+
         void PropertyChangeHandler(object? sender, PropertyChangedEventArgs args)
         {
             if (args.PropertyName != propertyName) return;
@@ -109,7 +121,7 @@ public class Watcher
             if (watchExactMvxObservableCollection)
             {
                 ReWatchCollection(model, propertyName, deep);
-                WatchCollectionAsync(model, propertyName, action, deep);
+                if (!collectionWatched) collectionWatched = WatchCollectionAsync(model, propertyName, action, deep);
             }
             action().LogExceptionIfAny(ServiceLocator.ServiceLocator.LoggerServiceFactory);
         }
@@ -118,7 +130,7 @@ public class Watcher
 
         _handlers.Add(new Tuple<PropertyChangedEventHandler, MvxViewModel>(PropertyChangeHandler, model));
         model.PropertyChanged += PropertyChangeHandler;
-        if (watchExactMvxObservableCollection) WatchCollectionAsync(model, propertyName, action, deep);
+        if (watchExactMvxObservableCollection) collectionWatched = WatchCollectionAsync(model, propertyName, action, deep);
     }
 
     public void RemoveWatchPropertyHandlers()
