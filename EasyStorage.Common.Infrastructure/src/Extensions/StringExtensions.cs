@@ -28,9 +28,10 @@ namespace EasyStorage.Common.Infrastructure.Extensions
             if (maxLength != null && text != null && text.Length > maxLength)
             {
                 text = text.Substring(0, maxLength.Value);
+                if (appendThreeDots) text += "...";
             }
 
-            return appendThreeDots ? text + "..." : text;
+            return text;
         }
 
         /// <summary>
@@ -208,11 +209,11 @@ namespace EasyStorage.Common.Infrastructure.Extensions
             {
                 return Guid.Parse(value);
             }
-            if (destinationType.IsEnum)
-            {
-                return Enum.Parse(destinationType, value);
-            }
             var underlyingTypeOfDestination = Nullable.GetUnderlyingType(destinationType) ?? destinationType;
+            if (underlyingTypeOfDestination.IsEnum)
+            {
+                return Enum.Parse(underlyingTypeOfDestination, value);
+            }
             if (underlyingTypeOfDestination == typeof(DateTime))
             {
                 return Convert.ToDateTime(value).ToUniversalTime();

@@ -8,6 +8,7 @@ using EasyStorage.Mobile.Core.Infrastructure.Navigation;
 using EasyStorage.Mobile.Core.Models.Product;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick;
 using EasyStorage.Mobile.Core.Modules.Control.Control.ControlView.ViewModels.MultiPick.TabsView;
+using EasyStorage.Mobile.Core.Modules.Purchase.Delivery.DeliveryListView.Models;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.Models;
 using EasyStorage.Mobile.Core.Modules.Warehouse.Stocktake.StocktakeProcessView.ViewModels;
 using EasyStorage.Web.Client.Api.Mobile.Modules.Purchase.Delivery.DeliveryListView;
@@ -86,6 +87,18 @@ public class MobileCoreTests
         data.Containers.Add(null);
 
         Assert.Equal((1, 1), (runs, asyncRuns));
+    }
+
+    [Fact]
+    public void A_delivery_row_cuts_only_a_supplier_name_longer_than_sixty_characters()
+    {
+        var row = new DeliveryListRowModel(new GetDeliveriesResponse.DeliveryModel
+        {
+            DeliveryNumber = "DEL-1",
+            DeliveryPurchases = [new() { PurchaseNumber = "PZ 1", SupplierName = "Hurtownia" }, new() { PurchaseNumber = "PZ 2", SupplierName = new string('x', 70) }]
+        });
+
+        Assert.Equal(["PZ 1", "Hurtownia", "PZ 2", new string('x', 60) + "..."], row.Description.Split(Environment.NewLine));
     }
 
     [Fact]
