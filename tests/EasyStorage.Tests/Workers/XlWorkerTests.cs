@@ -90,7 +90,7 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
         INSERT INTO MagNag VALUES (1601, 1, 30, 0, 1601, 0, 4, 2026, 0, '', 3, 1, 10, 0, DateToTS('2026-12-08 12:00:00')),
             (1089, 1, 31, 0, 1089, 0, 9, 2026, 0, '', 1, 1, 10, DateToTS('2026-12-02 12:00:00'), 0);
         INSERT INTO MagElem VALUES (30, 1, 101, 5), (31, 1, 100, 7);
-        INSERT INTO ReklNag VALUES (40, 3584, 1, 2, 2026, 0, '', 'Uszkodzenie', 1, 10, NULL, DateToTS('2026-12-09 12:00:00'));
+        INSERT INTO ReklNag VALUES (40, 3584, 1, 2, 2026, 0, '', 'Uszkodzenie', 1, 10, 11, DateToTS('2026-12-09 12:00:00'));
         INSERT INTO ReklElem VALUES (40, 1, 100, 1);
         """;
 
@@ -210,6 +210,8 @@ public class XlWorkerTests(XlDriver driver) : IClassFixture<XlDriver>
                 wz["CarrierServiceTypeReference"], wz["RelatedWarehouses"]![0]!["Reference"], wz["Amount"]!["Value"] }.Select(v => v!.ToString()));
         Assert.Equal(["100:WODA:2", "103:ZESTAW-T:1"], wz["SaleStockItems"]!.Select(i => $"{i["Reference"]}:{i["Code"]}:{i["Quantity"]}"));
         Assert.Equal("MAG2", sales[2]!["Entity"]!["InvoiceCustomerReference"]!.ToString());
+        Assert.Equal(["HURT", "SKLEP", "Berlin"], new[] { sales[6]!["Entity"]!["InvoiceCustomerReference"], sales[6]!["Entity"]!["ShippingCustomerReference"],
+            sales[6]!["Entity"]!["_shippingCustomer"]!["ShippingAddressCity"] }.Select(v => v!.ToString()));
         var order = sales[4]!["Entity"]!;
         Assert.Equal(["PACZKOMAT", "KRA01A", "Leśna 1", "15.5"],
             new[] { order["_shippingCustomer"]!["Reference"], order["_shippingCustomer"]!["PickupPointId"], order["_shippingCustomer"]!["ShippingAddressStreet"],
