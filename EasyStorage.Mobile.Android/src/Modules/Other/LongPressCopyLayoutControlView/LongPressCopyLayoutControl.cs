@@ -90,8 +90,8 @@ public class LongPressCopyLayoutControl : ConstraintLayout
         t.Connect(_flow.Id, ConstraintSet.End, ConstraintSet.ParentId, ConstraintSet.End);
         t.Connect(_flow.Id, ConstraintSet.Bottom, ConstraintSet.ParentId, ConstraintSet.Bottom);
 
-        t.ApplyTo(this);
         this.AddView(_flow);
+        t.ApplyTo(this);
         LongClickable = true;
         Clickable = false;
     }
