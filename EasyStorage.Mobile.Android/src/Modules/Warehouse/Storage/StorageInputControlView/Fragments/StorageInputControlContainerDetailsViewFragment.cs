@@ -88,7 +88,7 @@ namespace EasyStorage.Mobile.Android.Modules.Warehouse.Storage.StorageInputContr
                     new MvxViewModelRequest(typeof(StorageInputControlContainerDetailsFreeLocationCountsViewModel)))
             ];
 
-            _pagerAdapter = new TabVisibilityControlledPagerAdapter<StorageInputControlContainerDetailsViewModel>(ViewModel, Activity, ChildFragmentManager, fragments, _pager, 2131231483);
+            _pagerAdapter = new TabVisibilityControlledPagerAdapter<StorageInputControlContainerDetailsViewModel>(ViewModel, Activity, ChildFragmentManager, fragments, _pager, Resource.Id.pts_AdditionalData);
 
             _pager.Adapter = _pagerAdapter;
             _pager.SetCurrentItem(0, true);
