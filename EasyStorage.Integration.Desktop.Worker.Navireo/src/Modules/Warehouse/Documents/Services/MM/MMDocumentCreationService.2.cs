@@ -51,8 +51,10 @@ public class MMDocumentCreationService(
                     newMMDocument.MagazynOdbiorczyId = destinationWarehouseId;
                     newMMDocument.KategoriaId = _navireoDocumentCategoryService.GetNavireoDocumentCategory(documentData.ConnectionString, documentData.DocumentCategoryName).kat_Id;
 
+                    var addedPositions = new List<(CreateMmDocumentPositionResult Result, InsERT.SuPozycja Position)>();
                     foreach (var position in documentData.Positions)
                     {
+                        InsERT.SuPozycja? newMMDocumentPosition = null;
                         int maxPossibleQuantityToMove = 0;
                         if (productStocksInSourceWarehouseDict.TryGetValue(position.ProductId, out var stock))
                         {
@@ -60,18 +62,20 @@ public class MMDocumentCreationService(
 
                             if (maxPossibleQuantityToMove > 0)
                             {
-                                InsERT.SuPozycja newMMDocumentPosition = (InsERT.SuPozycja)newMMDocument.Pozycje.Dodaj(position.ProductId);// Pozycja dokumentu MM                           
+                                newMMDocumentPosition = (InsERT.SuPozycja)newMMDocument.Pozycje.Dodaj(position.ProductId);// Pozycja dokumentu MM                           
                                 newMMDocumentPosition.IloscJm = maxPossibleQuantityToMove;
                             }
                         }
 
-                        createDocumentResult.CreateDocumentPositionsResult.Add(new CreateMmDocumentPositionResult
+                        var positionResult = new CreateMmDocumentPositionResult
                         {
                             ProductQuantityToMove = position.Quantity,
                             ProductQuantityMoved = maxPossibleQuantityToMove,
                             ProductReference = position.ProductId.ToString(),
                             SourceWarehouseReference = documentData.SourceWarehouseSymbol
-                        });
+                        };
+                        createDocumentResult.CreateDocumentPositionsResult.Add(positionResult);
+                        if (newMMDocumentPosition != null) addedPositions.Add((positionResult, newMMDocumentPosition));
                     }
 
                     newMMDocument.Uwagi = documentData.Comment;
@@ -94,6 +98,11 @@ public class MMDocumentCreationService(
                         {
                             missingPositions.PomijanieRezerwacji = true;
                             missingPositions.ZmniejszIlosciNaPozycjach();
+                            // The results take the quantities left on the positions.
+                            foreach (var (movedResult, movedPosition) in addedPositions)
+                            {
+                                movedResult.ProductQuantityMoved = Convert.ToInt32(movedPosition.IloscJm);
+                            }
                             newMMDocument.Zapisz();
                         }
                         else
