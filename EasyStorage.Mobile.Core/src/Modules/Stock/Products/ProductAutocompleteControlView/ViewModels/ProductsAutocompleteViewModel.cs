@@ -25,14 +25,9 @@ public class ProductsAutocompleteViewModel : BaseViewModel
         ProductsAutocompleteControlPickProductCode = new PickProductCodeAutocompleteControlViewModel(baseClassAggregatedService);
     }
 
-    private int? GetMaxAmount()
+    private int? GetMaxAmount(Guid? productId)
     {
-        return AllowedProducts == null ? null : AllowedProducts.Select(p => p.DesiredAmount).FirstOrDefault();
-    }
-
-    private int? GetDesiredAmount(Guid? productId)
-    {
-        return AllowedProducts?.Where(p => p.ProductId == productId).Select(p => p.DesiredAmount).FirstOrDefault();
+        return AllowedProducts == null ? null : AllowedProducts.Where(p => p.ProductId == productId).Select(p => p.DesiredAmount).FirstOrDefault();
     }
 
     public override Task InitializeViewObsoleteInFuture(bool isAlreadyInitialized)
@@ -59,7 +54,7 @@ public class ProductsAutocompleteViewModel : BaseViewModel
                 return false;
             }) == true;
 
-            var maxAmount = GetDesiredAmount(ProductsSelected.FirstOrDefault()?.Id);
+            var maxAmount = GetMaxAmount(ProductsSelected.FirstOrDefault()?.Id);
             var amountSelected = ProductsSelected.FirstOrDefault()?.Quantity;
 
             if (maxAmount != null)
@@ -118,7 +113,7 @@ public class ProductsAutocompleteViewModel : BaseViewModel
                     if (ProductsSelected.All(p => p.Id != productToAdd.Id))
                     {
                         ProductsSelected.Add(new ProductSelectedInternalModel(productToAdd.Id, productToAdd.DisplayName,
-                            !PerItemProductScanRequired ? GetDesiredAmount(productToAdd.Id) ?? 1 : productToAdd.Quantity, DeleteProduct, ShowProductInfo, BaseClassAggregatedService));
+                            !PerItemProductScanRequired ? GetMaxAmount(productToAdd.Id) ?? 1 : productToAdd.Quantity, DeleteProduct, ShowProductInfo, BaseClassAggregatedService));
                         HasProductSelected = true;
                         DisplayNameProductsSelected = productToAdd.DisplayName;
                     }
@@ -135,7 +130,7 @@ public class ProductsAutocompleteViewModel : BaseViewModel
                             }
                             else
                             {
-                                productExisting.Quantity = GetDesiredAmount(productToAdd.Id) ?? 1;
+                                productExisting.Quantity = GetMaxAmount(productToAdd.Id) ?? 1;
                             }
                         }
                     }
