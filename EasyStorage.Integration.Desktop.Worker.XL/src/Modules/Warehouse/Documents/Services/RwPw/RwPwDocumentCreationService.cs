@@ -277,7 +277,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Warehouse.Documents.
                 // tylko te produkty, ktore znajdujƒÖ sie w tym dokumencie i sa w magazynie wymienionym w dokumencie
                 // sortowanie po kolejno≈õci magazyn√≥w po kt√≥rej powinny zostaƒá u≈ºyte
                 var positionProductsStock = productsStock.Where(p => p.TwZ_TwrNumer == position.XLProductId && documentData.WarehousesSymbols.Any(s => s.ToLower() == p.MAG_Kod.ToLower()))
-                    .OrderBy(p => documentData.WarehousesSymbols.Select(s => s.ToLower()).ToList().IndexOf(p.MAG_Kod.ToLower())).ToList();
+                    .OrderBy(p => documentData.WarehousesSymbols.FindIndex(s => s.ToLower() == p.MAG_Kod.ToLower())).ToList();
 
                 foreach (var productStock in positionProductsStock)
                 {
