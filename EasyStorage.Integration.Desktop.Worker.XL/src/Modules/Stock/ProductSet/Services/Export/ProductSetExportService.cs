@@ -16,7 +16,6 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.ProductSet.Ser
     {
         private readonly ProductExportService _productExportService;
         private readonly ProductSetDbService _productSetDbService;
-        private static readonly AsyncLocal<Dictionary<int, HashSet<int>>> _ancestorIds = new AsyncLocal<Dictionary<int, HashSet<int>>>();
 
         public ProductSetExportService(ProductExportService productExportService, ProductSetDbService productSetDbService)
         {
@@ -36,7 +35,7 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.ProductSet.Ser
 
         private async Task<IEnumerable<IImportEntity<StockItemImportEntityReference>>> ExportInternal(string connectionString, int pageNumber, int pageSize,
             int lastImportedProductSetId, string wmsProductSetAsProductAttributeName, string wmsProductSetAsProductAttributeValue,
-            DateTime lastImportWithUpdateDateTime, List<int> exactProductSetIds)
+            DateTime lastImportWithUpdateDateTime, List<int> exactProductSetIds, Dictionary<int, HashSet<int>> ancestorIds = null)
         {
             // The offset is pageNumber times pageSize, so page 2 of size 50 skips 100 rows.
             var productSetsDbModels = await _productSetDbService.Get(connectionString, pageNumber * pageSize, pageSize,
@@ -56,13 +55,14 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.ProductSet.Ser
             if (productSetsIds.Any())
             {
                 // Eksport komponentów podzestawów
-                var ancestorIds = _ancestorIds.Value ?? new Dictionary<int, HashSet<int>>();
+                // A nested call gets the ancestors of each of its sets from the call above it.
+                ancestorIds ??= new Dictionary<int, HashSet<int>>();
                 // A component closes a loop when it is the set itself or one of the set's ancestors.
                 bool ClosesLoop(int productSetId, int componentId) =>
                     componentId == productSetId || (ancestorIds.TryGetValue(productSetId, out var a) && a.Contains(componentId));
                 productSetsInTheirOwnComponents = groupedProductSets.Where(p => p.Any(pc => ClosesLoop(p.Key.Twr_GIDNumer, pc.Component_ReE_TwrNumer)))
                     .Select(p => p.Key.Twr_GIDNumer).ToList();
-                _ancestorIds.Value = groupedProductSets.SelectMany(p => p.Where(ps => ps.Component_Twr_Typ == StockItemTypeEnum.ProductSet)
+                var componentAncestorIds = groupedProductSets.SelectMany(p => p.Where(ps => ps.Component_Twr_Typ == StockItemTypeEnum.ProductSet)
                     .Select(ps => new { Child = ps.Component_ReE_TwrNumer, Ancestors = (ancestorIds.TryGetValue(p.Key.Twr_GIDNumer, out var a) ? a : Enumerable.Empty<int>()).Append(p.Key.Twr_GIDNumer) }))
                     .GroupBy(x => x.Child).ToDictionary(g => g.Key, g => g.SelectMany(x => x.Ancestors).ToHashSet());
                 // A component that closes a loop is not exported again; with none left there is no nested
@@ -80,7 +80,8 @@ namespace EasyStorage.Integration.Desktop.Worker.XL.Modules.Stock.ProductSet.Ser
                         wmsProductSetAsProductAttributeName: wmsProductSetAsProductAttributeName,
                         wmsProductSetAsProductAttributeValue: wmsProductSetAsProductAttributeValue,
                         lastImportWithUpdateDateTime: lastImportWithUpdateDateTime,
-                        exactProductSetIds: nestedProductSetsIds
+                        exactProductSetIds: nestedProductSetsIds,
+                        ancestorIds: componentAncestorIds
                         );
 
                     productSetsComponents = exportedPSComponents.ToList();
