@@ -34,48 +34,18 @@ namespace EasyStorage.Mobile.Android.Infrastructure.Listeners
                 var drawables = ((EditText)v!).GetCompoundDrawables();
                 var drawablePosition = (int)_drawable;
 
-                if ((int)_drawable == 0) // left drawable
+                if (drawables.Length > drawablePosition && drawables[drawablePosition] != null)
                 {
-                    var posX = e.GetX() - v!.PaddingLeft;
-                    if (drawables.Length > drawablePosition &&
-                            drawables[drawablePosition] != null &&
-                            posX <= drawables[drawablePosition].Bounds.Width() + _pixelTolerance)
+                    var bounds = drawables[drawablePosition].Bounds;
+                    var touched = _drawable switch
                     {
-                        _onClick();
+                        DrawablePosition.Left => e.GetX() - v!.PaddingLeft <= bounds.Width() + _pixelTolerance,
+                        DrawablePosition.Top => e.GetY() - v!.PaddingTop <= bounds.Height() + _pixelTolerance,
+                        DrawablePosition.Right => e.GetX() >= v!.Width - v.PaddingRight - bounds.Width() - _pixelTolerance,
+                        _ => e.GetY() >= v!.Height - v.PaddingBottom - bounds.Height() - _pixelTolerance
+                    };
 
-                        return true;
-                    }
-                }
-                else if ((int)_drawable == 1) // top drawable
-                {
-                    var posY = e.GetY() - v!.PaddingTop;
-                    if (drawables.Length > drawablePosition &&
-                            drawables[drawablePosition] != null &&
-                            posY <= drawables[drawablePosition].Bounds.Height() + _pixelTolerance)
-                    {
-                        _onClick();
-
-                        return true;
-                    }
-                }
-                else if ((int)_drawable == 2) // right drawable
-                {
-                    var posX = e.GetX();
-                    if (drawables.Length > drawablePosition &&
-                            drawables[drawablePosition] != null &&
-                            posX >= v!.Width - v.PaddingRight - drawables[drawablePosition].Bounds.Width() - _pixelTolerance)
-                    {
-                        _onClick();
-
-                        return true;
-                    }
-                }
-                else if ((int)_drawable == 3) // bottom drawable
-                {
-                    var posY = e.GetY();
-                    if (drawables.Length > drawablePosition &&
-                            drawables[drawablePosition] != null &&
-                            posY >= v!.Height - v.PaddingBottom - drawables[drawablePosition].Bounds.Height() - _pixelTolerance)
+                    if (touched)
                     {
                         _onClick();
 
